@@ -1,0 +1,324 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace AldeTra
+{
+	/// <summary>
+	/// Shared store list for add-ons, shoes or goalkeeper equipment, chosen by type; owned items
+	/// are highlighted with details shown.
+	/// </summary>
+	public class AddonStoreView : SubScreenView {
+
+		public GameItemType type;
+		public Button buyButton;
+
+		public GenericList list;
+
+		private MossPQ _moss;
+
+		protected ApiController _api;
+		protected PlayerController _player;
+
+		protected AddonModel[] _addons;
+		protected AddonModel[] _shoes;
+		protected AddonModel[] _equipment;
+
+		protected ImagePreviewer _imagePreview;
+
+
+		protected override void Init ()
+		{
+			base.Init ();
+			buyButton.onClick.AddListener (OnBuyClick);
+			_imagePreview = GetComponentInChildren<ImagePreviewer> (true);
+			list.SelectedItemEvent += OnItemSelected;
+			list.CreateListItemEvent += OnCreateListItem;
+
+			_api = Core.main.API;
+			_player = Core.main.player;
+			_moss = Core.main.moss;
+		}
+
+		public override void Show ()
+		{
+			Log.doLog (this + "SHOW!!!!");
+			base.Show ();
+			// Subscribed on Show and removed on Hide; the immediate call fills the list without
+			// waiting for an update.
+			_player.OnUserDataUpdated += OnUserDataUpdated;
+			Log.doLog("_player.OnUserDataUpdated += OnUserDataUpdated;");
+			buyButton.interactable = true;
+
+			OnUserDataUpdated (true);
+		}
+
+		public override void Hide ()
+		{
+			Log.doLog (this + "HIDE!!!!");
+			base.Hide ();
+			// _player may be unset when Hide runs before Init.
+			if (_player) {
+                Log.doLog("_player.OnUserDataUpdated -= OnUserDataUpdated;");
+                _player.OnUserDataUpdated -= OnUserDataUpdated;
+			}
+		}
+
+		/// <summary>
+		/// Any successful user-data update rebuilds the whole list from game data.
+		/// </summary>
+		void OnUserDataUpdated (bool success)
+		{
+			Log.doLog ("OnUserDataUpdated: " + success);
+			if (success) {
+				_addons = Core.main.gameData.addons;
+				_equipment = Core.main.gameData.addons_equipment;
+				_shoes = Core.main.gameData.addons_shoes;
+				LoadList ();
+			} else {
+				Log.doLog ("error updating data!");
+			}
+		}
+
+		/// <summary>
+		/// Highlights an add-on the player still has uses of, matched by add-on type rather than
+		/// id.
+		/// </summary>
+		void ValidateItem_Addon (GenericList list, ListItem item)
+		{
+			AddonModel model = (item.Data as AddonModel);
+			AddonResponseModel[] _userAddons = _player.Addons;
+
+			// No owned add-ons yet means nothing to highlight.
+			if (_userAddons == null) {
+				return;
+			}
+
+			for (int j = 0; j < _userAddons.Length; j++) {
+				if (model.id_addon_type == _userAddons [j].id_addon_type && _userAddons [j].quantity > 0) {
+					int img_id = -1;
+					item.SetHighlight (list.TextHighlightColor);
+					// A non-numeric image id leaves TryParse's 0, not -1.
+					int.TryParse (model.image_id, out img_id);
+					
+					_imagePreview.SetData (model.id_addon_type, model.name, MultiLangText.Translate ("remaining_games") + ": " + _userAddons [j].quantity, img_id);	
+				}
+			}
+		}
+
+		void ValidateItem_Equip (GenericList list, ListItem item)
+		{
+			AddonModel model = (item.Data as AddonModel);
+			// Highlights only the currently worn equipment.
+			int eq_id = _player.GetEquipmentId ();
+			int item_id = -1;
+			int img_id = -1;
+
+			if (Int32.TryParse (model.id, out item_id)) {
+				if (item_id == eq_id) {
+					item.SetHighlight (list.TextHighlightColor);
+					int.TryParse(model.image_id, out img_id);
+
+					_imagePreview.SetData (eq_id, model.name, MultiLangText.Translate ("actual") + ": " + model.name, img_id);	
+				}
+			}
+		}
+
+		void ValidateItem_Shoe (GenericList list, ListItem item)
+		{
+			AddonModel model = (item.Data as AddonModel);
+			ShoeResponseModel[] _shoes = _player.Shoes;
+
+			// Only the first owned shoe is treated as the current one.
+			if (_shoes != null && _shoes.Length > 0) {
+				int s_id = -1;
+				int img_id = -1;
+				if (Int32.TryParse (model.id, out s_id)) {
+					if(s_id == _shoes[0].id){
+						item.SetHighlight (list.TextHighlightColor);
+						int.TryParse(model.image_id, out img_id);
+
+						_imagePreview.SetData (s_id, model.name, MultiLangText.Translate ("remaining_games") + ": " + model.quantity, img_id);	
+					}
+				}
+			}
+		}
+
+
+		protected virtual void OnCreateListItem (GenericList list, ListItem item)
+		{
+			switch (type) {
+			case GameItemType.Addon:
+				ValidateItem_Addon (list, item);
+				break;
+			case GameItemType.Equipment:
+				ValidateItem_Equip (list, item);
+				break;
+			case GameItemType.Shoe:
+				ValidateItem_Shoe (list, item);
+				break;
+			default:
+				break;
+			}
+		}
+
+		protected virtual void OnItemSelected (ListItem item)
+		{
+			AddonModel _model = (list.selectedItem as AddonModel);
+			int item_id = -1;
+			int img_id = -1;
+			Int32.TryParse(_model.id, out item_id);
+			Int32.TryParse (_model.image_id, out img_id);
+
+			switch (type) {
+			case GameItemType.Addon:
+				int qtde = 0;
+				// Add-ons are identified to the previewer by type, not by their own id.
+				item_id = _model.id_addon_type;
+				// The remaining quantity is looked up only for owned, highlighted items; otherwise
+				// it shows 0.
+				if (item.IsHighlight) {
+					AddonResponseModel[] _userAddons = _player.Addons;
+
+					int parsed_id;
+					if (_userAddons != null){
+						if(Int32.TryParse(_model.id, out parsed_id)){
+							for (int j = 0; j < _userAddons.Length; j++) {
+								if (_userAddons[j].id_addon_type == item_id) {
+									qtde = _userAddons[j].quantity;
+									break;
+								}
+							}
+						}
+					}
+				}
+
+				_imagePreview.SetData (item_id, _model.name, MultiLangText.Translate ("remaining_games") + ": " + qtde, img_id);
+				break;
+			case GameItemType.Equipment:
+				// Equipment is previewed on the player's goalkeeper; id_type is shifted down by
+				// one for the previewer.
+				KeeperModel keeper = Core.main.gameData.GetKeeperById (_player.KeeperId);
+
+				int global_eq_id;
+				Int32.TryParse(_model.id, out global_eq_id);
+				AddonModel actual_eq = Core.main.gameData.GetEquipmentById (global_eq_id);
+
+				(_imagePreview as KeeperPreviewer).SetData (keeper.id, keeper.id_type - 1, _model.name, MultiLangText.Translate ("actual") + ": " + (actual_eq != null ? actual_eq.name : string.Empty), item_id);
+				break;
+			case GameItemType.Shoe:
+				int qtdeS = 0;
+				if (item.IsHighlight) {
+					ShoeResponseModel[] _userShoes = _player.Shoes;
+
+					if (_userShoes != null) {
+						if(Int32.TryParse(_model.id, out item_id)){
+							for (int j = 0; j < _userShoes.Length; j++) {
+								if (_userShoes[j].id == item_id) {
+									qtdeS = _userShoes[j].quantity;
+									break;
+								}
+							}
+						}
+					}
+				}
+				_imagePreview.SetData (item_id, _model.name, MultiLangText.Translate ("remaining_games") + ": " + qtdeS, img_id);
+				break;
+			default:
+				break;
+			}
+		}
+
+		protected void LoadList ()
+		{
+			// The old list is destroyed first so rebuilding on each data update does not duplicate
+			// rows.
+			list.DestroyCurrentList ();
+			Log.doLog ("loadlist: " + type);
+			switch (type) {
+			case GameItemType.Addon:				
+				list.CreateList (_addons);
+				break;
+			case GameItemType.Equipment:
+				list.CreateList (_equipment);
+				KeeperModel keeper = Core.main.gameData.GetKeeperById (_player.KeeperId);
+
+				int b_global_eq_id;
+				// A player with no equipment is shown with equipment id 1, and "1" is passed when
+				// that lookup fails.
+				bool useDefault = _player.Equipments == null || _player.Equipments.Length == 0;
+				if(useDefault){
+					b_global_eq_id = 1;
+				}else{
+					b_global_eq_id = _player.Equipments[0].id;
+				}
+
+				AddonModel actual_eq = Core.main.gameData.GetEquipmentById (b_global_eq_id);
+
+				(_imagePreview as KeeperPreviewer).SetData (keeper.id, keeper.id_type - 1, actual_eq != null ? actual_eq.name : string.Empty, MultiLangText.Translate ("actual") + ": " + (actual_eq != null ? actual_eq.name : string.Empty), actual_eq != null ? actual_eq.id : "1");
+				break;
+			case GameItemType.Shoe:
+				list.CreateList (_shoes);
+				break;
+			default:
+				break;
+			}
+		}
+
+		public void OnBuyClick ()
+		{
+			switch (type) {
+			case GameItemType.Addon:
+				// Assumes an item is selected; the buy button is enabled on every Show regardless.
+				_api.addon.BuyAddon ((list.selectedItem as AddonModel).id, OnBuyAddonCallback);
+				break;
+			case GameItemType.Shoe:
+				_api.addon.BuyAddonShoes ((list.selectedItem as AddonModel).id, OnBuyShoesCallback);
+				break;
+			case GameItemType.Equipment:
+				_api.addon.BuyAddonEquipment ((list.selectedItem as AddonModel).id, OnBuyEquipmentCallback);
+				break;
+			default:
+				break;
+			}
+		}
+
+		void OnBuyAddonCallback (BuyAddonResponseVO response)
+		{
+			if (response.sucess) {
+				AudioManager.PlaySound ("buy");
+				Core.notify.Show (NotifyType.Info, MultiLangText.Translate ("purchase"), MultiLangText.Translate ("purchase_success"));
+				// The purchase response carries the new inventory and credit total, so local state
+				// updates without a refetch.
+				_player.GetUserAddons_callback (response.rawAddonData);				
+				Core.main.player.UpdateLocalCredits (response.data.credits);
+			} else {
+				Core.notify.Show (NotifyType.Info, MultiLangText.Translate ("purchase"), MultiLangText.Translate ("purchase_failed"));
+			}
+		}
+
+		void OnBuyShoesCallback (BuyAddonResponseVO response)
+		{
+			if (response.sucess) {
+				AudioManager.PlaySound ("buy");
+				Core.notify.Show (NotifyType.Info, MultiLangText.Translate ("purchase"), MultiLangText.Translate ("purchase_success"));
+				_player.GetUserAddons_callback (response.rawShoeData);				
+				Core.main.player.UpdateLocalCredits (response.data.credits);
+			} else {
+				Core.notify.Show (NotifyType.Info, MultiLangText.Translate ("purchase"), MultiLangText.Translate ("purchase_failed"));
+			}
+		}
+
+		void OnBuyEquipmentCallback (BuyAddonResponseVO response)
+		{
+			if (response.sucess) {
+				AudioManager.PlaySound ("buy");
+				Core.notify.Show (NotifyType.Info, MultiLangText.Translate ("purchase"), MultiLangText.Translate ("purchase_success"));
+				_player.GetUserAddons_callback (response.rawEquipmentData);				
+				Core.main.player.UpdateLocalCredits (response.data.credits);
+			} else {
+				Core.notify.Show (NotifyType.Info, MultiLangText.Translate ("purchase"), MultiLangText.Translate ("purchase_failed"));
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace AldeTra {
+	/// <summary>
+	/// Inner payload carrying the player's credit balance.
+	/// </summary>
+	[Serializable]
+	public class CreditsResponseVO {
+		public int credits;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using AldeTra.Interfaces;
+
+namespace AldeTra {
+	/// <summary>
+	/// Main-view screen with no behaviour beyond ScreenMainView.
+	/// </summary>
+	public class ManageMenu : ScreenMainView, IScreenView {
+		
+	}
+}

@@ -1,0 +1,55 @@
+using AldeTra.Interfaces;
+using UnityEngine;
+
+namespace AldeTra
+{
+    public class SubScreenView : MonoBehaviour, IScreenView
+    {
+        public string TitleKey;
+        public GameObject BottomBar;
+
+		// INTERNAL
+		protected bool _isInitalized = false;
+		protected TransitionBase[] _trans = null;
+
+        public virtual ScreenTypes GetScreenType()
+        {
+            // Subclasses override this; the base reports Home.
+            return ScreenTypes.Home;
+        }
+        
+        public virtual void Hide()
+        {
+            gameObject.SetActive(false);
+        }
+
+        public virtual void Show()
+        {
+            if(!_isInitalized) Init();
+
+            gameObject.SetActive(true);
+
+            for (int i=0; i< _trans.Length; i++)
+            {
+                _trans[i].Play();
+            }
+        }
+
+        protected virtual void Init()
+        {
+            _isInitalized = true;
+            // Includes inactive children, since the screen may still be hidden here; cached once,
+            // so transitions added later are never played.
+            _trans = GetComponentsInChildren<TransitionBase>(true);
+        }
+
+        public bool IsShown
+        {
+            get {
+                return gameObject.activeSelf;
+            }
+        }
+
+		
+    }
+}

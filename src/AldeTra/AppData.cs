@@ -2,7 +2,6 @@ namespace AldeTra {
 
     using UnityEngine;
     using System;
-    using DG.Tweening;
 
     public class AppData {
 

@@ -3,7 +3,6 @@ namespace AldeTra
     using System;
     using System.Collections.Generic;
     using System.Globalization;
-    using SadEngine.Common;
     using UnityEngine;
     using UnityEngine.Events;
     using UnityEngine.UI;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using SimpleJSON;
 
 namespace AldeTra
 {
@@ -384,7 +383,7 @@ namespace AldeTra
 			{
 				for (int i = 0, il = _usedAutoAddons.Count; i < il; i++)
 				{
-					AddonsGameHelper.PlayAddonSound(_usedAutoAddons[i].type);
+					AddonsGameHelper.PlayAddonSound(_usedAutoAddons[i].type, false);
 				}
 			}
 

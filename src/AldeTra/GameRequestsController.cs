@@ -5,8 +5,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 using UnityEngine.Purchasing;
-using FacebookAccess.UserData;
-using FacebookAccess.Login;
 
 namespace AldeTra
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using UnityEngine.Purchasing;
-using FacebookAccess.UserData;
-using FacebookAccess.Login;
 
 namespace AldeTra
 {

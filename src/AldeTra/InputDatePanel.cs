@@ -1,7 +1,6 @@
 namespace AldeTra
 {
     using System;
-    using SadEngine.Common;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System;
-using SadEngine.Common;
 using UnityEngine.UI;
 
 namespace AldeTra

@@ -2,7 +2,6 @@ namespace AldeTra
 {
     using System.Text;
     using System;
-    using SadEngine.Common;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-using Moss;
-using Moss.Events;
 
 namespace AldeTra {
 /// <summary>

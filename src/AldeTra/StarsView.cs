@@ -1,5 +1,4 @@
 using AldeTra;
-using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 

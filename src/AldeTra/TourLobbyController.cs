@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using MossPQ;
+using static AldeTra.MossPQ;
 using UnityEngine.SceneManagement;
 
 namespace AldeTra

@@ -1,5 +1,5 @@
 using AldeTra.Interfaces;
-using MossPQ;
+using static AldeTra.MossPQ;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,7 @@ using AldeTra;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using MossPQ;
+using static AldeTra.MossPQ;
 using UnityEngine.SceneManagement;
 
 namespace AldeTra

@@ -38,6 +38,11 @@ namespace AldeTra
 			}
 		}
 
+		public static LTDescr SlideY(this Transform tf, float endY, float time, float delay)
+		{
+			return LeanTween.value(tf.gameObject, tf.position.y, endY, time).setDelay(delay).setOnUpdate((float y) => tf.SetY(y));
+		}
+
 		static void ToggleEnabled(Transform target, bool value)
 		{
 			target.gameObject.SetActive (value);

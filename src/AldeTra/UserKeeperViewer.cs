@@ -1,6 +1,5 @@
 namespace AldeTra
 {
-    using SadEngine.Common;
     using UnityEngine;
 
     [RequireComponent(typeof(GKAction))]

@@ -1,0 +1,75 @@
+// Test helper: the server stand-in on a loopback port of its own, the engine stand-in reset, settings
+// pointed at that port through PlayerPrefs "Settings" (which Core prefers), the player's scene table,
+// and a frame loop that runs until a condition holds.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using AldeTra;
+using ServerStandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public class GameHarness : IDisposable
+    {
+        public readonly int Port = FreePort();
+        public StandInServer Server;
+
+        public GameHarness(bool startServer = true, string settingsEdit = null)
+        {
+            EngineLoop.Reset();
+            string dir = AppContext.BaseDirectory;
+            Application.dataPath = dir;
+            Application.streamingAssetsPath = Path.Combine(dir, "StreamingAssets");
+            Application.persistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
+            string settings = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "settings.json")).Replace("8090", Port.ToString());
+            PlayerPrefs.SetString("Settings", settingsEdit == null ? settings : settings.Replace("\"appVersion\": 1", settingsEdit));
+            if (startServer) { Server = new StandInServer(Port); Server.Start(); }
+            Scenes.Register();
+        }
+
+        public static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        /// <summary>Runs frames of 0.1 s of game time until the condition holds; fails after 20 s of real time.</summary>
+        public void RunUntil(Func<bool> condition, string what, double seconds = 20)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out waiting for " + what);
+                EngineLoop.Frame(0.1f);
+                Thread.Sleep(2);
+            }
+        }
+
+        public void Boot(string scene = "Intro")
+        {
+            SceneManager.LoadScene("CoreSetup");
+            RunUntil(() => SceneManager.GetActiveScene().name == scene, "scene " + scene);
+            EngineLoop.Frame(0.1f);
+        }
+
+        public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Server?.Dispose();
+        }
+    }
+}

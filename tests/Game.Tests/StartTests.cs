@@ -1,0 +1,30 @@
+using AldeTra;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void LaunchLoadsDataConnectsAndShowsTheLoginScreen()
+        {
+            using var game = new GameHarness();
+            game.Boot();
+            Assert.True(Core.IsSet);
+            Assert.True(Core.main.moss.IsConnected);
+            Assert.NotEmpty(Core.main.gameData.goalkeeper);
+            Assert.True(GameHarness.Find<LoginController>().isActiveAndEnabled);
+        }
+
+        [Fact]
+        public void ServerDownShowsTheMaintenancePanel()
+        {
+            using var game = new GameHarness(startServer: false);
+            SceneManager.LoadScene("CoreSetup");
+            game.RunUntil(() => Core.Instance && Core.Instance.maintenancePanel.activeSelf, "maintenance panel");
+            Assert.Equal("CoreSetup", SceneManager.GetActiveScene().name);
+        }
+    }
+}

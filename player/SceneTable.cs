@@ -9,7 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
@@ -334,7 +334,21 @@ public static class Scenes
         nav.HomeButton = Btn("HomeButton", nav.transform, "Home", home.BackHome);
 
         HomeScreen<MainMenu>("MainMenu", home.transform, ScreenTypes.Home, "home", header, bottom);
+        HomeClub(home, canvas, header, bottom);
+        HomeStore(home, canvas, header, bottom);
+        HomeCommunity(home, canvas, header, bottom);
+        HomeInfo(home, canvas, header, bottom);
+        HomeTournaments(home, canvas, header, bottom);
+        HomeTraining(home, canvas, header, bottom);
     }
+
+    // Each Home area's screens are built in a file of its own (SceneTable.<Area>.cs).
+    static partial void HomeClub(HomeController home, Transform canvas, GameObject header, GameObject bottom);
+    static partial void HomeStore(HomeController home, Transform canvas, GameObject header, GameObject bottom);
+    static partial void HomeCommunity(HomeController home, Transform canvas, GameObject header, GameObject bottom);
+    static partial void HomeInfo(HomeController home, Transform canvas, GameObject header, GameObject bottom);
+    static partial void HomeTournaments(HomeController home, Transform canvas, GameObject header, GameObject bottom);
+    static partial void HomeTraining(HomeController home, Transform canvas, GameObject header, GameObject bottom);
 
     /// <summary>A Home screen: HomeController finds every ScreenViewBase under it, inactive too.</summary>
     public static T HomeScreen<T>(string name, Transform home, ScreenTypes type, string titleKey, GameObject header, GameObject bottom) where T : ScreenViewBase
@@ -346,22 +360,4 @@ public static class Scenes
         s.bottomMenu = bottom;
         return s;
     }
-
-    static void Lobby() => Add<LobbyController>("Lobby", SceneCanvas(), typeof(EnableAllButtons));
-
-    static void Game()
-    {
-        var canvas = SceneCanvas();
-        Add<GameView>("GameView", canvas);
-        Add<GameController>("GameController", canvas);
-    }
-
-    static void Train()
-    {
-        var canvas = SceneCanvas();
-        Add<TrainView>("TrainView", canvas);
-        Add<TrainController>("TrainController", canvas);
-    }
-
-    static void TourLobby() => Add<TourLobbyController>("TourLobby", SceneCanvas(), typeof(EnableAllButtons));
 }

@@ -162,6 +162,7 @@ namespace AldeTra
 
             if (_webSocket != null)
             {
+                ShutdownEvents();
                 _webSocket.Close();
                 _webSocket = null;
             }

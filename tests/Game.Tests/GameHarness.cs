@@ -64,6 +64,18 @@ namespace Game.Tests
             EngineLoop.Frame(0.1f);
         }
 
+        /// <summary>Boots, then logs in through the login screen's own fields and button method.</summary>
+        public void LoginAs(string user, string password, string scene = "Home")
+        {
+            Boot();
+            var login = Find<LoginController>();
+            login.username.text = user;
+            login.password.text = password;
+            login.DoLogin();
+            RunUntil(() => SceneManager.GetActiveScene().name == scene, "scene " + scene);
+            EngineLoop.Frame(0.1f);
+        }
+
         public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
         public void Dispose()

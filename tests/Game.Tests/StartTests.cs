@@ -26,5 +26,14 @@ namespace Game.Tests
             game.RunUntil(() => Core.Instance && Core.Instance.maintenancePanel.activeSelf, "maintenance panel");
             Assert.Equal("CoreSetup", SceneManager.GetActiveScene().name);
         }
+    
+        [Fact]
+        public void LoginWithASeededUserLoadsHomeWithTheClub()
+        {
+            using var game = new GameHarness();
+            game.LoginAs("alice", "alice123");
+            Assert.True(Core.main.player.IsLoggedIn);
+            Assert.Equal("Alice United", Core.main.player.ClubName);
+        }
     }
 }

@@ -23,17 +23,28 @@ namespace Game.Tests
         public readonly int Port = FreePort();
         public StandInServer Server;
 
+        readonly string _settingsEdit;
+
         public GameHarness(bool startServer = true, string settingsEdit = null)
+        {
+            _settingsEdit = settingsEdit;
+            Relaunch();
+            if (startServer) { Server = new StandInServer(Port); Server.Start(); }
+            Scenes.Register();
+        }
+
+        /// <summary>A new start of the app against the same server, as another player's device
+        /// (fresh PlayerPrefs) or, with keepPrefs, as the same device started again.</summary>
+        public void Relaunch(bool keepPrefs = false)
         {
             EngineLoop.Reset();
             string dir = AppContext.BaseDirectory;
             Application.dataPath = dir;
             Application.streamingAssetsPath = Path.Combine(dir, "StreamingAssets");
+            if (keepPrefs) return;
             Application.persistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
             string settings = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "settings.json")).Replace("8090", Port.ToString());
-            PlayerPrefs.SetString("Settings", settingsEdit == null ? settings : settings.Replace("\"appVersion\": 1", settingsEdit));
-            if (startServer) { Server = new StandInServer(Port); Server.Start(); }
-            Scenes.Register();
+            PlayerPrefs.SetString("Settings", _settingsEdit == null ? settings : settings.Replace("\"appVersion\": 1", _settingsEdit));
         }
 
         public static int FreePort()

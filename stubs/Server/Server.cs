@@ -46,6 +46,8 @@ namespace ServerStandIn
             AddStore();
             AddCommunity();
             AddInfo();
+            AddMatch();
+            AddTraining();
         }
 
         public static void Log(string text) { Console.WriteLine("[server] " + text); }
@@ -161,6 +163,7 @@ namespace ServerStandIn
 
         void Unbind(Session s)
         {
+            LeavePlay(s);
             MoveTo(s, "");
             s.Account = null;
             s.Data = new JObject();

@@ -60,6 +60,7 @@ namespace ServerStandIn
             foreach (Account a in Accounts) SetPassword(a, a.password);
             LoadCommunity(seed);
             LoadInfo(seed);
+            LoadPlay(seed);
         }
 
         public static State Load(string path)

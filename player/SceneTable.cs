@@ -184,6 +184,34 @@ public static partial class Scenes
         notify.popUpBuy = PopupPrefab<PopUpBuy>("PopUpBuy", prefabs, NotifyType.BuyIncentivePopup, "Buy", "Cancel");
         notify.popUpError = PopupPrefab<PopUpError>("PopUpError", prefabs, NotifyType.Error, null);
         notify.profilePopup = PopupPrefab<PlayerProfilePopup>("ProfilePopup", prefabs, NotifyType.ProfilePopup, "OK");
+        AppInfoPanel();
+    }
+
+    /// <summary>The kiosk framework's app info with its socket settings and quit (J05). It is a root of
+    /// its own, so it lives only while CoreSetup does (the start, or the maintenance screen); nothing
+    /// in the code opens it, so its Init and Show(true) are called as inspector-wired buttons would.</summary>
+    static void AppInfoPanel()
+    {
+        var info = Add<AppInfo>("AppInfo", MakeCanvas("SystemUI"));
+        var t = info.transform;
+        info.UsesConfigPanel = true;
+        info.Title = Label("Title", t, "");
+        info.SubTitle = Label("SubTitle", t, "");
+        var buttons = Hidden(Obj("Buttons", t).transform);
+        info.ButtonsPanel = (RectTransform)buttons;
+        info.SettingsButton = Btn("SettingsButton", buttons, "Settings");
+        info.ShutDownButton = Btn("ShutDownButton", buttons, "Quit");
+        info.CloseButton = Btn("CloseButton", buttons, "Close");
+        var configs = Hidden(Add<ConfigsPanel>("ConfigsPanel", t));
+        info.ConfigsPanel = (RectTransform)configs.transform;
+        // The keys SettingInput shows; of these only KeepAliveTime is also taken back by SetData.
+        foreach (string key in new[] { "ServerIp", "Port", "KeepAliveTime" })
+        {
+            var input = Add<SettingInput>(key, configs.transform, typeof(Image), typeof(InputField));
+            input.Group = SettingsGroup.Sockets;
+            input.Key = key;
+        }
+        configs.SaveButton = Btn("SaveButton", configs.transform, "Save");
     }
 
     static TutorialPopup Tutorial(Transform parent)
@@ -325,6 +353,8 @@ public static partial class Scenes
         var header = Panel("Header", canvas);
         Translated("Title", header.transform, "home", typeof(ScreenTitle));
         var bottom = Panel("BottomMenu", canvas);
+        foreach (string lang in new[] { "en", "pt" })
+            Btn("Language_" + lang, header.transform, lang.ToUpper()).gameObject.AddComponent<LanguageButton>().language = lang;
 
         var home = Add<HomeController>("Home", canvas, typeof(NavigationHistoryController));
         var history = home.GetComponent<NavigationHistoryController>();

@@ -14,8 +14,8 @@ namespace AldeTra
     {
         public Transform ListItem;
         public Transform ListHolder;
-        public Color[] StripeColors = { new Color(1f, 1f, 1f, 1f), new Color(0.9f, 0.9f, 0.9f, 1f) };
-        public Color SelectedColor = new Color(1f, 0.85f, 0.4f, 1f);
+        static readonly Color[] StripeColors = { new Color(1f, 1f, 1f, 1f), new Color(0.9f, 0.9f, 0.9f, 1f) };
+        static readonly Color SelectedColor = new Color(1f, 0.85f, 0.4f, 1f);
         public Color TextHighlightColor = new Color(1f, 0.75f, 0f, 1f);
 
         [NonSerialized] public List<ListItem> items = new List<ListItem>();
@@ -61,7 +61,7 @@ namespace AldeTra
             GameObject go = Instantiate(ListItem.gameObject, Holder, false);
             go.SetActive(true);
             ListItem row = go.GetComponent<ListItem>();
-            row.SetData(data, StripeColors.Length > 0 ? StripeColors[items.Count % StripeColors.Length] : Color.white);
+            row.SetData(data, StripeColors[items.Count % StripeColors.Length]);
             go.AddComponent<RowClick>().Link(this);
             items.Add(row);
             CreateListItemEvent.SafeInvoke(this, row);

@@ -1,15 +1,13 @@
 using System;
-using UnityEngine;
 
 namespace AldeTra
 {
     /// <summary>
-    /// One entry of colors.json: the color used for a kind of text.
+    /// One entry of colors.json (GameData.colors). No code reads an entry's fields, so the type
+    /// holds none.
     /// </summary>
     [Serializable]
     public class TextColorVO
     {
-        public TextColorType type;
-        public Color color;
     }
 }

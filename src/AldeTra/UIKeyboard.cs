@@ -5,11 +5,11 @@ namespace AldeTra
 {
     /// <summary>
     /// On-screen keyboard: every child Button is a key that sends its label text to the
-    /// KeyboardController. Key color and label font size and color can be changed at run time.
+    /// KeyboardController above it. Key color and label font size and color can be changed at run
+    /// time.
     /// </summary>
     public class UIKeyboard : MonoBehaviour
     {
-        public KeyboardController Controller;
         public int FontSize = 30;
         public Color FontColor = new Color(0f, 0f, 0f, 1f);
         public Color KeyColor = new Color(1f, 1f, 1f, 1f);
@@ -20,11 +20,11 @@ namespace AldeTra
 
         void Start()
         {
-            if (!Controller) Controller = GetComponentInParent<KeyboardController>();
+            KeyboardController controller = GetComponentInParent<KeyboardController>();
             foreach (Button key in GetComponentsInChildren<Button>(true))
             {
                 Text label = key.GetComponentInChildren<Text>(true);
-                if (label) key.onClick.AddListener(() => Controller.ReceivedString(this, label.text));
+                if (label) key.onClick.AddListener(() => controller.ReceivedString(this, label.text));
             }
         }
 

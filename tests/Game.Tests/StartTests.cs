@@ -1,6 +1,8 @@
+using System.Linq;
 using AldeTra;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -34,6 +36,40 @@ namespace Game.Tests
             game.LoginAs("alice", "alice123");
             Assert.True(Core.main.player.IsLoggedIn);
             Assert.Equal("Alice United", Core.main.player.ClubName);
+        }
+
+        [Fact]
+        public void ClientBelowTheServersVersionShowsTheVersionError()
+        {
+            using var game = new GameHarness(settingsEdit: "\"appVersion\": 0");
+            game.Boot();
+            var login = GameHarness.Find<LoginController>();
+            game.RunUntil(() => login.versionErrorPanel.activeSelf, "version error panel");
+        }
+
+        /// <summary>J05: the settings panel saves the socket settings to PlayerPrefs "Settings",
+        /// which the next start prefers to the file.</summary>
+        [Fact]
+        public void SettingsPanelSavesSettingsThatTheNextStartPrefers()
+        {
+            using var game = new GameHarness();
+            CoreSettings before = Core.settings;
+            SceneManager.LoadScene("CoreSetup");
+            game.RunUntil(() => Core.settings != before, "settings loaded");
+            var info = GameHarness.Find<AppInfo>();
+            info.Init();
+            info.Show(true);
+            info.SettingsButton.onClick.Invoke();
+            var keepAlive = info.ConfigsPanel.GetComponentsInChildren<SettingInput>().Single(i => i.Key == "KeepAliveTime").GetComponent<InputField>();
+            Assert.Equal("30", keepAlive.text);
+            keepAlive.text = "45";
+            info.ConfigsPanel.GetComponent<ConfigsPanel>().SaveButton.onClick.Invoke();
+            Assert.False(info.ConfigsPanel.gameObject.activeSelf);
+
+            game.Relaunch(keepPrefs: true);
+            game.Boot();
+            Assert.True(Core.Instance.PlayerPrefsSettings);
+            Assert.Equal(45, Core.settings.Sockets.KeepAliveTime);
         }
     }
 }

@@ -38,7 +38,7 @@ public static class Program
         Application.dataPath = dir;
         Application.streamingAssetsPath = Path.Combine(dir, "StreamingAssets");
         Application.persistentDataPath = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AldeTra", "player");
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "AldeTra", "player");
 
         Scenes.Register();
         SceneManager.LoadScene("CoreSetup");

@@ -122,7 +122,14 @@ public static class Program
 
     static IEnumerable<Transform> Tree(Transform t) => new[] { t }.Concat(Children(t).SelectMany(Tree));
 
-    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + NameOf(t);
+
+    /// <summary>Same-named siblings (list rows) are told apart as Row, Row#2, Row#3...</summary>
+    static string NameOf(Transform t)
+    {
+        int i = Children(t.parent).Where(c => c.name == t.name).ToList().IndexOf(t);
+        return i > 0 ? t.name + "#" + (i + 1) : t.name;
+    }
 
     /// <summary>The object at a full path like Canvas/Login/LoginPanel/LoginButton, else the first
     /// one whose path ends with the given one.</summary>

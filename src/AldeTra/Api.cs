@@ -28,7 +28,7 @@ namespace AldeTra
                 // A fresh model is handed to the callback even when the body is empty, so callers
                 // see default code and null msg in that case.
                 APIResponseModel result = new APIResponseModel();
-                Log.doLog("[API] RESPONSE : "+resp.DataAsText);
+                Log.doLog("[API] RESPONSE : "+(resp != null ? resp.DataAsText : null));
                 Core.main.loading.off();
                 switch (req.State)
                 {

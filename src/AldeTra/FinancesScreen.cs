@@ -179,9 +179,9 @@ namespace AldeTra {
 			_player = Core.main.player;
 			// The value texts are taken in hierarchy order, so UpdateTextValues' fixed indexes
 			// depend on the child order of each container.
-			_weekValues = weekValuesContainer.GetComponentsInChildren<Text>();
-			_seasonValues = seasonValuesContainer.GetComponentsInChildren<Text>();
-			_generalValues = generalValuesContainer.GetComponentsInChildren<Text>();
+			_weekValues = weekValuesContainer.GetComponentsInChildren<Text>(true);
+			_seasonValues = seasonValuesContainer.GetComponentsInChildren<Text>(true);
+			_generalValues = generalValuesContainer.GetComponentsInChildren<Text>(true);
 			_statsApi = Core.main.API.stats;
 			_folder = Core.settings.SponsorsFolder;
 			openButton.onClick.AddListener(GotoStateOpened);

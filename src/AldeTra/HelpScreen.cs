@@ -49,7 +49,7 @@ namespace AldeTra {
 			// cloned from it.
 			_template = GetComponentInChildren<Toggle>(true);
 			_leftContent = _template.transform.parent.gameObject;
-			_scrolls = GetComponentsInChildren<ScrollRect>();
+			_scrolls = GetComponentsInChildren<ScrollRect>(true);
 			
 			var mlItem = _template.GetComponentInChildren<MultiLangText>(true);
 			mlItem.key = string.Format(title_format, "1");

@@ -157,13 +157,11 @@ namespace AldeTra
         {
             switch (command)
             {
-                // The quit below uses the id of the stored tour, not of the incoming one, and
-                // throws if no tour is stored yet.
                 case TOUR_STARTING:
                     TourVO data = JsonUtility.FromJson<TourVO>(message);
                     if (!CanReceiveTourInvites())
                     {
-                        moss.TourQuit(tourModel.id_tour);
+                        moss.TourQuit(data.id_tour);
                         break;
                     }
                 

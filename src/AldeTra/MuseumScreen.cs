@@ -27,7 +27,7 @@ namespace AldeTra {
             base.Init();
 
             _api = Core.main.API.stats;
-            _list = GetComponentInChildren<GenericList>();
+            _list = GetComponentInChildren<GenericList>(true);
 
             var title = string.Format(formatTitles, MultiLangText.Translate("museum"), Core.main.player.ClubName );
             Title.text = title;

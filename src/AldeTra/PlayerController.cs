@@ -506,6 +506,7 @@ namespace AldeTra
 			if(response.sucess)
 			{
 				_model.SetData(JsonUtility.ToJson(response.data));
+				_model.UpdateDataById();
 				
 				OnUserDataUpdated.SafeInvoke(true);
 			}

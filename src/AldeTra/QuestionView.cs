@@ -99,12 +99,12 @@ namespace AldeTra
             {
                 Init();
             }
-            question.GetComponentInChildren<Text>().text = string.Empty;
+            question.GetComponentInChildren<Text>(true).text = string.Empty;
             question.SetAlpha(0);
             for (int i = 0; i < answers.Length; ++i)
             {
                 answers[i].GetComponent<MaskableGraphic>().SetAlpha(0);
-                answers[i].GetComponentInChildren<Text>().text = string.Empty;
+                answers[i].GetComponentInChildren<Text>(true).text = string.Empty;
                 answers[i].interactable = false;
             }
         }

@@ -34,7 +34,7 @@ namespace AldeTra {
 
         public override void Hide() {
             if (!_group)
-                _group = GetComponentInChildren<CanvasGroup>();
+                _group = GetComponentInChildren<CanvasGroup>(true);
 
             if (_transitionsIn == null || _transitionsIn.Length == 0) {
                 _transitionsIn = GetComponentsInChildren<TransitionIn>(true);

@@ -79,13 +79,13 @@ namespace AldeTra
 			
 			// Takes the second Text under each panel, so each panel needs at least two Text
 			// children, the first being the caption.
-			Text[] value = page1.transform.Find("ValuePanel").GetComponentsInChildren<Text>();
-			Text[] duration =  page1.transform.Find("DurationPanel").GetComponentsInChildren<Text>();
+			Text[] value = page1.transform.Find("ValuePanel").GetComponentsInChildren<Text>(true);
+			Text[] duration =  page1.transform.Find("DurationPanel").GetComponentsInChildren<Text>(true);
 			_value1 = value[1];
 			_duration1 = duration[1];
 			
-			value = page2.transform.Find("ValuePanel").GetComponentsInChildren<Text>();
-			duration =  page2.transform.Find("DurationPanel").GetComponentsInChildren<Text>();
+			value = page2.transform.Find("ValuePanel").GetComponentsInChildren<Text>(true);
+			duration =  page2.transform.Find("DurationPanel").GetComponentsInChildren<Text>(true);
 			_value2 = value[1];
 			_duration2 = duration[1];
         }

@@ -41,7 +41,7 @@ namespace AldeTra
 			_api = Core.main.API.stats;
 			_allButtons = GetComponent<EnableAllButtons>();
 			_player = Core.main.player;
-			_resultsListItems = GetComponentsInChildren<LastResultsListItem>();
+			_resultsListItems = GetComponentsInChildren<LastResultsListItem>(true);
 
 			base.Init ();
 		}

@@ -15,7 +15,7 @@ namespace AldeTra
         protected override void Init()
         {
             base.Init();
-            _pageIndicator = GetComponentInChildren<PageBallIndicator>();
+            _pageIndicator = GetComponentInChildren<PageBallIndicator>(true);
         }
 
         protected override void UpdateSprite(int newId, bool anim = false, int signal = -1)

@@ -29,19 +29,14 @@ namespace ServerStandIn
             _handlers["API_LAST_SEASON_SUMMARY"] = LastSeasonSummary;
         }
 
-        // First non-empty value among the keys (the VO field names MossPQ may use).
-        static string Str(JObject vo, params string[] keys)
+        static string Str(JObject vo, string key)
         {
-            foreach (string k in keys)
-            {
-                JValue v = vo[k] as JValue;
-                if (v != null && v.Value != null && v.ToString() != "") return v.ToString();
-            }
-            return "";
+            JValue v = vo[key] as JValue;
+            return v == null || v.Value == null ? "" : v.ToString();
         }
 
-        // method "normal" (username or e-mail + password or its MD5), "facebook" (id + token of the
-        // sign-in stand-in) or "guest" (a new guest account, kept for the session).
+        // The _connect credentials: method "normal" (username or e-mail + MD5 of the password),
+        // "facebook" (id + token of the sign-in stand-in) or "guest" (a new guest account).
         Account Authenticate(Session s, string method, string login, string pass)
         {
             if (method == "guest")
@@ -52,21 +47,16 @@ namespace ServerStandIn
             return found != null && State.PasswordMatches(found, pass) ? found : null;
         }
 
-        // Success: the LoginResponseVO. Failure: "_connect auth_error", the only refusal the client
-        // listens to (loginAuthError), sent as a push so no request callback gets a null payload.
+        // The LoginResponseVO of the account the socket's _connect logged in; with none, the only
+        // refusal the client listens to (loginAuthError), pushed so no callback gets a null payload.
         void Login(Session s, Msg m)
         {
-            JObject vo = m.Vo();
-            string method = Str(vo, "method");
-            string login = Str(vo, "username", "login", "email", "facebookID", "id");
-            Account a = login == "" && method != "guest" ? s.Account
-                : Authenticate(s, method, login, Str(vo, "password", "pass", "passHash", "facebookToken", "token"));
+            Account a = s.Account;
             if (a == null)
             {
                 Push(s, "_connect", s.UserString(), "auth_error");
                 return;
             }
-            Bind(s, a, s.Room);
             a.nlogins++;
             Log("login " + a.id + " (" + a.username + ")");
             Reply(s, m, Json(_state.LoginVO(a)));
@@ -75,8 +65,7 @@ namespace ServerStandIn
         void Register(Session s, Msg m)
         {
             JObject vo = m.Vo();
-            string user = Str(vo, "username", "name"), email = Str(vo, "email"), club = Str(vo, "club_name");
-            string pass = Str(vo, "password", "pass");
+            string user = Str(vo, "name"), email = Str(vo, "email"), club = Str(vo, "club_name"), pass = Str(vo, "password");
             int code = 0, country;
             if (email == "") code |= ERR_LOGIN_EMAIL_REQUIRED;
             else if (!EmailPat.IsMatch(email)) code |= ERR_LOGIN_EMAIL_INVALID;
@@ -100,7 +89,7 @@ namespace ServerStandIn
         // Known e-mail: code 0 (the stand-in sends no mail, it logs the request); unknown: bit 1.
         void ResetPassword(Session s, Msg m)
         {
-            string email = Str(m.Vo(), "email", "id");
+            string email = Str(m.Vo(), "id");
             Account a = _state.Accounts.FirstOrDefault(x => string.Equals(x.email, email, StringComparison.OrdinalIgnoreCase));
             if (a != null) Log("password reset requested for " + a.email);
             Reply(s, m, Json(new { code = email == "" ? ERR_LOGIN_EMAIL_REQUIRED : a == null ? ERR_LOGIN_EMAIL_INVALID : 0, data = "" }));

@@ -66,23 +66,17 @@ namespace ServerStandIn
         // Drops the user-slot ("&;") and list ("&!") delimiters from text that goes into a user string.
         static string Clean(string text) { return text.Replace("&;", "").Replace("&!", ""); }
 
-        // _connect args: id, room, status, login, pass, uLogin JSON ({method, id, token}). With no
-        // credentials the socket is accepted as it is (still logged in, or anonymous).
+        // _connect args: id, room, status, login, pass, uLogin JSON ({method, id, token}).
         void Connect(Session s, Msg m)
         {
-            JObject uLogin = new Msg { Args = new[] { m.Arg(5) } }.Vo();
-            string method = (string)uLogin["method"] ?? "";
-            string login = m.Arg(3) != "" ? m.Arg(3) : (string)uLogin["id"] ?? "";
-            string pass = m.Arg(4) != "" ? m.Arg(4) : (string)uLogin["token"] ?? "";
-            if (login == "" && method != "guest")
-            {
-                Reply(s, m, "ok");
-                return;
-            }
-            Account a = Authenticate(s, method, login, pass);
+            string method = (string)new Msg { Args = new[] { m.Arg(5) } }.Vo()["method"] ?? "";
+            Account a = Authenticate(s, method, m.Arg(3), m.Arg(4));
             if (a == null)
             {
+                // Refused: the socket stays open and anonymous (the login screen sends _setTimeOut on
+                // it next); "_connect ok" restores Moss.IsConnected, which a new login waits for.
                 Reply(s, m, "auth_error");
+                Push(s, "_connect", s.UserString(), "ok");
                 return;
             }
             Bind(s, a, m.Arg(1));

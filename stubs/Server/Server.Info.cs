@@ -59,7 +59,7 @@ namespace ServerStandIn
             {
                 code = 0,
                 data = _state.Accounts.SelectMany(a => a.seasons).Select(x => x.id_season).Where(x => x < _state.Season)
-                    .Distinct().OrderByDescending(x => x).Select(x => new { id = x.ToString() })
+                    .Distinct().OrderByDescending(x => x).Select(x => new { id = SeasonId(x) })
             }));
             _handlers["API_OVERALL_STATS"] = OnUser(Stats);
             _handlers["API_GET_HALL_OF_FAME"] = (s, m) => Reply(s, m, Json(HallOfFame(IntOf(m.Vo(), "id_table"))));
@@ -70,6 +70,17 @@ namespace ServerStandIn
             });
             _handlers["API_TEAM_NEWS"] = OnUser(TeamNews);
             _handlers["API_GET_HOME_NEWS"] = (s, m) => Reply(s, m, Json(HomeNews()));
+        }
+
+        // A season's id as the client names the current one (ServerTime.GetSeason): seasons are
+        // months, the current one is this month.
+        string SeasonId(int season) { return DateTime.Now.AddMonths(season - _state.Season).ToString("yyyy'/'MM"); }
+
+        int SeasonOf(string id)
+        {
+            DateTime d;
+            return DateTime.TryParseExact(id, "yyyy'/'MM", null, System.Globalization.DateTimeStyles.None, out d)
+                ? _state.Season - (DateTime.Now.Year - d.Year) * 12 - DateTime.Now.Month + d.Month : _state.Season;
         }
 
         // The current season's standing of an account: its league points, and its matches of this
@@ -87,11 +98,10 @@ namespace ServerStandIn
 
         // ChampionshipTableRequestVO {id_division, id_page, id_season}: the player's division (the
         // client always asks division 1), ten rows a page; page -1 is the page holding the player,
-        // an empty season the current one.
+        // an empty or unknown season the current one.
         object Table(Session s, Account a, JObject vo)
         {
-            int season, page = Str(vo, "id_page") == "" ? -1 : IntOf(vo, "id_page");
-            if (!int.TryParse(Str(vo, "id_season"), out season)) season = _state.Season;
+            int season = SeasonOf(Str(vo, "id_season")), page = Str(vo, "id_page") == "" ? -1 : IntOf(vo, "id_page");
             Season mine = a.seasons.FirstOrDefault(x => x.id_season == season);
             int division = mine != null ? mine.id_division : a.id_division;
             var rows = season == _state.Season
@@ -141,7 +151,7 @@ namespace ServerStandIn
                 {
                     division = a.id_division, played, matches_win = won, matches_lost = games.Count(r => r.Winner != 0 && r.Winner != a.id),
                     goals_scored = games.Sum(r => r.GoalsOf(a.id)), goals_conceded = games.Sum(r => r.GoalsOf(a.id) - r.Dif(a.id)),
-                    a.points, season = _state.Season.ToString(), win_percent = (played == 0 ? 0 : Math.Round(100.0 * won / played)) + "%",
+                    a.points, season = SeasonId(_state.Season), win_percent = (played == 0 ? 0 : Math.Round(100.0 * won / played)) + "%",
                     ranking = _state.Ranking(a), seasons_played = a.seasons.Count, seasons_won = a.seasons.Count(x => x.ranking == 1),
                     tours_played = a.tournaments_played, tours_won = a.tournaments_won,
                     big_win = GameResult(games.Where(r => r.Dif(a.id) > 0).OrderByDescending(r => r.Dif(a.id)).FirstOrDefault(), a.id),
@@ -204,7 +214,7 @@ namespace ServerStandIn
                     id_season = x.r.id_season, date = x.r.date
                 });
             var lines = matches.Concat(_state.News.Where(n => n.team && n.id_user == a.id)).OrderByDescending(n => n.date).Take(NEWS_ROWS);
-            return new { code = 0, data = lines.Select(n => new { n.id_activity_type, n.args, n.value, n.operation, id_season = n.id_season.ToString(), n.date }) };
+            return new { code = 0, data = lines.Select(n => new { n.id_activity_type, n.args, n.value, n.operation, id_season = SeasonId(n.id_season), n.date }) };
         }
     }
 }

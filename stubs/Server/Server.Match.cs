@@ -53,7 +53,7 @@ namespace ServerStandIn
         public readonly int[] Score = new int[2], Saves = new int[2];
         public bool Over, Aborted;
         public Result Result;                   // the booked result; null when aborted
-        public Action<Game> OnEnd;
+        public Action<Game> OnEnd, OnRound;      // OnRound: after each round's result
         internal readonly bool[] Ready = new bool[2], UsedUsable = new bool[2];
         internal readonly HashSet<int> Used = new HashSet<int>();
         internal Asked Asked;
@@ -362,6 +362,7 @@ namespace ServerStandIn
                 attack_side = g.AttackSide, defense_side = g.DefenseSide, level = g.Asked.Level
             });
             foreach (Session p in g.Players) Push(p, "ROUND_RESULT", p.UserString(), result);
+            g.OnRound?.Invoke(g);
             if (g.Round >= REGULAR_ROUNDS - 1 && g.Round % 2 == 1 && g.Score[0] != g.Score[1]) End(g, -1);
             else After(g, MatchClock.RoundPauseSeconds, () => NextRound(g));
         }

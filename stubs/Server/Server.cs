@@ -48,6 +48,7 @@ namespace ServerStandIn
             AddInfo();
             AddMatch();
             AddTraining();
+            AddTour();
         }
 
         public static void Log(string text) { Console.WriteLine("[server] " + text); }
@@ -71,6 +72,7 @@ namespace ServerStandIn
 
         public void CloseAll()
         {
+            _tourClock?.Dispose();
             lock (_lock) foreach (Session s in _sessions.ToList()) s.Abort();
         }
 
@@ -140,15 +142,15 @@ namespace ServerStandIn
         }
 
         // Logs the socket in as an account. A session already holding that account is told
-        // "doublelogin" and disconnected.
+        // "doublelogin" and its socket dropped (MainController.OnDoubleLogin awaits that error).
         void Bind(Session s, Account a, string room)
         {
             Session old = Online(a.id);
             if (old != null && old != s)
             {
                 Push(old, "_connect", old.UserString(), "doublelogin");
-                Push(old, "_disconnect", old.UserString(), "ok");
                 Unbind(old);
+                old.Abort();
             }
             if (s.Account != a)
             {

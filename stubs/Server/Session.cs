@@ -11,6 +11,7 @@ namespace ServerStandIn
     public class Session
     {
         readonly WebSocket _socket;
+        readonly Action _drop;                  // ends the connection under the socket
         readonly object _sendLock = new object();
 
         public Account Account;                 // null until a login binds one
@@ -18,7 +19,7 @@ namespace ServerStandIn
         public bool Available = true;
         public JObject Data = new JObject();    // PQMossUserVO: countryCode, clubName, division
 
-        public Session(WebSocket socket) { _socket = socket; }
+        public Session(WebSocket socket, Action drop = null) { _socket = socket; _drop = drop; }
 
         public string Id { get { return Account == null ? "0" : Account.id.ToString(); } }
 
@@ -48,6 +49,6 @@ namespace ServerStandIn
             }
         }
 
-        public void Abort() { _socket.Abort(); }
+        public void Abort() { _socket.Abort(); _drop?.Invoke(); }
     }
 }

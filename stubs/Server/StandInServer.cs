@@ -108,7 +108,7 @@ namespace ServerStandIn
         async Task RunSocket(HttpListenerContext ctx)
         {
             WebSocket ws = (await ctx.AcceptWebSocketAsync(null)).WebSocket;
-            Session session = new Session(ws);
+            Session session = new Session(ws, ctx.Response.Abort);
             _server.Open(session);
             byte[] buffer = new byte[16384];
             try

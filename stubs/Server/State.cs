@@ -61,6 +61,7 @@ namespace ServerStandIn
             LoadCommunity(seed);
             LoadInfo(seed);
             LoadPlay(seed);
+            LoadTours(seed);
         }
 
         public static State Load(string path)

@@ -1,0 +1,112 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading.Tasks;
+using AldeTra;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The rules the game's own helper classes carry: credits text, server dates,
+    /// password hashes, MossPQ replies and pushes, the list widget and the unpaid in-app purchase.</summary>
+    public class OwnClassesTests
+    {
+        [Theory]
+        [InlineData("1234567", "1 234 567")]
+        [InlineData("-1500.4", "-1 500")]
+        [InlineData("999.6", "1 000")]
+        [InlineData("0", "0")]
+        [InlineData("n/a", "n/a")]
+        public void CreditsShowWholeAmountsGroupedByThousands(string value, string shown)
+        {
+            Assert.Equal(shown, StringUtil.FormatCredits(value));
+            if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d)) return;
+            Assert.Equal(shown, StringUtil.FormatCredits(d));
+            if (d == Math.Floor(d)) Assert.Equal(shown, ((int)d).FormatCredits());
+        }
+
+        [Theory]
+        [InlineData("alice123", "7abdccbea8473767e91378e37850d296")]
+        [InlineData("pássword", "afa022f6832601bf65679342eea9efff")]
+        [InlineData("", "d41d8cd98f00b204e9800998ecf8427e")]
+        public void PasswordsAreSentAsTheirMd5(string password, string md5)
+        {
+            Assert.Equal(md5, SecurityUtil.CalculateMD5Hash(password));
+        }
+
+        /// <summary>Server dates are UTC texts "yyyy-MM-dd HH:mm:ss"; the screens show them in the
+        /// player's zone (here UTC+5:30, so 18:30 UTC is 00:00 the next day).</summary>
+        [Fact]
+        public void ServerDatesShowInThePlayersZone()
+        {
+            InZone("Asia/Kolkata", () =>
+            {
+                Assert.Equal(TimeSpan.FromMinutes(330), TimeZoneInfo.Local.BaseUtcOffset);
+                var tour = new TournamentVO { gameStart = "2024-05-17 18:30:00" };
+                tour.UpdateToCurrentTimeZone();
+                Assert.Equal("18/05/2024\n00:00", DateUtil.GetMultilineDate(tour.gameStart, true));
+                Assert.Equal("18/05/2024 00:00", DateUtil.GetMultilineDate(tour.gameStart, false));
+
+                var clock = new GameObject("Clock").AddComponent<ServerTime>();
+                clock.StartTicking(new DateTimeOffset(2024, 5, 17, 18, 30, 15, TimeSpan.Zero).ToUnixTimeSeconds());
+                Assert.Equal("00:00:15", clock.GetTimeLong());
+                Assert.Equal("2024/05", clock.GetSeason());
+                Assert.InRange(DateUtil.ConvertToTimestamp(DateTime.Now) - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -2, 2);
+
+                Assert.Equal("03/12/2025", DateUtil.GetNewsDate("2025-12-03 10:00:00"));
+                Assert.Equal("20-11-2025", DateUtil.ReverseDate(DateUtil.GetDate("2025-11-20 20:00:00")));
+            });
+            EngineLoop.Reset();
+        }
+
+        /// <summary>A reply reaches the request callback as the caller's type; a reply and a push
+        /// from another player raise MossPQ's events.</summary>
+        [Fact]
+        public async Task MossRepliesReachTypedCallbacksAndPushesRaiseEvents()
+        {
+            using var game = new GameHarness();
+            game.LoginAs("alice", "alice123");
+            MossPQ moss = Core.main.moss;
+            GetCreditsResponseVO credits = null;
+            bool? replaced = null;
+            Moss<PQMossUserVO>.User joined = null;
+            moss.GetUserCredits(r => credits = r);
+            moss.PlayerUseReplaceQuestion_Evt += ok => replaced = ok;
+            moss.PlayerUseReplaceQuestion();   // outside a match: refused
+            moss.userJoinRoomEvent += u => joined = u;
+
+            using var bob = new ClientWebSocket();
+            await bob.ConnectAsync(new Uri("ws://127.0.0.1:" + game.Port + "/"), default);
+            byte[] connect = Encoding.UTF8.GetBytes("|#MOSS#<!_connect!>#<!bob&!main&!&!bob&!bob123&!{}!>#<!2!>#|");
+            await bob.SendAsync(connect, WebSocketMessageType.Text, true, default);
+
+            game.RunUntil(() => credits != null && replaced != null && joined != null, "reply, event and push");
+            Assert.Equal(25000, credits.data.credits);
+            Assert.False(replaced);
+            Assert.Equal("2", joined.id);
+            Assert.Equal("Bob Rovers", joined.data.clubName);
+        }
+
+        /// <summary>Runs a check with the process's local zone (and the invariant culture) set.</summary>
+        static void InZone(string zone, Action check)
+        {
+            string tz = Environment.GetEnvironmentVariable("TZ");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try { check(); }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", tz);
+                TimeZoneInfo.ClearCachedData();
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+    }
+}

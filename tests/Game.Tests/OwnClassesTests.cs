@@ -1,19 +1,16 @@
 using System;
 using System.Globalization;
-using System.Linq;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading.Tasks;
 using AldeTra;
 using UnityEngine;
-using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>The rules the game's own helper classes carry: credits text, server dates,
-    /// password hashes, MossPQ replies and pushes, the list widget and the unpaid in-app purchase.</summary>
+    /// password hashes, MossPQ replies and pushes.</summary>
     public class OwnClassesTests
     {
         [Theory]

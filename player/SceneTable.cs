@@ -363,7 +363,7 @@ public static partial class Scenes
         nav.LogoutButton = Btn("LogoutButton", nav.transform, "Logout", history.Logout);
         nav.HomeButton = Btn("HomeButton", nav.transform, "Home", home.BackHome);
 
-        HomeScreen<MainMenu>("MainMenu", home.transform, ScreenTypes.Home, "home", header, bottom);
+        HomeScreen<MainMenu>("MainMenu", home.transform, ScreenTypes.Home, "home", header, bottom).subtitleKey = "club_subtitle";
         HomeClub(home, canvas, header, bottom);
         HomeStore(home, canvas, header, bottom);
         HomeCommunity(home, canvas, header, bottom);

@@ -71,5 +71,24 @@ namespace Game.Tests
             Assert.True(Core.Instance.PlayerPrefsSettings);
             Assert.Equal(45, Core.settings.Sockets.KeepAliveTime);
         }
+
+        /// <summary>The data batch counts its twelve files, failed ones too, and fires LoadedEvent
+        /// once, as a data load (not the settings load).</summary>
+        [Fact]
+        public void DataBatchFiresOnceWhenEveryFileIsCountedEvenFailedOnes()
+        {
+            using var game = new GameHarness(startServer: false);
+            var file = new FileManager(new GameObject("Loader").AddComponent<VersionText>());
+            var fired = new System.Collections.Generic.List<(bool, bool)>();
+            file.LoadedEvent += (ok, core) => fired.Add((ok, core));
+            file.Init("en");
+            game.RunUntil(() => fired.Count == 1, "settings");
+            file.LoadJsonFiles("xx", "http://127.0.0.1:" + game.Port + "/jsons/");
+            game.RunUntil(() => fired.Count == 2, "data batch");
+            for (int i = 0; i < 20; i++) EngineLoop.Frame(0.1f);
+            Assert.Equal(new[] { (true, true), (true, false) }, fired);
+            Assert.Equal("", file.Sentences());
+            Assert.NotEmpty(file.KeeperData());
+        }
     }
 }

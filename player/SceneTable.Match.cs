@@ -57,7 +57,7 @@ public static partial class Scenes
         Btn("CancelButton", t, "Forfeit", view.CancelGame);
 
         view.gameStartPopup = StartPopup(Add<GameStartPopup>("GameStartPopup", t, typeof(Image)));
-        var end = StartPopup(Add<GameEndPopup>("GameEndPopup", t, typeof(Image)));
+        var end = StartPopup(Add<GameEndPopup>("GameEndPopup", t, typeof(Image)), "game_end");
         var e = end.transform;
         end.score = Label("Score", e, "");
         end.statusText = Translated("Status", e, "game_canceled").GetComponent<Text>();
@@ -67,7 +67,8 @@ public static partial class Scenes
         end.homePage = Panel("HomePage", e);
         end.questionsPage = Panel("QuestionsPage", e);
         end.questionsList = RowList("Questions", end.questionsPage.transform, out QuestionListItem q);
-        end.questionsList.ListHolder = Add<TransitionIn>("Holder", end.questionsList.transform, typeof(Image)).transform;
+        end.questionsList.ListHolder.gameObject.AddComponent<Image>();
+        end.questionsList.ListHolder.gameObject.AddComponent<TransitionIn>();
         var qt = q.transform;
         (q.number, q.level, q.question) = (Label("Number", qt, ""), Label("Level", qt, ""), Label("Question", qt, ""));
         (q.answer, q.correct) = (Label("Answer", qt, ""), Label("Correct", qt, ""));
@@ -79,11 +80,11 @@ public static partial class Scenes
         Add<GameController>("GameController", canvas).view = view;
     }
 
-    /// <summary>The intro popup's fields (the end popup shows them too).</summary>
-    static T StartPopup<T>(T p) where T : GameStartPopup
+    /// <summary>The intro popup's fields (the end popup shows them too, under a fixed title).</summary>
+    static T StartPopup<T>(T p, string titleKey = null) where T : GameStartPopup
     {
         var t = p.transform;
-        p.title = Label("Title", t, "");
+        p.title = titleKey == null ? Label("Title", t, "") : Translated("Title", t, titleKey).GetComponent<Text>();
         (p.logo1, p.teamName1, p.team1Points) = (Add<Image>("Logo1", t), Label("Team1", t, ""), Label("Team1Points", t, ""));
         (p.logo2, p.teamName2, p.team2Points) = (Add<Image>("Logo2", t), Label("Team2", t, ""), Label("Team2Points", t, ""));
         p.spectators = Label("Spectators", t, "");

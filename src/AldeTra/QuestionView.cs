@@ -89,7 +89,7 @@ namespace AldeTra
             var texts = new string[] { data.ans0, data.ans1, data.ans2, data.ans3 };
             for (int i = 0; i < answers.Length; ++i)
             {
-                answers[i].GetComponentInChildren<Text>().text = texts[i];
+                answers[i].GetComponentInChildren<Text>(true).text = texts[i];
             }
         }
 

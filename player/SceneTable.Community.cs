@@ -1,7 +1,7 @@
 // The engine player's scene table, continued: the Home scene's profile and community screens
 // (ProfileScreen with its logo picker, CommunityScreen with inbox, friends, question form and the
-// message popup) and the unread-mail badge in the header. The list and tab blocks here are used by
-// SceneTable.Info.cs too.
+// message popup), the unread-mail badge in the header and the other player's profile popup. The list
+// and tab blocks here are used by other areas' tables too.
 using System;
 using AldeTra;
 using UnityEngine;
@@ -19,12 +19,15 @@ public static partial class Scenes
     }
 
     /// <summary>A GenericList whose rows are copies of an inactive T template (its Text and Image
-    /// fields are filled in by the engine stand-in as child objects).</summary>
+    /// fields are filled in by the engine stand-in as child objects). The template sits at the
+    /// root, out of the screen's EnableAllButtons, as a prefab asset would.</summary>
     static GenericList RowList<T>(string name, Transform parent, out T row) where T : Component
     {
         var list = Add<GenericList>(name, parent);
         list.ListHolder = Obj("Holder", list.transform, typeof(VerticalLayoutGroup)).transform;
-        row = Add<T>("Row", Prefabs(list.transform), typeof(Image), typeof(Button));
+        var root = parent;
+        while (root.parent != null) root = root.parent;
+        row = Add<T>(name + "Row", Prefabs(root), typeof(Image), typeof(Button));
         list.ListItem = row.transform;
         return list;
     }
@@ -50,6 +53,17 @@ public static partial class Scenes
     {
         Label(name + "Label", parent, caption);
         return Field(name, parent);
+    }
+
+    /// <summary>Another player's profile popup (J37): captioned friend and challenge buttons and
+    /// five stars; its texts and images are filled in by the engine stand-in.</summary>
+    static PlayerProfilePopup ProfilePopup(PlayerProfilePopup p)
+    {
+        p.addFriendButton = Btn("AddFriendButton", p.transform, "Add friend");
+        p.removeFriendButton = Btn("RemoveFriendButton", p.transform, "Remove friend");
+        p.challengeButton = Btn("ChallengeButton", p.transform, "Challenge");
+        p.stars = ClubStars(p.transform, 5);
+        return p;
     }
 
     static void BuildProfile(HomeController home, GameObject header, GameObject bottom)

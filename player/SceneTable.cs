@@ -183,7 +183,7 @@ public static partial class Scenes
         notify.popUpOkCancel = PopupPrefab<PopUpOkCancel>("PopUpOkCancel", prefabs, NotifyType.Warning, "OK", "Cancel");
         notify.popUpBuy = PopupPrefab<PopUpBuy>("PopUpBuy", prefabs, NotifyType.BuyIncentivePopup, "Buy", "Cancel");
         notify.popUpError = PopupPrefab<PopUpError>("PopUpError", prefabs, NotifyType.Error, null);
-        notify.profilePopup = PopupPrefab<PlayerProfilePopup>("ProfilePopup", prefabs, NotifyType.ProfilePopup, "OK");
+        notify.profilePopup = ProfilePopup(PopupPrefab<PlayerProfilePopup>("ProfilePopup", prefabs, NotifyType.ProfilePopup, "OK"));
         AppInfoPanel();
     }
 
@@ -218,7 +218,7 @@ public static partial class Scenes
     {
         var tut = Add<TutorialPopup>("TutorialPopup", parent, typeof(Image));
         var t = tut.transform;
-        tut.titleText = Label("Title", t, "");
+        tut.titleText = Label("Title", t, "Tutorial");
         tut.pageText = Label("PageText", t, "");
         tut.page1 = HelpPage("Page1", t);
         tut.page2 = HelpPage("Page2", t);
@@ -351,7 +351,7 @@ public static partial class Scenes
     {
         var canvas = SceneCanvas();
         var header = Panel("Header", canvas);
-        Translated("Title", header.transform, "home", typeof(ScreenTitle));
+        Translated("Title", header.transform, "home", typeof(ScreenTitle)).capitalize = true;
         var bottom = Panel("BottomMenu", canvas);
         foreach (string lang in new[] { "en", "pt" })
             Btn("Language_" + lang, header.transform, lang.ToUpper()).gameObject.AddComponent<LanguageButton>().language = lang;

@@ -227,6 +227,7 @@ namespace AldeTra
 			
 			_model.state = response.state;
 			_model.guest_user = response.guest_user;
+			_model.biography = response.biography;
 			
 			_model.keeper_price = response.keeper_price;
 			_model.id_keeper = response.id_keeper;

@@ -172,6 +172,7 @@ public class PlayerProfilePopup : PopUpOk {
         if (!IsShown) return;
 		if(response.code == 0) {
 			LoginResponseVO userVo = response.data;
+			_player.id_user = userVo.id;
 			_player.name = userVo.name;
 			_player.username = userVo.username;
 			_player.stadium_capacity = userVo.stadium_capacity;

@@ -1,5 +1,5 @@
 // Server stand-in (not the game's real server): profile and community actions (MossActions
-// PROFILE_UPDATE, LOGO_UPDATE, DELETE_ACCOUNT, GET_USER, USER_VS, FRIEND_*, MESSAGES_*,
+// PROFILE_UPDATE, LOGO_UPDATE, DELETE_ACCOUNT, GET_USER, USER_VS, FRIEND_*, MESSAGES_* but OUTBOX,
 // SUGGEST_QUESTION, REPORT_BUG). Requests are the JSON of a VO; replies the JSON of the VO the
 // client's callback reads ({code, data} with code 0 = success, -1 = not logged in or not found).
 using System;
@@ -17,7 +17,7 @@ namespace ServerStandIn
         public List<int> friends = new List<int>();
     }
 
-    // A message between two users (inbox of to_user, outbox of from_user).
+    // A message between two users, kept in the inbox of to_user.
     public class Mail
     {
         public int id, from_user, to_user;
@@ -102,8 +102,7 @@ namespace ServerStandIn
                 return Code(0);
             });
             _handlers["API_FRIEND_REMOVE"] = OnUser((s, a, vo) => Code(a.friends.Remove(IntOf(vo, "id_user")) ? 0 : -1));
-            _handlers["API_MESSAGES_INBOX"] = OnUser((s, a, vo) => Mailbox(a, x => x.to_user == a.id, x => x.from_user));
-            _handlers["API_MESSAGES_OUTBOX"] = OnUser((s, a, vo) => Mailbox(a, x => x.from_user == a.id, x => x.to_user));
+            _handlers["API_MESSAGES_INBOX"] = OnUser((s, a, vo) => Inbox(a));
             _handlers["API_MESSAGES_UNREAD"] = OnUser((s, a, vo) => Code(0, _state.Mails.Count(x => x.to_user == a.id && !x.read).ToString()));
             _handlers["API_MESSAGES_SEND"] = OnUser(SendMail);
             _handlers["API_MESSAGES_SET_READ"] = OnUser((s, a, vo) =>
@@ -137,20 +136,10 @@ namespace ServerStandIn
             return int.TryParse(Str(vo, key), out v) ? v : 0;
         }
 
-        string KeeperName(int id)
+        // OpponentVO: the friend list row, with the fields FriendsListItem and CommunityScreen read.
+        static object Opponent(Account a)
         {
-            return (string)_state.Catalog["goalkeeper"].FirstOrDefault(k => (int)k["id"] == id)?["name"] ?? "";
-        }
-
-        // OpponentVO: the friend list row.
-        object Opponent(Account a)
-        {
-            return new
-            {
-                id_user = a.id, a.name, a.club_name, id_logo = a.id_logo.ToString(), a.id_country, division = a.id_division.ToString(),
-                points = a.points.ToString(), a.biography, id_keeper = a.id_keeper.ToString(), keeper_name = KeeperName(a.id_keeper),
-                ranking = _state.Ranking(a).ToString()
-            };
+            return new { id_user = a.id, a.name, a.club_name, a.id_country, points = a.points.ToString() };
         }
 
         // UserProfileVO: name, password (MD5, or empty to keep), id_country, club_name, id_logo,
@@ -178,8 +167,7 @@ namespace ServerStandIn
             return Code(0);
         }
 
-        // GetUserResponseVO: the LoginResponseVO of another user without its private fields, plus
-        // the PlayerVO fields the profile popup shows (isfriend, best_ranking, tournaments_won).
+        // GetUserResponseVO: the LoginResponseVO of another user without its private fields.
         object GetUserRecord(Session s, Account me, JObject vo)
         {
             Account a = _state.Find(IntOf(vo, "id_user"));
@@ -187,23 +175,19 @@ namespace ServerStandIn
             JObject data = JObject.FromObject(_state.LoginVO(a));
             data.Remove("email");
             data.Remove("credits");
-            data["id_user"] = a.id;
-            data["isfriend"] = me.friends.Contains(a.id) ? 1 : 0;
-            data["best_ranking"] = a.seasons.Select(x => x.ranking).Append(_state.Ranking(a)).Min();
-            data["tournaments_won"] = a.tournaments_won;
             return new { code = 0, data };
         }
 
-        // MessageInboxResponseVO, newest first; club_name and username are the other user's.
-        object Mailbox(Account a, Func<Mail, bool> which, Func<Mail, int> other)
+        // MessageInboxResponseVO, newest first; club_name is the sender's.
+        object Inbox(Account a)
         {
             return new
             {
                 code = 0,
-                data = _state.Mails.Where(which).OrderByDescending(x => x.id).Select(x => new
+                data = _state.Mails.Where(x => x.to_user == a.id).OrderByDescending(x => x.id).Select(x => new
                 {
-                    id_message = x.id.ToString(), from_user = x.from_user.ToString(), to_user = x.to_user.ToString(), x.subject, x.message,
-                    read = x.read ? "1" : "0", x.date, club_name = _state.Find(other(x))?.club_name ?? "", username = _state.Find(other(x))?.username ?? ""
+                    id_message = x.id.ToString(), from_user = x.from_user.ToString(), x.subject, x.message,
+                    read = x.read ? "1" : "0", x.date, club_name = _state.Find(x.from_user)?.club_name ?? ""
                 })
             };
         }

@@ -7,11 +7,13 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using AldeTra;
 using ServerStandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -94,5 +96,54 @@ namespace Game.Tests
             EngineLoop.Reset();
             Server?.Dispose();
         }
+    }
+
+    /// <summary>Test helpers: open a Home screen, run frames, press buttons as a person would
+    /// (only usable ones), answer popups and read the server stand-in's state.</summary>
+    static class HomeUi
+    {
+        public static T Open<T>(this GameHarness game, ScreenTypes type) where T : Component
+        {
+            GameHarness.Find<HomeController>().NavigateTo(type);
+            game.Wait(1);
+            return GameHarness.Find<T>();
+        }
+
+        public static void Wait(this GameHarness game, double seconds)
+        {
+            for (double t = 0; t < seconds; t += 0.1) { EngineLoop.Frame(0.1f); System.Threading.Thread.Sleep(20); }
+        }
+
+        // Waits, as a person would, for the button to be usable (at least a frame: a popup wires
+        // its buttons in Start).
+        public static void Press(this GameHarness game, Button button)
+        {
+            EngineLoop.Frame(0.1f);
+            game.RunUntil(() => button.isActiveAndEnabled && button.interactable, button.name + " to be usable", 5);
+            button.onClick.Invoke();
+            game.Wait(1);
+        }
+
+        /// <summary>The newest open NotifyController popup of type T.</summary>
+        public static T Popup<T>() where T : PopUpOk => Core.notify.GetComponentsInChildren<T>().LastOrDefault();
+
+        /// <summary>The newest notice's text, once one is open.</summary>
+        public static string Notice(this GameHarness game)
+        {
+            game.RunUntil(() => Popup<PopUpOk>() != null, "a notice", 5);
+            return Popup<PopUpOk>().messageHolder.text;
+        }
+
+        public static void Ok(this GameHarness game)
+        {
+            game.Notice();
+            game.Press(Popup<PopUpOk>().okButton);
+        }
+
+        public static State State(this GameHarness game) =>
+            (State)typeof(StandInServer).GetField("_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server);
+
+        // Marked labels fade from red back to white over 8 s.
+        public static bool Marked(ErrorLabel label) => label.GetComponent<Text>().color.g < 0.5f;
     }
 }

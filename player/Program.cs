@@ -105,7 +105,7 @@ public static class Program
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return "";
             case "focus": EngineLoop.SetFocus(w[1] == "on"); return "";
             case "show": return Show();
-            case "click": return Click(Find(w[1]));
+            case "click": return Click(Find(line.Split(' ', 2)[1]));
             case "type": return TypeInto(Find(w[1]), line.Split(' ', 3).ElementAtOrDefault(2) ?? "");
             case "call": return Call(Find(w[1]), w[2], w[3], w.Skip(4).ToArray());
             default: return Usage;
@@ -210,7 +210,7 @@ public static class Program
         var toggle = go.GetComponent<Toggle>();
         if (toggle) parts.Add("toggle" + Off(toggle) + (toggle.isOn ? " [x]" : " [ ]") + Caption(go));
         var text = go.GetComponent<Text>();
-        if (text && !IsCaption(go.transform)) parts.Add("\"" + Escape(text.text) + "\"");
+        if (text && !IsCaption(go.transform)) parts.Add("\"" + Escape(text.text) + "\"" + Tint(text));
         return parts.Count == 0 ? null : string.Join(" ", parts);
     }
 
@@ -225,8 +225,15 @@ public static class Program
 
     static string Caption(GameObject go)
     {
-        var texts = Children(go.transform).Select(c => c.GetComponent<Text>()).Where(x => x).Select(x => Escape(x.text)).ToList();
-        return texts.Count > 0 ? " \"" + string.Join(" ", texts) + "\"" : "";
+        var texts = Children(go.transform).Select(c => c.GetComponent<Text>()).Where(x => x).ToList();
+        return texts.Count > 0 ? " \"" + string.Join(" ", texts.Select(x => Escape(x.text))) + "\"" + texts.Select(Tint).Max() : "";
+    }
+
+    /// <summary>A text that is not white (an error mark, a highlighted row) shows its colour.</summary>
+    static string Tint(Text t)
+    {
+        Color32 c = t.color;
+        return c.r == 255 && c.g == 255 && c.b == 255 ? "" : $" #{c.r:X2}{c.g:X2}{c.b:X2}";
     }
 
     static string Escape(string s) => (s ?? "").Replace("\n", "\\n");

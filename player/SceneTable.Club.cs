@@ -66,7 +66,7 @@ public static partial class Scenes
     {
         var help = Add<HelpPopup>(name, parent, typeof(Image));
         var t = help.transform;
-        help.titleText = Label("Title", t, "");
+        help.titleText = Label("Title", t, "Help");
         help.pageText = Label("PageText", t, "");
         help.page1 = HelpPage("Page1", t);
         help.page2 = HelpPage("Page2", t);

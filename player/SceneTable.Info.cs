@@ -110,7 +110,7 @@ public static partial class Scenes
     {
         var s = HomeScreen<MuseumScreen>("MuseumScreen", home.transform, ScreenTypes.Museum, "museum", header, bottom);
         s.Title = Label("Title", s.transform, "");
-        s.TrophiesNumber = Label("Trophies", s.transform, "");
+        s.TrophiesNumber = Label("Count", s.transform, "");
         RowList("Trophies", s.transform, out MuseumListItem _);
     }
 
@@ -119,7 +119,8 @@ public static partial class Scenes
     {
         var content = Obj(name, parent).GetComponent<RectTransform>();
         var list = RowList("List", content, out row);
-        list.ListHolder = Add<TransitionIn>("Holder", list.transform, typeof(Image)).transform;
+        list.ListHolder.gameObject.AddComponent<Image>();
+        list.ListHolder.gameObject.AddComponent<TransitionIn>();
         return content;
     }
 

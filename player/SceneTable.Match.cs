@@ -110,7 +110,7 @@ public static partial class Scenes
         var bar = Add<GameBar>("GameBar", parent);
         bar.image = Add<Image>("Bar", bar.transform).rectTransform;
         bar.image.sizeDelta = new Vector2(400, 20);
-        bar.BarText = Label("Text", bar.transform, "");
+        bar.BarText = bar.percentValueText = Label("Text", bar.transform, "");     // GameBar clears percentValueText
         return bar;
     }
 

@@ -12,8 +12,8 @@ public static partial class Scenes
         // scene and hides with the screen.
         var store = HomeScreen<StoreScreen>("StoreScreen", home.transform, ScreenTypes.Store, "store", null, bottom);
         var storeHeader = store.topHeader = Panel("StoreHeader", store.transform);
-        var title = Add<GroupScreenTitle>("Title", storeHeader.transform, typeof(Text), typeof(MultiLangText));
-        Translated("Subtitle", title.transform, "");
+        var title = Translated("Title", storeHeader.transform, "store", typeof(GroupScreenTitle)).GetComponent<GroupScreenTitle>();
+        Translated("Subtitle", title.transform, "bank");
         title.leftButton = Btn("LeftButton", title.transform, "<");
         title.rightButton = Btn("RightButton", title.transform, ">");
         title.OnLeftButton.AddListener(store.PrevPage);

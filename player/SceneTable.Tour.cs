@@ -121,7 +121,7 @@ public static partial class Scenes
         c.NumParticipants = new[] { 4, 8, 16, 32 };
         c.Participants = c.tournamentMaxParticipants = Add<Dropdown>("MaxPlayers", t, typeof(Image));
         c.PasswordLabel = ErrorText("PasswordLabel", t, "Password (optional)");
-        c.inputPass = Field("Password", t);
+        c.inputPass = c.tournamentPassword = Field("Password", t);
         c.PasswordLabel2 = ErrorText("PasswordLabel2", t, "Repeat password");
         c.inputPassConfirm = Field("PasswordConfirm", t);
         c.CreateButton = Btn("CreateButton", t, "Create", c.CreateTournament);
@@ -147,6 +147,7 @@ public static partial class Scenes
         var t = lobby.transform;
         lobby.title = Label("Title", t, "");
         lobby.statusText = Label("Status", t, "Waiting for the tournament to start");
+        lobby.debugText = Hidden(Label("Debug", t, ""));       // optional in the code; off, as in a release scene
         var bar = lobby.bar = Add<TourBar>("TourBar", t);
         bar.image = Add<Image>("Bar", bar.transform).rectTransform;
         bar.BarText = Label("Text", bar.transform, "");

@@ -12,6 +12,7 @@ public static partial class Scenes
         Stadium(canvas);
         var view = Add<TrainView>("TrainView", canvas);
         var t = view.transform;
+        view.Title = Translated("Title", t, "training").GetComponent<Text>();
         view.Team = Label("Team", t, "");
         view.Score = Label("Score", t, "");
         view.dots = Dots("Dots", t);

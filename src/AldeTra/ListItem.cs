@@ -72,7 +72,7 @@ public class ListItem : MonoBehaviour {
 
 	public virtual void SetData (object data, Color stripeColor){
 		if( _texts == null){
-			_texts = GetComponentsInChildren<Text>();
+			_texts = GetComponentsInChildren<Text>(true);
 		}
 		if(!_button){
 			_button = GetComponent<Button>();

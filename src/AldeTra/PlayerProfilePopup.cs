@@ -181,6 +181,7 @@ public class PlayerProfilePopup : PopUpOk {
 			_player.nsocios = userVo.nsocios;
 			_player.new_season_info = userVo.new_season_info;
 			_player.points = userVo.points;
+			_player.ranking = userVo.ranking;
 			_player.id_keeper = userVo.id_keeper;
 			_player.id_stadium = userVo.id_stadium;
 			_player.id_country = userVo.id_country;

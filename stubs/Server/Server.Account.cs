@@ -95,7 +95,8 @@ namespace ServerStandIn
             Reply(s, m, Json(new { code = email == "" ? ERR_LOGIN_EMAIL_REQUIRED : a == null ? ERR_LOGIN_EMAIL_INVALID : 0, data = "" }));
         }
 
-        // The last finished season of the user (SeasonSummaryVO); reading it clears new_season_info.
+        // The last finished season of the user (SeasonSummaryVO), named as Server.Info names seasons;
+        // reading it clears new_season_info.
         void LastSeasonSummary(Session s, Msg m)
         {
             Account a = s.Account;
@@ -111,7 +112,7 @@ namespace ServerStandIn
                 code = 0,
                 data = new
                 {
-                    id_user = a.id.ToString(), id_season = last.id_season.ToString(), id_division = last.id_division.ToString(),
+                    id_user = a.id.ToString(), id_season = SeasonId(last.id_season), id_division = last.id_division.ToString(),
                     id_country = a.id_country.ToString(), last.ranking, points = last.points.ToString(), a.club_name,
                     played = last.played.ToString(), matches_win = last.matches_win.ToString(), matches_lost = last.matches_lost.ToString(),
                     goals_scored = last.goals_scored.ToString(), goals_conceded = last.goals_conceded.ToString(),

@@ -36,6 +36,7 @@ namespace ServerStandIn
         public List<int> players = new List<int>();
         public List<Placing> placings = new List<Placing>();
         internal readonly List<int> Invited = new List<int>(), Entrants = new List<int>(), Out = new List<int>();
+        internal readonly HashSet<int> Back = new HashSet<int>();     // in the TourLobby (asked for the table) since their last match
         internal readonly List<TourGame> Games = new List<TourGame>();
         internal DateTime Due;
         internal Action Step;           // the next step of the run, due at Due
@@ -54,11 +55,11 @@ namespace ServerStandIn
         }
     }
 
-    // Seconds a starting tournament waits for its players to accept, and the pause before each round
-    // and before the prizes (so the players are back in the TourLobby from their matches).
+    // Seconds a starting tournament waits for its players to accept, the pause before each round and
+    // before the prizes, and how long a step waits beyond it for players still on a match's end screen.
     public static class TourClock
     {
-        public static double AcceptSeconds = 30, PauseSeconds = 8;
+        public static double AcceptSeconds = 30, PauseSeconds = 8, BackSeconds = 60;
     }
 
     partial class Server
@@ -73,8 +74,8 @@ namespace ServerStandIn
 
         void AddTour()
         {
-            _handlers["API_TOURNAMENT_LIST"] = OnUser((s, a, vo) => TourList(a, TOUR_FINISHED, false));
-            _handlers["API_PAST_TOURNAMENT_LIST"] = OnUser((s, a, vo) => TourList(a, TOUR_FINISHED, true));
+            _handlers["API_TOURNAMENT_LIST"] = OnUser((s, a, vo) => TourList(a, false));
+            _handlers["API_PAST_TOURNAMENT_LIST"] = OnUser((s, a, vo) => TourList(a, true));
             _handlers["API_REGISTERED_PLAYERS"] = OnUser(Registered);
             _handlers["API_STANDINGS_LIST"] = OnUser((s, a, vo) => TourOf(vo) == null ? Code(-1) : new { code = 0, data = Standings(TourOf(vo)) });
             _handlers["API_TOURNAMENT_ADD_PLAYER"] = OnUser(AddPlayer);
@@ -83,6 +84,7 @@ namespace ServerStandIn
             _handlers["TOUR_TABLE"] = (s, m) =>
             {
                 Tour t = TourOf(m.Vo());
+                if (t != null && s.Account != null) t.Back.Add(s.Account.id);
                 if (t != null) Reply(s, m, Json(new { id_tour = t.id_tournament, t.state, table = t.Games.Select(g => GameVO(t, g)) }));
             };
             _handlers["TOUR_QUIT"] = (s, m) =>
@@ -117,12 +119,12 @@ namespace ServerStandIn
         Account TourWinner(Tour t) { return _state.Find(t.placings.FirstOrDefault(p => p.pos == 1)?.id_user ?? 0); }
 
         // TournamentListResponseVO: the current (or past) tournaments by start, with the caller's credits.
-        object TourList(Account a, int finished, bool past)
+        object TourList(Account a, bool past)
         {
             return new
             {
                 code = 0, a.credits,
-                data = _state.Tours.Where(t => past ? t.state == finished : t.state < finished).OrderBy(t => t.Start).Select(t => new
+                data = _state.Tours.Where(t => past ? t.state == TOUR_FINISHED : t.state < TOUR_FINISHED).OrderBy(t => t.Start).Select(t => new
                 {
                     t.id_tournament, t.name, usersInTournament = t.players.Count, prizemoney1 = Prize(t, 1), prizemoney2 = Prize(t, 2), prizemoney3 = Prize(t, 3),
                     t.gameStart, t.buyIn, numOfPlayers = t.players.Count, t.minPlayers, t.maxPlayers, timestamp = new DateTimeOffset(t.Start).ToUnixTimeSeconds(),
@@ -158,7 +160,7 @@ namespace ServerStandIn
             foreach (Placing p in rows)
             {
                 Account a = _state.Find(p.id_user);
-                if (a != null) yield return new { a.id, id_user = a.id, a.club_name, a.name, a.id_country, a.id_division, a.points, code = _state.CountryCode(a.id_country), p.pos, p.prizemoney, p.finalRound, p.gf, p.ga };
+                if (a != null) yield return new { id_user = a.id, a.club_name, a.name, a.id_country, a.id_division, a.points, code = _state.CountryCode(a.id_country), p.pos, p.prizemoney, p.finalRound, p.gf, p.ga };
             }
         }
 
@@ -171,7 +173,7 @@ namespace ServerStandIn
             if (a.credits < t.buyIn) return Code(ERR_TOUR_NOT_ENOUGH_CREDITS);
             Book(a, ACT_TOUR_FEE, -t.buyIn, t.name);
             t.players.Add(a.id);
-            return new { code = 0, data = TourList(a, TOUR_FINISHED, false) };
+            return new { code = 0, data = TourList(a, false) };
         }
 
         object RemovePlayer(Session s, Account a, JObject vo)
@@ -179,7 +181,7 @@ namespace ServerStandIn
             Tour t = TourOf(vo);
             if (t == null || t.state != TOUR_OPEN || !t.players.Remove(a.id)) return Code(ERR_TOUR_ADD_PLAYER);
             Book(a, ACT_TOUR_REFUND, t.buyIn, t.name);
-            return new { code = 0, data = TourList(a, TOUR_FINISHED, false) };
+            return new { code = 0, data = TourList(a, false) };
         }
 
         // TournamentAddRequestVO {name, date (unix seconds), buyin, maxPlayers, password (MD5 or
@@ -203,19 +205,18 @@ namespace ServerStandIn
             Book(a, ACT_TOUR_FEE, -buyIn, name);
             t.players.Add(a.id);
             Log("tournament " + t.id_tournament + " created by " + a.id + " for " + t.gameStart);
-            return new { code = 0, data = TourList(a, TOUR_FINISHED, false) };
+            return new { code = 0, data = TourList(a, false) };
         }
 
         // ---- the live tournament -------------------------------------------------------------------
 
         // TourVO of the pushes.
-        static object TourVO(Tour t, int status)
+        object TourVO(Tour t, int status)
         {
-            int pot = t.buyIn * t.players.Count;
             return new
             {
-                id_tour = t.id_tournament, t.name, date = t.gameStart, prizemoney1 = (int)(pot * Shares[0]), prizemoney2 = (int)(pot * Shares[1]),
-                prizemoney3 = (int)(pot * Shares[2]), usersInTournament = t.players.Count, status
+                id_tour = t.id_tournament, t.name, date = t.gameStart, prizemoney1 = Prize(t, 1), prizemoney2 = Prize(t, 2), prizemoney3 = Prize(t, 3),
+                usersInTournament = t.players.Count, status
             };
         }
 
@@ -245,8 +246,9 @@ namespace ServerStandIn
             t.Step = step;
         }
 
-        // Starts the tournaments whose time has come and runs the steps that are due. A starting
-        // tournament begins early once every invited player has accepted or declined.
+        // Starts the tournaments whose time has come and runs the steps that are due once its players
+        // are in the TourLobby. A starting tournament begins early once every invited player has
+        // accepted or declined.
         void TourTick()
         {
             lock (_lock)
@@ -258,7 +260,7 @@ namespace ServerStandIn
                     {
                         if (t.state == TOUR_OPEN && t.Start <= now) Starting(t);
                         else if (t.state == TOUR_RUNNING && t.Entrants.Count == 0 && t.Step != null && t.Invited.All(id => t.Out.Contains(id) || Present(t, id) != null)) t.Due = now;
-                        if (t.Step != null && t.Due <= now)
+                        if (t.Step != null && t.Due <= now && (t.Due.AddSeconds(TourClock.BackSeconds) <= now || InTour(t).All(x => t.Back.Contains(x.Account.id))))
                         {
                             Action step = t.Step;
                             t.Step = null;
@@ -314,6 +316,7 @@ namespace ServerStandIn
             int size = 1;
             while (size < t.Entrants.Count) size *= 2;
             int games = r == 0 ? size / 2 : prev.Count / 2, full = size / 2 - (size - t.Entrants.Count), next = 0;
+            var play = new List<TourGame>();
             for (int k = 0; k < games; k++)
             {
                 TourGame g = new TourGame { Round = r, Index = k };
@@ -334,11 +337,12 @@ namespace ServerStandIn
                     if (g.Winner != 0) g.Score[only] = 3;
                     continue;
                 }
-                Game m = StartMatch(Present(t, g.Users[0]), Present(t, g.Users[1]), "tour", x => GameOver(t, g, x), t.id_tournament, t.name);
-                m.OnRound = x => Scored(t, g, x);
+                play.Add(g);
             }
             Log("tournament " + t.id_tournament + " round " + r);
             TourPush(t, "TOUR_ROUND_START", new { id_tour = t.id_tournament, id_round = r });
+            foreach (TourGame g in play)
+                StartMatch(Present(t, g.Users[0]), Present(t, g.Users[1]), "tour", x => GameOver(t, g, x), t.id_tournament, t.name).OnRound = x => Scored(t, g, x);
             if (t.Games.Where(g => g.Round == r).All(g => g.State != "started")) RoundEnd(t, r);
         }
 
@@ -357,6 +361,7 @@ namespace ServerStandIn
         // time), who was not ready is disqualified and a ready one goes on.
         void GameOver(Tour t, TourGame g, Game m)
         {
+            t.Back.ExceptWith(g.Users);
             if (m.Aborted)
             {
                 for (int i = 0; i < 2; i++) if (!m.Ready[i]) Disqualify(t, g.Users[i]);

@@ -114,7 +114,7 @@ namespace Game.Tests
             game.LoginAs("bob", "bob123");
             var summary = Core.notify.seasonEndPopup;
             game.RunUntil(() => summary.rank.text != "", "season summary");
-            Assert.Equal("Season 1 - Division 1", summary.title.text);
+            Assert.Equal($"Season {System.DateTime.Now.AddMonths(-1):yyyy'/'MM} - Division 1", summary.title.text);
             Assert.Equal("Rank 5", summary.rank.text);
             Assert.Same(summary.trophies[2], summary.trophy.sprite);
             Assert.False(Player.NewSeasonInfo);

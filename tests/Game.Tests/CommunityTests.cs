@@ -146,6 +146,9 @@ namespace Game.Tests
             c.messagePopUp.Message.text = "Rematch at 8?";
             game.Press(c.messagePopUp.SendButton);
             Assert.Contains("sent", game.Notice());
+            game.Ok();
+            game.Press(c.tabInbox.GetComponent<Button>());      // the inbox reloaded behind the friends tab leaves no blank row
+            game.RunUntil(() => c.messageList.items.Count == 2 && c.messageList.ListHolder.childCount == 2, "alice's inbox, two rows");
 
             game.Relaunch();
             game.LoginAs("bob", "bob123");
@@ -175,7 +178,7 @@ namespace Game.Tests
             game.LoginAs("alice", "alice123");
             var c = Community(game);
             game.Press(c.tabFriends.GetComponent<Button>());
-            Assert.Equal(3, c.friendsList.items.Count);
+            game.RunUntil(() => c.friendsList.items.Count == 3, "the friends list");
             c.searchFriend.text = "ROV";
             Assert.Equal(new[] { "Bob Rovers" }, c.friendsList.items.Where(i => i.gameObject.activeSelf).Select(i => ((FriendsListItem)i).Team.text));
             c.searchFriend.text = "";
@@ -217,14 +220,15 @@ namespace Game.Tests
             var c = Community(game);
             game.Press(c.messageList.items[1].StripeButton);      // "Hello" from Social Stars (4)
             c.OnViewProfileButton();
-            game.Wait(1);
-            var pop = HomeUi.Popup<PlayerProfilePopup>();
+            PlayerProfilePopup pop = null;
+            game.RunUntil(() => (pop = HomeUi.Popup<PlayerProfilePopup>()) && pop.statsText.text.Contains('%') && pop.rankingText.text.Contains("Division"), "the profile");
             Assert.Equal(("Social Stars", "FB Fan"), (pop.messageHolder.text, pop.coachText.text));
             Assert.Equal("1 W | 0 L (100.0%)", pop.statsText.text);
+            Assert.Equal(game.State().Ranking(game.State().Find(4)) + " | Division 2", pop.rankingText.text);
             game.Press(pop.addFriendButton);
-            Assert.Contains(4, game.State().Find("alice").friends);
+            game.RunUntil(() => game.State().Find("alice").friends.Contains(4), "friend added");
             game.Press(pop.removeFriendButton);
-            Assert.DoesNotContain(4, game.State().Find("alice").friends);
+            game.RunUntil(() => !game.State().Find("alice").friends.Contains(4), "friend removed");
             Assert.True(pop.addFriendButton.isActiveAndEnabled);
         }
 

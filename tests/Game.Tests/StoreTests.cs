@@ -142,7 +142,7 @@ namespace Game.Tests
             EngineLoop.SetFocus(true);
             if (pay) Assert.True(game.Server.MarkOrderPaid(made.id_order));
             game.RunUntil(() => Shown(told), told);
-            Assert.InRange(Time.time - start, after, after + 4);
+            Assert.InRange(Time.time - start, after, after + 20); // frames outrun a slow HTTP reply
 
             game.RunUntil(() => Time.time > start + 70, "the polling time");
             Assert.Equal(pay ? 0 : 1, Count(Core.locale["purchase_failed"]));

@@ -89,6 +89,7 @@ public static partial class Scenes
         (j.rewardImage3, j.rewardDescription3) = (Add<Image>("Image", j.reward[2].transform), Label("Text", j.reward[2].transform, ""));
         Btn("PrevRewardButton", j.rewardsListHolder.transform, "<", j.OnPreviousReward);
         Btn("NextRewardButton", j.rewardsListHolder.transform, ">", j.OnNextReward);
+        j.tableHeader0 = Label("PlayersTitle", t, "Registered players");
         j.RegisteredPlayersList = TourRows("Players", t, rows, out RegisteredTeamListItem row);
         (row.TeamName, row.Division, row.Position) = (Label("Club", row.transform, ""), Label("Division", row.transform, ""), Label("Ranking", row.transform, ""));
         j.JoinButton = Btn("JoinButton", t, "Join");

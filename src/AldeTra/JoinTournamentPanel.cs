@@ -305,7 +305,7 @@ namespace AldeTra
 
         void ChangeButton(bool signed)
         {
-            Text buttonText = JoinButton.GetComponentInChildren<Text>();
+            Text buttonText = JoinButton.GetComponentInChildren<Text>(true);
             string key = signed ? "leave" : "join";
             buttonText.text = Core.locale[key].ToUpper();
         }

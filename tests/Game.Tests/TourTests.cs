@@ -61,6 +61,25 @@ namespace Game.Tests
                 d.UserDetail.Take(5).Select(u => (u.TopPosition.text, u.Team.text, u.Prize.text)));
         }
 
+        // A past tournament's details show its players, without Join and without an exception.
+        [Fact]
+        public void PastTournamentDetailsShowThePlayers()
+        {
+            using var game = new GameHarness();
+            game.LoginAs("alice", "alice123");
+            var s = Open(game);
+            game.Press(s.SeeTournamentButton);
+            game.RunUntil(() => s.tournamentList.items.FirstOrDefault() is TournamentPastListItem, "the past tournaments");
+            game.Press(s.tournamentList.items.Single(r => r.name == "Autumn Cup").StripeButton);
+            string errors = "";
+            UnityEngine.Application.LogCallback logged = (c, st, t) => errors += t == UnityEngine.LogType.Exception ? c : "";
+            UnityEngine.Application.logMessageReceived += logged;
+            s.OpenJoinPanel();
+            game.RunUntil(() => s.joinPanel.RegisteredPlayersList.items.Count == 4, "the players");
+            UnityEngine.Application.logMessageReceived -= logged;
+            Assert.Equal(("", false), (errors, s.joinPanel.JoinButton.gameObject.activeSelf));
+        }
+
         // carol joins the password tournament: a wrong password is refused, the right one shows the
         // players and the split of the fees; joining takes the fee, leaving gives it back.
         [Fact]
@@ -198,11 +217,10 @@ namespace Game.Tests
             game.Ok();
             game.RunUntil(() => Scene == "TourLobby", "back in the lobby");
             var lobby = GameHarness.Find<TourLobbyController>();
-            game.RunUntil(() => lobby.tourEndPopup.gameObject.activeSelf, "the prize");
+            game.RunUntil(() => lobby.tourEndPopup.gameObject.activeSelf && lobby.bar.BarText.text == "Tournament finished", "the prize and the end");
             Assert.Equal(("1st place", "120", 25020), (lobby.tourEndPopup.posText.text, lobby.tourEndPopup.prizeText.text, game.State().Find("alice").credits));
             var final = UnityEngine.Object.FindObjectsOfType<TourGameView>().Single();
             Assert.Equal(("Bob Rovers", "0", "Alice United", "3"), (final.club1.text, final.score1.text, final.club2.text, final.score2.text));
-            Assert.Equal("Tournament finished", lobby.bar.BarText.text);
 
             bob.Send("TOUR_CHAT", "{\"chat\":\"well played\",\"id_tour\":" + id + "}");
             game.RunUntil(() => lobby.chatBox.history.text.Contains("<Bob Rovers> well played"), "bob's line");

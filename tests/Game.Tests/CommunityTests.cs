@@ -140,6 +140,7 @@ namespace Game.Tests
             game.LoginAs("alice", "alice123");
             var c = Community(game);
             game.Press(c.tabFriends.GetComponent<Button>());
+            game.RunUntil(() => c.friendsList.items.Count > 0, "the friends list");
             var bob = c.friendsList.items.Cast<FriendsListItem>().Single(f => f.Team.text == "Bob Rovers");
             game.Press(bob.contactButton);
             c.messagePopUp.Subject.text = "Friday";
@@ -162,6 +163,7 @@ namespace Game.Tests
             Assert.Equal("Re: Friday", c.messagePopUp.Subject.text);
             c.messagePopUp.Message.text = "Deal.";
             game.Press(c.messagePopUp.SendButton);
+            game.Notice();                                   // the reply has reached the server
 
             game.Relaunch();
             game.LoginAs("alice", "alice123");

@@ -33,6 +33,7 @@ namespace Game.Tests
             Assert.Equal("1/2", league.CurrentPage.text + "/" + league.TotalPagesLabel.text);
             Assert.StartsWith("1|Club 1|", Texts(league.ListHolder.transform));
             game.Press(league.Plus1);
+            game.RunUntil(() => league.CurrentPage.text == "2", "page 2");
             Assert.Equal("2", league.CurrentPage.text);
             Assert.StartsWith("11|Club 9|", Texts(league.ListHolder.transform));
 
@@ -43,6 +44,7 @@ namespace Game.Tests
             Assert.Equal(past, Texts(seasons.items[0]));
             game.Press(seasons.items[0].GetComponent<Button>());
             game.Press(league.SeasonsPopup.SeeButton);
+            game.RunUntil(() => league.SeasonId.text == past, "the past season");
             Assert.Equal(past, league.SeasonId.text);
             Assert.Equal("1|Carol Athletic|20|17|3|45", Texts(league.ListHolder.transform).TrimEnd('|'));
         }
@@ -56,9 +58,9 @@ namespace Game.Tests
             using var game = new GameHarness();
             var league = League(game, 25);
             league.LoadSeasonPage(1);
-            game.Wait(1);
+            game.RunUntil(() => league.CurrentPage.text == "2", "page 2");
             league.LoadSeasonPage(step);
-            game.Wait(1);
+            game.RunUntil(() => league.CurrentPage.text == page, "page " + page);
             Assert.Equal(page + "/3", league.CurrentPage.text + "/" + league.TotalPagesLabel.text);
             Assert.Equal((minus1, plus1, false, false), (league.Minus1.IsInteractable(), league.Plus1.IsInteractable(),
                 league.Minus100.IsInteractable(), league.Plus100.IsInteractable()));
@@ -145,7 +147,7 @@ namespace Game.Tests
             Assert.Equal("alice@example.com", popup.Subject.text);
             popup.Message.text = text;
             game.Press(popup.SendButton);
-            Assert.Equal(answer, HomeUi.Popup<PopUpOk>().messageHolder.text);
+            Assert.Equal(answer, game.Notice());
             Assert.False(popup.gameObject.activeSelf);
             Assert.Equal(text == "" ? 0 : 1, game.State().Submissions.Count(s => (string)s["kind"] == "bug report" && (string)s["message"] == text));
         }

@@ -1,8 +1,10 @@
 // The engine player's scene table, continued: the Home scene's information screens (league table
 // with the seasons popup, statistics, hall of fame, museum, news, help with the report popup), the
 // news ticker on the main menu and the server clock in the header.
+using System;
 using AldeTra;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -91,19 +93,25 @@ public static partial class Scenes
         var t = s.transform;
         s.SelectedStateColor = new Color(1f, 0.85f, 0f);
         s.UnselectedStateColor = Color.white;
-        string[] tabs = { "Won", "Played", "Members" };
-        s.NavButtons = new Button[tabs.Length];
+        var rows = RankingTabs(t, new[] { "Won", "Played", "Members" }, out s.NavButtons, s.GotoDataIndex, s.PrevRanking, s.NextRanking);
+        for (int i = 0; i < 10; i++) Add<RankItem>("Rank" + (i + 1), rows);
+    }
+
+    /// <summary>Ranking tabs (a Text button each, opening its board), the previous and next arrows,
+    /// and the holder of the rows.</summary>
+    static Transform RankingTabs(Transform t, string[] tabs, out Button[] buttons, Action<int> open, UnityAction prev, UnityAction next)
+    {
+        buttons = new Button[tabs.Length];
         for (int i = 0; i < tabs.Length; i++)
         {
             int index = i;
-            s.NavButtons[i] = Add<Button>(tabs[i] + "Tab", t, typeof(Text));
-            s.NavButtons[i].GetComponent<Text>().text = tabs[i];
-            s.NavButtons[i].onClick.AddListener(() => s.GotoDataIndex(index));
+            buttons[i] = Add<Button>(tabs[i] + "Tab", t, typeof(Text));
+            buttons[i].GetComponent<Text>().text = tabs[i];
+            buttons[i].onClick.AddListener(() => open(index));
         }
-        Btn("PrevButton", t, "<", s.PrevRanking);
-        Btn("NextButton", t, ">", s.NextRanking);
-        var rows = Obj("Ranking", t, typeof(VerticalLayoutGroup)).transform;
-        for (int i = 0; i < 10; i++) Add<RankItem>("Rank" + (i + 1), rows);
+        Btn("PrevButton", t, "<", prev);
+        Btn("NextButton", t, ">", next);
+        return Obj("Ranking", t, typeof(VerticalLayoutGroup)).transform;
     }
 
     static void BuildMuseum(HomeController home, GameObject header, GameObject bottom)

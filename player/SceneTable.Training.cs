@@ -16,18 +16,7 @@ public static partial class Scenes
         s.scoredGoals = Label("ScoredGoals", t, "");
         s.maxSequece = Label("MaxSequence", t, "");
         s.totalShots = Label("TotalShots", t, "");
-        string[] tabs = { "Goals", "Sequence", "Efficiency" };
-        s.NavButtons = new Button[tabs.Length];
-        for (int i = 0; i < tabs.Length; i++)
-        {
-            int index = i;
-            s.NavButtons[i] = Add<Button>(tabs[i] + "Tab", t, typeof(Text));
-            s.NavButtons[i].GetComponent<Text>().text = tabs[i];
-            s.NavButtons[i].onClick.AddListener(() => s.GotoDataIndex(index));
-        }
-        Btn("PrevButton", t, "<", s.PrevRanking);
-        Btn("NextButton", t, ">", s.NextRanking);
-        var rows = Obj("Ranking", t, typeof(VerticalLayoutGroup)).transform;
+        var rows = RankingTabs(t, new[] { "Goals", "Sequence", "Efficiency" }, out s.NavButtons, s.GotoDataIndex, s.PrevRanking, s.NextRanking);
         for (int i = 1; i <= 10; i++)
         {
             var row = Add<RankTrainingItem>("Rank" + i, rows);

@@ -25,6 +25,16 @@ namespace Game.Tests
             return s;
         }
 
+        /// <summary>The past tournaments, with the named one selected.</summary>
+        static TournamentsScreen OpenPast(GameHarness game, string name)
+        {
+            var s = Open(game);
+            game.Press(s.SeeTournamentButton);
+            game.RunUntil(() => s.tournamentList.items.FirstOrDefault() is TournamentPastListItem, "the past tournaments");
+            game.Press(s.tournamentList.items.Single(r => r.name == name).StripeButton);
+            return s;
+        }
+
         static TournamentListItem Row(TournamentsScreen s, string name) =>
             s.tournamentList.items.Cast<TournamentListItem>().Single(r => r.TournamentName.text == name);
 
@@ -50,10 +60,7 @@ namespace Game.Tests
         {
             using var game = new GameHarness();
             game.LoginAs("alice", "alice123");
-            var s = Open(game);
-            game.Press(s.SeeTournamentButton);
-            game.RunUntil(() => s.tournamentList.items.FirstOrDefault() is TournamentPastListItem, "the past tournaments");
-            game.Press(s.tournamentList.items.Single(r => r.name == "Autumn Cup").StripeButton);
+            var s = OpenPast(game, "Autumn Cup");
             game.Press(s.SeeButton);
             game.RunUntil(() => s.detailsPanel.gameObject.activeSelf, "the standings");
             var d = s.detailsPanel;
@@ -67,10 +74,7 @@ namespace Game.Tests
         {
             using var game = new GameHarness();
             game.LoginAs("alice", "alice123");
-            var s = Open(game);
-            game.Press(s.SeeTournamentButton);
-            game.RunUntil(() => s.tournamentList.items.FirstOrDefault() is TournamentPastListItem, "the past tournaments");
-            game.Press(s.tournamentList.items.Single(r => r.name == "Autumn Cup").StripeButton);
+            var s = OpenPast(game, "Autumn Cup");
             string errors = "";
             UnityEngine.Application.LogCallback logged = (c, st, t) => errors += t == UnityEngine.LogType.Exception ? c : "";
             UnityEngine.Application.logMessageReceived += logged;

@@ -41,14 +41,6 @@ public static partial class Scenes
         return tab;
     }
 
-    static ErrorLabel ErrorText(string name, Transform parent, string text)
-    {
-        var label = Add<ErrorLabel>(name, parent, typeof(Text));
-        label.GetComponent<Text>().text = text;
-        label.ErrorColor = Color.red;
-        return label;
-    }
-
     static InputField LabeledField(string name, Transform parent, string caption)
     {
         Label(name + "Label", parent, caption);
@@ -71,19 +63,19 @@ public static partial class Scenes
         var p = HomeScreen<ProfileScreen>("ProfileScreen", home.transform, ScreenTypes.Profile, "profile", header, bottom);
         p.gameObject.AddComponent<EnableAllButtons>();
         var t = p.transform;
-        p.UsernameLabel = ErrorText("NameLabel", t, "Coach name");
+        p.UsernameLabel = ErrLabel("NameLabel", t, "Coach name");
         p.inputName = Field("Name", t);
-        p.ClubNameLabel = ErrorText("ClubNameLabel", t, "Club name");
+        p.ClubNameLabel = ErrLabel("ClubNameLabel", t, "Club name");
         p.inputClubName = Field("ClubName", t);
-        p.EmailLabel = ErrorText("EmailLabel", t, "E-mail");
+        p.EmailLabel = ErrLabel("EmailLabel", t, "E-mail");
         p.inputEmail = Field("Email", t);
-        p.PasswordLabel = ErrorText("PasswordLabel", t, "New password");
+        p.PasswordLabel = ErrLabel("PasswordLabel", t, "New password");
         p.inputPass = Field("Password", t);
-        p.PasswordLabel2 = ErrorText("PasswordLabel2", t, "Repeat password");
+        p.PasswordLabel2 = ErrLabel("PasswordLabel2", t, "Repeat password");
         p.inputPassConfirm = Field("PasswordConfirm", t);
-        p.CountryLabel = ErrorText("CountryLabel", t, "Country");
+        p.CountryLabel = ErrLabel("CountryLabel", t, "Country");
         p.inputCountry = Add<CountrySelector>("Country", t, typeof(Image), typeof(Dropdown));
-        p.BioLabel = ErrorText("BioLabel", t, "Biography");
+        p.BioLabel = ErrLabel("BioLabel", t, "Biography");
         p.inputMessage = Field("Biography", t);
         p.logo = Add<Image>("Logo", t);
         Btn("LogoButton", t, "Change logo", p.OnLogoButtonClick);

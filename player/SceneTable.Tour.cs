@@ -121,9 +121,9 @@ public static partial class Scenes
         c.tournamentParticipantsLimit = Check("Limit", t, "Limit the players");
         c.NumParticipants = new[] { 4, 8, 16, 32 };
         c.Participants = c.tournamentMaxParticipants = Add<Dropdown>("MaxPlayers", t, typeof(Image));
-        c.PasswordLabel = ErrorText("PasswordLabel", t, "Password (optional)");
+        c.PasswordLabel = ErrLabel("PasswordLabel", t, "Password (optional)");
         c.inputPass = c.tournamentPassword = Field("Password", t);
-        c.PasswordLabel2 = ErrorText("PasswordLabel2", t, "Repeat password");
+        c.PasswordLabel2 = ErrLabel("PasswordLabel2", t, "Repeat password");
         c.inputPassConfirm = Field("PasswordConfirm", t);
         c.CreateButton = Btn("CreateButton", t, "Create", c.CreateTournament);
         Btn("CloseButton", t, "Close", s.CloseCreatePanel);

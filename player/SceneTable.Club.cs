@@ -61,20 +61,8 @@ public static partial class Scenes
         return sprites;
     }
 
-    /// <summary>A two-page help popup (HelpPopup finds Title, Desc and Image on each page).</summary>
-    static HelpPopup ClubHelp(string name, Transform parent)
-    {
-        var help = Add<HelpPopup>(name, parent, typeof(Image));
-        var t = help.transform;
-        help.titleText = Label("Title", t, "Help");
-        help.pageText = Label("PageText", t, "");
-        help.page1 = HelpPage("Page1", t);
-        help.page2 = HelpPage("Page2", t);
-        help.nextButton = Btn("NextButton", t, ">");
-        help.prevButton = Btn("PrevButton", t, "<");
-        help.closeButton = Btn("CloseButton", t, "Close");
-        return Hidden(help);
-    }
+    /// <summary>A hidden help popup of the club and store screens.</summary>
+    static HelpPopup ClubHelp(string name, Transform parent) => Hidden(HelpPopupOf<HelpPopup>(name, parent, "Help"));
 
     /// <summary>The keeper preview: its first two Texts are the name and the detail line.</summary>
     static KeeperPreviewer ClubKeeperPreview(Transform parent)

@@ -214,17 +214,25 @@ public static partial class Scenes
         configs.SaveButton = Btn("SaveButton", configs.transform, "Save");
     }
 
+    /// <summary>A two-page help popup (HelpPopup finds Title, Desc and Image on each page).</summary>
+    public static T HelpPopupOf<T>(string name, Transform parent, string title) where T : HelpPopup
+    {
+        var help = Add<T>(name, parent, typeof(Image));
+        var t = help.transform;
+        help.titleText = Label("Title", t, title);
+        help.pageText = Label("PageText", t, "");
+        help.page1 = HelpPage("Page1", t);
+        help.page2 = HelpPage("Page2", t);
+        help.nextButton = Btn("NextButton", t, ">");
+        help.prevButton = Btn("PrevButton", t, "<");
+        help.closeButton = Btn("CloseButton", t, "Close");
+        return help;
+    }
+
     static TutorialPopup Tutorial(Transform parent)
     {
-        var tut = Add<TutorialPopup>("TutorialPopup", parent, typeof(Image));
+        var tut = HelpPopupOf<TutorialPopup>("TutorialPopup", parent, "Tutorial");
         var t = tut.transform;
-        tut.titleText = Label("Title", t, "Tutorial");
-        tut.pageText = Label("PageText", t, "");
-        tut.page1 = HelpPage("Page1", t);
-        tut.page2 = HelpPage("Page2", t);
-        tut.nextButton = Btn("NextButton", t, ">");
-        tut.prevButton = Btn("PrevButton", t, "<");
-        tut.closeButton = Btn("CloseButton", t, "Close");
         var balls = Add<PageBallIndicator>("PageIndicator", t);
         Obj("Balls", balls.transform, typeof(HorizontalLayoutGroup));
         var templates = Prefabs(balls.transform);

@@ -181,7 +181,7 @@ namespace Game.Tests
 
         static int StartTour(GameHarness game, MossBot bob, bool accept = true, MossBot third = null)
         {
-            long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3;
+            long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 5;
             bob.Send("API_ADD_TOURNAMENT", "{\"name\":\"Live Cup\",\"date\":" + start + ",\"buyin\":100,\"maxPlayers\":0}");
             bob.Expect("API_ADD_TOURNAMENT");
             int id = game.State().Tours.Max(t => t.id_tournament);

@@ -47,7 +47,7 @@ public static class Program
         var clock = Stopwatch.StartNew();
         double last = 0, resume = 0;
         string scene = null;
-        while (!_quit)
+        while (!_quit && !Application.HasQuit)
         {
             double start = clock.Elapsed.TotalSeconds;
             // One command a frame, as input arrives between frames; "wait" holds back the next ones.

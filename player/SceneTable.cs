@@ -273,7 +273,7 @@ public static partial class Scenes
         var login = Add<LoginController>("Login", canvas, typeof(EnableAllButtons));
         login.OnLoginScene = "Home";
         var lt = login.transform;
-        var reset = login.resetPassPanel = ResetPass(canvas);
+        var reset = login.resetPassPanel = ResetPass(lt);
 
         var f = (login.PopUp = Panel("LoginPanel", lt)).transform;
         Label("Title", f, "Login");
@@ -341,9 +341,9 @@ public static partial class Scenes
         return reg;
     }
 
-    static ResetPassPanel ResetPass(Transform canvas)
+    static ResetPassPanel ResetPass(Transform parent)
     {
-        var reset = Hidden(Add<ResetPassPanel>("ResetPassPanel", canvas, typeof(Image), typeof(EnableAllButtons)));
+        var reset = Hidden(Add<ResetPassPanel>("ResetPassPanel", parent, typeof(Image), typeof(EnableAllButtons)));
         var t = reset.transform;
         Label("Title", t, "Reset password");
         Label("EmailLabel", t, "E-mail");

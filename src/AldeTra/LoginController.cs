@@ -293,6 +293,7 @@ namespace AldeTra
 			_player.OnResetPassword -= OnPasswordResetted;
 			_moss.connectEvent -= OnConnected;
 			_moss.errorEvent -= OnError;
+			_moss.UserAPILogin_Evt -= UserAPILogin_Handler;
 			_moss.loginAuthError -= OnUserLoginFailed;	
 			_moss.versionValidationError -= OnVersionValidationFail;
 			StopAllCoroutines();

@@ -103,7 +103,7 @@ namespace AldeTra
     public void ResetStoreableData()
     {
       // Clears these fields first, so the write that follows stores them empty.
-      facebook = plainPassword = email = string.Empty;
+      facebook = password = email = string.Empty;
       SaveStoreableData();
     }
 

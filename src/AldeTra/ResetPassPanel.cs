@@ -54,11 +54,9 @@ namespace AldeTra
         }
 
         public void ResetPassword() {
-            // Buttons are switched off before validation, so a rejected email leaves them off
-            // until OnPasswordResetted(false) runs.
-            _allButtons.off();
             if (ValidateEmail())
             { 
+                _allButtons.off();
                 _api.ResetPassword(email.text);                
             }
         }

@@ -138,6 +138,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("carol@example.com", "Request sent. Check your email.", false)]
         [InlineData("nobody@example.com", "Email not found.", true)]
+        [InlineData("abc", "Please enter a valid email.", true)]
         public void ResetPasswordSendsTheRequestForAKnownEmailOnly(string email, string message, bool panelStays)
         {
             using var game = new GameHarness();
@@ -150,6 +151,8 @@ namespace Game.Tests
             game.RunUntil(() => GameHarness.Find<PopUpOk>(), "notice");
             Assert.Equal(message, GameHarness.Find<PopUpOk>().messageHolder.text);
             Assert.Equal(panelStays, reset.gameObject.activeSelf);
+            reset.Show();
+            Assert.All(reset.GetComponentsInChildren<Button>(), b => Assert.True(b.interactable));
         }
 
         [Fact]
@@ -166,8 +169,10 @@ namespace Game.Tests
             Assert.False(pt().interactable);
         }
 
+        // MainController's Escape logout resets the saved login: the login screen keeps the name, and
+        // neither it nor the next start logs in (auto-login would show "Connecting...").
         [Fact]
-        public void EscapeLogoutLogsBackInButTheNavigationLogoutStaysOnTheLoginScreen()
+        public void EscapeLogoutStaysOnTheLoginScreenAndTheNextStartToo()
         {
             using var game = new GameHarness();
             game.LoginAs("alice", "alice123");
@@ -175,41 +180,44 @@ namespace Game.Tests
             EngineLoop.Frame(0.1f);
             ConfirmPopup();
             game.RunUntil(() => Scene == "Intro", "Intro");
-            game.RunUntil(() => Scene == "Home", "Home again");
-
-            GameHarness.Find<NavigationHistoryController>().Logout();
-            ConfirmPopup();
-            game.RunUntil(() => Scene == "Intro", "Intro");
-            for (int i = 0; i < 40; i++) EngineLoop.Frame(0.1f);
-            Assert.Equal("Intro", Scene);
+            EngineLoop.Frame(0.1f);
+            Assert.False(Login.infoPanel.activeSelf);
             Assert.Equal("alice", Login.username.text);
             Assert.Equal("", Login.password.text);
+
+            game.Relaunch(keepPrefs: true);
+            game.Boot();
+            Assert.False(Login.infoPanel.activeSelf);
         }
 
-        // J04 and MainController.OnMossError: the first error grants 5 retries, each error reloads the
-        // login after 2 s; the 7th resets the saved login; the login comes back with the server.
+        // J04 and MainController.OnMossError: each error reloads the login screen after 2 s; a server
+        // back within the retries logs the saved login in (one login handler, however many screens
+        // came and went); the first error grants 5 retries, and the 7th resets the saved login.
         [Fact]
-        public void ServerRestartWhileInHomeRetriesResetsAfterSevenErrorsAndReconnects()
+        public void ServerRestartWhileInHomeRetriesLogsInOnceAndResetsAfterSevenErrors()
         {
             using var game = new GameHarness();
             game.LoginAs("alice", "alice123");
             int errors = 0;
             Core.main.moss.errorEvent += _ => errors++;
             game.Server.Dispose();
-            game.RunUntil(() => !SavedLogin.Contains("alice@"), "saved login reset", 60);
-            Assert.Equal(7, errors);
-            Assert.Contains("\"username\":\"alice\"", SavedLogin);
-
+            game.RunUntil(() => errors == 3, "three errors", 60);
+            Assert.Single(Core.main.moss.UserAPILogin_Evt.GetInvocationList());
             game.Server = new StandInServer(game.Port);
             game.Server.Start();
             game.RunUntil(() => Scene == "Home", "Home again", 60);
-            Assert.Equal("Alice United", Core.main.player.ClubName);
+
+            errors = 0;
+            game.Server.Dispose();
+            game.RunUntil(() => !SavedLogin.Contains("alice@"), "saved login reset", 60);
+            Assert.Equal(7, errors);
+            Assert.Contains("\"username\":\"alice\"", SavedLogin);
         }
 
         // MainController.OnDoubleLogin: the session a second login drops resets the saved login on its
-        // first error (a plain error only retries), then the saved name and hash log back in.
+        // first error (a plain error only retries), and stays on the login screen.
         [Fact]
-        public void ADoubleLoginResetsTheSavedLoginOnTheFirstErrorAndLogsBackIn()
+        public void ADoubleLoginResetsTheSavedLoginOnTheFirstErrorAndStaysOnTheLoginScreen()
         {
             using var game = new GameHarness();
             game.LoginAs("alice", "alice123");
@@ -219,7 +227,8 @@ namespace Game.Tests
             game.RunUntil(() => !SavedLogin.Contains("alice@"), "saved login reset");
             Assert.Equal(1, errors);
             game.RunUntil(() => Scene == "Intro", "Intro");
-            game.RunUntil(() => Scene == "Home", "Home again");
+            EngineLoop.Frame(0.1f);
+            Assert.False(Login.infoPanel.activeSelf);
         }
     }
 }

@@ -72,6 +72,7 @@ namespace AldeTra
 
         void OnDisable()
         {
+            this.BuildButton.onClick.RemoveAllListeners();
             this.CancelButton.onClick.RemoveAllListeners();
         }
     }

@@ -14,7 +14,8 @@ namespace AldeTra
 
         void Start()
         {
-            LoadCountries();
+            if(_countryIdList == null)
+                LoadCountries();
         }
 
         public void LoadCountries()

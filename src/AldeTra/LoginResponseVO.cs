@@ -31,6 +31,9 @@ namespace AldeTra{
         public int ranking;
         public int id_stadium;
         public int stadium_capacity;
+        public int isfriend;
+        public int best_ranking;
+        public int tournaments_won;
         /// <summary>
         /// Owned addon, equipment and shoe lists are delivered with the login.
         /// </summary>

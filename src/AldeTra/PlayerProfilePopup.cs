@@ -182,6 +182,9 @@ public class PlayerProfilePopup : PopUpOk {
 			_player.new_season_info = userVo.new_season_info;
 			_player.points = userVo.points;
 			_player.ranking = userVo.ranking;
+			_player.isfriend = userVo.isfriend;
+			_player.best_ranking = userVo.best_ranking;
+			_player.tournaments_won = userVo.tournaments_won;
 			_player.id_keeper = userVo.id_keeper;
 			_player.id_stadium = userVo.id_stadium;
 			_player.id_country = userVo.id_country;

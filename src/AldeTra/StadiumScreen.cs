@@ -106,7 +106,7 @@ namespace AldeTra
             ConfirmPopUp.Show ();
             // Assumes an item was selected; the build button stays disabled until one is.
             ConfirmPopUp.SetData (_item.seats, _item.price);
-            ConfirmPopUp.BuildEvent += UpdateStadium;
+            ConfirmPopUp.BuildEvent = UpdateStadium;
         }
 
         public void CloseRemoveSeatsPanel(){
@@ -140,7 +140,7 @@ namespace AldeTra
                 ConfirmPopUp.Show ();
                 // Negated seat count so the shared build popup shows a reduction.
                 ConfirmPopUp.SetData (seats*-1, priceSeats);
-                ConfirmPopUp.BuildEvent += RemoveSeats;
+                ConfirmPopUp.BuildEvent = RemoveSeats;
             } else {
                 
                 IPopup notify;

@@ -145,6 +145,9 @@ namespace Game.Tests
             using var game = new GameHarness();
             game.LoginAs("alice", "alice123");
             var stadium = Open<StadiumScreen>(ScreenTypes.Stadium);
+            Pick(stadium.StadiumAddonList, 0);
+            stadium.BuildButton.onClick.Invoke();
+            stadium.ConfirmPopUp.CancelButton.onClick.Invoke();
             Build(game, stadium, 0);
             Assert.Equal(24000, Player.Credits);
             Assert.Equal("Next level needs 6 500 seats", stadium.TipIncrease.text);
@@ -155,6 +158,12 @@ namespace Game.Tests
             game.RunUntil(() => Player.StadiumCapacity == 7500, "seats removed");
             Assert.Equal(22000, Player.Credits);
             Assert.Contains("7 500", stadium.Capacity.GetComponent<Text>().text);
+
+            AskToRemove(stadium, 0, 5);
+            stadium.ConfirmPopUp.BuildButton.onClick.Invoke();
+            game.RunUntil(() => Player.StadiumCapacity == 7000, "seats removed again");
+            Build(game, stadium, 0);
+            Assert.Equal((20000, 7500), (Player.Credits, Player.StadiumCapacity));
         }
 
         [Theory]

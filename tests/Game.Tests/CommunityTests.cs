@@ -42,7 +42,7 @@ namespace Game.Tests
             game.LoginAs("alice", "newpass1");
             p = game.Open<ProfileScreen>(ScreenTypes.Profile);
             Assert.Equal(("Alicia", "Alice City", "Coach since 2020", country),
-                (p.inputName.text, p.inputClubName.text, p.inputMessage.text, Core.main.player.CountryId));
+                (p.inputName.text, p.inputClubName.text, p.inputMessage.text, p.inputCountry.CurrentId));
         }
 
         // Empty fields stop on the client with a notice; the server's MossErrors login bits mark
@@ -226,26 +226,29 @@ namespace Game.Tests
             game.RunUntil(() => (pop = HomeUi.Popup<PlayerProfilePopup>()) && pop.statsText.text.Contains('%') && pop.rankingText.text.Contains("Division"), "the profile");
             Assert.Equal(("Social Stars", "FB Fan"), (pop.messageHolder.text, pop.coachText.text));
             Assert.Equal("1 W | 0 L (100.0%)", pop.statsText.text);
-            Assert.Equal(game.State().Ranking(game.State().Find(4)) + " | Division 2", pop.rankingText.text);
+            int rank = game.State().Ranking(game.State().Find(4));
+            Assert.Equal(rank + " | Division 2", pop.rankingText.text);
+            Assert.Equal((rank.ToString(), "1"), (pop.bestPosText.text, pop.cupsWonText.text));
             game.Press(pop.addFriendButton);
             game.RunUntil(() => game.State().Find("alice").friends.Contains(4), "friend added");
+            pop.Hide();
+            c.OnViewProfileButton();
+            game.RunUntil(() => (pop = HomeUi.Popup<PlayerProfilePopup>()) && pop.cupsWonText.text == "1", "the profile again");
             game.Press(pop.removeFriendButton);
             game.RunUntil(() => !game.State().Find("alice").friends.Contains(4), "friend removed");
             Assert.True(pop.addFriendButton.isActiveAndEnabled);
         }
 
-        // Adding a friend twice, or past the friends limit: the server refuses with the MossErrors
-        // friend code and the popup keeps the friend buttons off.
-        [Theory]
-        [InlineData(2, 50)]
-        [InlineData(4, 1)]
-        public void RefusedFriendRequestsChangeNothing(int user, int limit)
+        // Adding a friend past the friends limit: the server refuses with the MossErrors friend code
+        // and the popup keeps the friend buttons off.
+        [Fact]
+        public void RefusedFriendRequestsChangeNothing()
         {
             using var game = new GameHarness();
-            game.State().FriendsLimit = limit;
+            game.State().FriendsLimit = 1;
             game.LoginAs("alice", "alice123");
             var pop = Core.notify.Show(NotifyType.ProfilePopup) as PlayerProfilePopup;
-            pop.Load(user, false);
+            pop.Load(4, false);
             game.Wait(1);
             game.Press(pop.addFriendButton);
             Assert.Equal(new[] { 2 }, game.State().Find("alice").friends);

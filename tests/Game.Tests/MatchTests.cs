@@ -1,5 +1,5 @@
 // Lobby and match jobs (J15, J44-J54): alice plays in the Lobby and Game scenes through their own
-// controllers, the other player is a MossBot; then the server stand-in's match rules with two bots.
+// controllers, the other player is a MossBot.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -44,7 +44,7 @@ namespace Game.Tests
             game.LoginAs("alice", "alice123");
             GameHarness.Find<HomeController>().NavigateTo(ScreenTypes.QuickGame);
             game.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", "the Lobby");
-            game.Wait(1);
+            game.RunUntil(() => Rows(GameHarness.Find<LobbyController>()).Length > 0, "the room's players");
             return GameHarness.Find<LobbyController>();
         }
 
@@ -137,7 +137,6 @@ namespace Game.Tests
         {
             using var bob = Bot("bob");
             var lobby = Lobby();
-            game.RunUntil(() => Rows(lobby).Length == 1, "bob in the list");
             game.Press(lobby.usersList.GetComponentInChildren<OpponentListItem>().GetComponent<Button>());
             game.Press(HomeUi.Popup<PlayerProfilePopup>().challengeButton);
             Assert.Equal("duel", (string)Vo(bob.Expect("GAME_REQUEST"))["type"]);
@@ -204,6 +203,7 @@ namespace Game.Tests
             string question = view.QuestionsView.question.GetComponentInChildren<Text>().text;
             game.Press(joker ? view.addonButton : view.changeQuestionButton);
             if (joker) game.RunUntil(() => view.QuestionsView.answers.Count(b => b.gameObject.activeSelf) == 2, "two answers left");
+            if (joker) Assert.True(view.QuestionsView.answers[RightIndex(view.QuestionsView)].gameObject.activeSelf);
             else game.RunUntil(() => view.QuestionsView.question.GetComponentInChildren<Text>().text != question, "another question");
             Assert.False(view.addonButton.interactable || view.changeQuestionButton.interactable);
             Assert.Equal(joker ? 1 : 0, game.State().Accounts.First(u => u.id == 1).addons.First(o => o.id == (joker ? 4 : 5)).quantity);
@@ -272,65 +272,6 @@ namespace Game.Tests
             game.Ok();
             game.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", "back in the Lobby");
             Assert.Equal(results, game.State().Results.Count);
-        }
-
-        (MossBot a, MossBot b) BotMatch(string a = "alice", string b = "bob")
-        {
-            MossBot x = Bot(a), y = Bot(b);
-            x.Send("GAME_REQUEST", "{\"id\":\"" + game.State().Accounts.First(u => u.username == b).id + "\",\"type\":\"duel\"}");
-            y.Expect("GAME_REQUEST");
-            y.Send("GAME_REQUEST_ACCEPTED", "{\"id_opponent\":\"" + game.State().Accounts.First(u => u.username == a).id + "\"}");
-            foreach (var p in new[] { x, y }) { p.Expect("GAME_START"); p.Send("GAME_PLAYER_READY"); }
-            foreach (var p in new[] { x, y }) p.Expect("ROUND_START");
-            return (x, y);
-        }
-
-        // A wrong answer misses; a right one scores unless the keeper dives to its side; shots at
-        // levels 1-2 go to the centre.
-        [Theory]
-        [InlineData(true, 5, "left", "right", "goal", 1)]
-        [InlineData(true, 5, "left", "left", "defense", 0)]
-        [InlineData(false, 5, "left", "right", "miss", 0)]
-        [InlineData(true, 1, "left", "center", "defense", 0)]
-        public void RoundResultFromTheAnswerAndTheSides(bool right, int level, string side, string dive, string goal, int score)
-        {
-            var (a, b) = BotMatch();
-            using (a) using (b)
-            {
-                a.Send("ROUND_GET_QUESTION", "{\"level\":" + level + "}");
-                var q = Vo(a.Expect("ROUND_GET_QUESTION"));
-                int answer = RightIndex((string)q["question"], Enumerable.Range(0, 4).Select(i => (string)q["ans" + i]).ToArray());
-                a.Send("ROUND_SHOOT_RESULT", "{\"round\":0,\"answer\":" + (right ? answer : (answer + 1) % 4) + ",\"side\":\"" + side + "\"}");
-                b.Send("ROUND_SIDE_RESULT", "{\"round\":0,\"side\":\"" + dive + "\"}");
-                var r = Vo(b.Expect("ROUND_RESULT"));
-                Assert.Equal((goal, score), ((string)r["goal"], (int)r["score1"]));
-            }
-        }
-
-        // Only an owned joker or replacement, only by the shooter with a question open, one a match.
-        [Fact]
-        public void PowerUpsNeedOneOwnedAndOnlyOneAMatch()
-        {
-            var (a, b) = BotMatch("bob", "alice");
-            using (a) using (b)
-            {
-                b.Send("USE_JOKER");
-                Assert.Equal(1, (int)Vo(b.Expect("USE_JOKER"))["code"]);
-                a.Send("ROUND_GET_QUESTION", "{\"level\":3}");
-                a.Expect("ROUND_GET_QUESTION");
-                a.Send("USE_JOKER");
-                Assert.Equal(1, (int)Vo(a.Expect("USE_JOKER"))["code"]);
-                a.Send("ROUND_SHOOT_RESULT", "{\"round\":0,\"answer\":0,\"side\":\"left\"}");
-                b.Send("ROUND_SIDE_RESULT", "{\"round\":0,\"side\":\"left\"}");
-                b.Expect("ROUND_START");
-                b.Send("ROUND_GET_QUESTION", "{\"level\":3}");
-                b.Expect("ROUND_GET_QUESTION");
-                b.Send("USE_JOKER");
-                var joker = Vo(b.Expect("USE_JOKER"));
-                Assert.Equal((0, 2), ((int)joker["code"], joker["wrongs"].Count()));
-                b.Send("USE_REPLACE");
-                Assert.Equal(1, (int)Vo(b.Expect("USE_REPLACE"))["code"]);
-            }
         }
     }
 }

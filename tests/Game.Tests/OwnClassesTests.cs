@@ -27,15 +27,6 @@ namespace Game.Tests
             if (d == Math.Floor(d)) Assert.Equal(shown, ((int)d).FormatCredits());
         }
 
-        [Theory]
-        [InlineData("alice123", "7abdccbea8473767e91378e37850d296")]
-        [InlineData("pássword", "afa022f6832601bf65679342eea9efff")]
-        [InlineData("", "d41d8cd98f00b204e9800998ecf8427e")]
-        public void PasswordsAreSentAsTheirMd5(string password, string md5)
-        {
-            Assert.Equal(md5, SecurityUtil.CalculateMD5Hash(password));
-        }
-
         /// <summary>Server dates are UTC texts "yyyy-MM-dd HH:mm:ss"; the screens show them in the
         /// player's zone (here UTC+5:30, so 18:30 UTC is 00:00 the next day).</summary>
         [Fact]

@@ -85,7 +85,6 @@ namespace Game.Tests
             game.RunUntil(() => fired.Count == 1, "settings");
             file.LoadJsonFiles("xx", "http://127.0.0.1:" + game.Port + "/jsons/");
             game.RunUntil(() => fired.Count == 2, "data batch");
-            for (int i = 0; i < 20; i++) EngineLoop.Frame(0.1f);
             Assert.Equal(new[] { (true, true), (true, false) }, fired);
             Assert.Equal("", file.Sentences());
             Assert.NotEmpty(file.KeeperData());

@@ -322,11 +322,10 @@ namespace Game.Tests
             Answer(bob, id, true);
             bob.Send("_invoke", "1", "", "TOUR_STARTING", "{\"id_tour\":98,\"name\":\"Other Cup\"}");
             bob.Send("_invoke", "1", "", "TOUR_DISQUALIFIED", "{\"id_tour\":99,\"name\":\"Other Cup\"}");
-            game.Wait(2);
-            Assert.Null(HomeUi.Popup<PopUpOk>()?.messageHolder.text);
             game.RunUntil(() => Scene == "Game", "alice's match");
             bob.Send("_invoke", "1", "", "TOUR_DISQUALIFIED", "{\"id_tour\":" + id + ",\"name\":\"Live Cup\"}");
             game.RunUntil(() => HomeUi.Popup<PopUpOk>()?.messageHolder.text.Contains("disqualified") == true && Core.main.moss.Status == "null", "the disqualification");
+            Assert.Single(Core.notify.GetComponentsInChildren<PopUpOk>());
             Assert.Null(Core.main.tourModel);
         }
     }

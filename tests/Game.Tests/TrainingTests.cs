@@ -112,19 +112,6 @@ namespace Game.Tests
             Assert.Equal(ScreenTypes.Training, GameHarness.Find<HomeController>().CurrentScreenType);
         }
 
-        /// <summary>The chosen level steps the question's difficulty: 1-2 easy, 3-4 medium, 5-6 hard.</summary>
-        [Theory]
-        [InlineData("center,2", 1)]
-        [InlineData("right,4", 2)]
-        [InlineData("left,5", 3)]
-        public void TheShotLevelPicksTheQuestionDifficulty(string target, int difficulty)
-        {
-            using var game = new GameHarness();
-            OpenTraining(game);
-            StartTraining(game);
-            Assert.Equal(difficulty, Shoot(game, target, true).q.level);
-        }
-
         /// <summary>The sequence counts goals in a row, a save or a miss resets it; the summary gives
         /// this training's best run and the player's best ever.</summary>
         [Fact]

@@ -27,6 +27,9 @@ namespace Game.Tests
 
         readonly string _settingsEdit;
 
+        // HTTP replies come through the thread pool; frames outrun a pool that adds threads slowly.
+        static GameHarness() { ThreadPool.SetMinThreads(32, 32); }
+
         public GameHarness(bool startServer = true, string settingsEdit = null)
         {
             _settingsEdit = settingsEdit;

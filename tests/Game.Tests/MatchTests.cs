@@ -202,8 +202,11 @@ namespace Game.Tests
             game.RunUntil(() => AnswersOpen(view), "the answers");
             string question = view.QuestionsView.question.GetComponentInChildren<Text>().text;
             game.Press(joker ? view.addonButton : view.changeQuestionButton);
-            if (joker) game.RunUntil(() => view.QuestionsView.answers.Count(b => b.gameObject.activeSelf) == 2, "two answers left");
-            if (joker) Assert.True(view.QuestionsView.answers[RightIndex(view.QuestionsView)].gameObject.activeSelf);
+            if (joker)
+            {
+                game.RunUntil(() => view.QuestionsView.answers.Count(b => b.gameObject.activeSelf) == 2, "two answers left");
+                Assert.True(view.QuestionsView.answers[RightIndex(view.QuestionsView)].gameObject.activeSelf);
+            }
             else game.RunUntil(() => view.QuestionsView.question.GetComponentInChildren<Text>().text != question, "another question");
             Assert.False(view.addonButton.interactable || view.changeQuestionButton.interactable);
             Assert.Equal(joker ? 1 : 0, game.State().Accounts.First(u => u.id == 1).addons.First(o => o.id == (joker ? 4 : 5)).quantity);

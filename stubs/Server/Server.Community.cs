@@ -176,7 +176,7 @@ namespace ServerStandIn
             data.Remove("email");
             data.Remove("credits");
             data["isfriend"] = me.friends.Contains(a.id) ? 1 : 0;
-            data["best_ranking"] = a.seasons.Select(x => x.ranking).Append(_state.Ranking(a)).Min();
+            data["best_ranking"] = a.seasons.Select(x => x.ranking).Append((int)data["ranking"]).Min();
             data["tournaments_won"] = a.tournaments_won;
             return new { code = 0, data };
         }

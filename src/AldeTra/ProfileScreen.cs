@@ -109,10 +109,10 @@ namespace AldeTra {
             else {
                 UpdatePlayerData();
                 // After a successful update, club name, division and country are also pushed to
-                // the moss service; division is always sent as "1".
+                // the moss service.
                 _moss.SetDataMulti(new Dictionary<string, string>() {
                         {PQMossUserVO.KEY_CLUB_NAME, _player.ClubName},
-                        {PQMossUserVO.KEY_DIVISION, "1"},
+                        {PQMossUserVO.KEY_DIVISION, _player.Division.ToString()},
                         {PQMossUserVO.KEY_COUNTRY_CODE, _player.CountryId.ToString()}
                 });
             }

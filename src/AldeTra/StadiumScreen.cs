@@ -117,18 +117,17 @@ namespace AldeTra
             // The most that can be removed is capacity minus the 300-seat floor, e.g. 1300
             // capacity allows 1000.
             seatsRemovePanel.Show (Core.main.player.Credits, Core.main.player.StadiumCapacity - 300, seatRemoveCost);
-            seatsRemovePanel.RemoveSeatsEvent += OnSeatsRemoveDefined;
+            seatsRemovePanel.RemoveSeatsEvent = OnSeatsRemoveDefined;
         }
 
         void OnSeatsRemoveDefined(int seats){
-            // One-shot handler: detached on every answer, including zero.
-            seatsRemovePanel.RemoveSeatsEvent -= OnSeatsRemoveDefined;
-
-            // Zero seats means nothing to do; the panel stays open.
+            // Zero seats means nothing to do; the panel stays open and keeps this handler.
             if (seats == 0)
             {
                 return;
             }
+            // One-shot handler: detached on every answer but zero.
+            seatsRemovePanel.RemoveSeatsEvent -= OnSeatsRemoveDefined;
 
             CloseRemoveSeatsPanel();
             _seatsToRemove = seats;

@@ -162,8 +162,16 @@ namespace Game.Tests
             AskToRemove(stadium, 0, 5);
             stadium.ConfirmPopUp.BuildButton.onClick.Invoke();
             game.RunUntil(() => Player.StadiumCapacity == 7000, "seats removed again");
+            stadium.removeButton.onClick.Invoke();
+            stadium.CloseRemoveSeatsPanel();
+            AskToRemove(stadium, 0, 0);
+            Assert.True(stadium.seatsRemovePanel.gameObject.activeSelf);
+            stadium.seatsRemovePanel.hundredsInput.GotoIndex(1);
+            stadium.seatsRemovePanel.removeButton.onClick.Invoke();
+            stadium.ConfirmPopUp.BuildButton.onClick.Invoke();
+            game.RunUntil(() => Player.StadiumCapacity == 6900, "100 seats removed after a 0");
             Build(game, stadium, 0);
-            Assert.Equal((20000, 7500), (Player.Credits, Player.StadiumCapacity));
+            Assert.Equal((19800, 7400), (Player.Credits, Player.StadiumCapacity));
         }
 
         [Theory]

@@ -26,6 +26,7 @@ namespace Game.Tests
         public void ProfileEditsAreKeptAfterANewLogin()
         {
             using var game = new GameHarness();
+            game.State().Find("alice").id_division = 2;
             game.LoginAs("alice", "alice123");
             var p = game.Open<ProfileScreen>(ScreenTypes.Profile);
             p.inputName.text = "Alicia";
@@ -37,6 +38,11 @@ namespace Game.Tests
             game.Ok();
             game.RunUntil(() => GameHarness.Find<HomeController>().CurrentScreenType == ScreenTypes.Home, "back home");
             int country = Core.main.gameData.country[2].id;
+            using (var bob = new MossBot(game.Port, "bob", "bob123"))
+            {
+                bob.Send("_getUser", "1", "");
+                Assert.Contains("\"division\":\"2\"", bob.Expect("_getUser"));
+            }
 
             game.Relaunch();
             game.LoginAs("alice", "newpass1");

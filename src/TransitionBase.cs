@@ -35,12 +35,11 @@ public class TransitionBase : MonoBehaviour {
     }
   }
   /// <summary>
-  /// Uses the height and vertical pivot, the same axis as SizeY's counterpart, so the horizontal
-  /// offset depends on the element's height.
+  /// Width left of the pivot, e.g. 50 for a 100 wide centred element.
   /// </summary>
   float SizeX{
     get{
-      return _initialSize.y * _initialPivot.y;
+      return _initialSize.x * _initialPivot.x;
     }
   }
   float SizeY{
@@ -165,9 +164,9 @@ public class TransitionBase : MonoBehaviour {
 
   public void SlideInRight(bool position, bool play){
     if(position && _rectTransform != null){
-      // Places the element fully beyond the right edge, e.g. 960 + 100*0.5 + 25 = 1035 for a 100
-      // tall centred element.
-      _rectTransform.anchoredPosition = new Vector2(ScreenX + SizeX + Padding, _initialPosition.y);
+      // Places the element fully beyond the right edge, e.g. 1920 - 960 + 100*0.5 + 25 = 1035 for a
+      // 100 wide centred element.
+      _rectTransform.anchoredPosition = new Vector2(_design.x - ScreenX + SizeX + Padding, _initialPosition.y);
     }
 
     if (!play) return;
@@ -277,7 +276,7 @@ public class TransitionBase : MonoBehaviour {
 
   public void SlideInTop(bool position, bool play){
     if(position) {
-      _rectTransform.anchoredPosition = new Vector2(_initialPosition.x, ScreenY + SizeY + Padding);
+      _rectTransform.anchoredPosition = new Vector2(_initialPosition.x, _design.y - ScreenY + SizeY + Padding);
     }
 
     if (!play) return;
@@ -353,9 +352,9 @@ public class TransitionBase : MonoBehaviour {
         LeanTween.alpha(_rectTransform,0.0f,Time);
       }
     }
-    // Out uses the same scaleStart to scaleEnd direction as SmoothIn; only the fade is reversed.
-    _rectTransform.localScale = new Vector3(scaleStart, scaleStart, 1);
-    LeanTween.scale(_rectTransform, new Vector3(scaleEnd, scaleEnd, 1), Time).setDelay(Delay).setEase(TransitionEase).setOnComplete(Completed).setOnStart(Started);
+    // Out runs SmoothIn's scale backwards, from scaleEnd down to scaleStart.
+    _rectTransform.localScale = new Vector3(scaleEnd, scaleEnd, 1);
+    LeanTween.scale(_rectTransform, new Vector3(scaleStart, scaleStart, 1), Time).setDelay(Delay).setEase(TransitionEase).setOnComplete(Completed).setOnStart(Started);
   }
 
   public void FadeOut(bool play){
@@ -426,7 +425,7 @@ public class TransitionBase : MonoBehaviour {
     if (!play) return;
 
     if(_image is RawImage || _image is Text){
-      LeanTween.value(_image.gameObject, 0f, 1f, Time).setDelay(Delay).setOnUpdate((float val) => {
+      LeanTween.value(_image.gameObject, starValue, 1f, Time).setDelay(Delay).setOnUpdate((float val) => {
         Color c = _image.color;
         c.a = val;
         _image.color = c;

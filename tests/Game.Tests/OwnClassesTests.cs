@@ -5,12 +5,13 @@ using System.Text;
 using System.Threading.Tasks;
 using AldeTra;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>The rules the game's own helper classes carry: credits text, server dates,
-    /// password hashes, MossPQ replies and pushes.</summary>
+    /// password hashes, MossPQ replies and pushes, screen transitions.</summary>
     public class OwnClassesTests
     {
         [Theory]
@@ -78,6 +79,30 @@ namespace Game.Tests
             Assert.False(replaced);
             Assert.Equal("2", joined.id);
             Assert.Equal("Bob Rovers", joined.data.clubName);
+        }
+
+        /// <summary>A slide in from the right starts a wide, short, left-anchored label wholly past
+        /// the canvas's right edge; a smooth out shrinks away; a fade in starts at the alpha asked for.</summary>
+        [Fact]
+        public void TransitionsStartOffTheCanvasAndRunTheirWay()
+        {
+            var canvas = new GameObject("Canvas").AddComponent<CanvasScaler>();
+            canvas.referenceResolution = new Vector2(1920, 1080);
+            var label = new GameObject("Label").AddComponent<Text>();
+            label.transform.SetParent(canvas.transform, false);
+            label.rectTransform.anchorMin = label.rectTransform.anchorMax = new Vector2(0, 0.5f);
+            label.rectTransform.sizeDelta = new Vector2(600, 40);
+            var transition = label.gameObject.AddComponent<TransitionBase>();
+            transition.SlideInRight(true, false);
+            Assert.Equal(1920 + 300 + 25, label.rectTransform.anchoredPosition.x);
+
+            transition.SmoothOut();
+            for (int i = 0; i < 10; i++) EngineLoop.Frame(0.1f);
+            Assert.Equal(0, label.rectTransform.localScale.x);
+            transition.FadeIn(0.5f, true);
+            EngineLoop.Frame(0.1f);
+            Assert.InRange(label.color.a, 0.5f, 1f);
+            EngineLoop.Reset();
         }
 
         /// <summary>Runs a check with the process's local zone (and the invariant culture) set.</summary>

@@ -71,11 +71,11 @@ namespace AldeTra
             //We have default delete, change and hide and others character,
             if (input.Equals(DeleteKey))
             {
-                if (TargetInput.text.Length > 0)
+                if (TargetInput.caretPosition > 0)
                 {
                     if (TargetInput.caretPosition < TargetInput.text.Length)
                     {
-                        TargetInput.text = TargetInput.text.Remove(TargetInput.caretPosition, 1);
+                        TargetInput.text = TargetInput.text.Remove(TargetInput.caretPosition - 1, 1);
                         TargetInput.caretPosition--;
                     }
                     else

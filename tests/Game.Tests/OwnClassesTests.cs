@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The rules the game's own helper classes carry: credits text, server dates,
-    /// password hashes, MossPQ replies and pushes, screen transitions.</summary>
+    /// password hashes, MossPQ replies and pushes, screen transitions and the on-screen keyboard.</summary>
     public class OwnClassesTests
     {
         [Theory]
@@ -102,6 +102,20 @@ namespace Game.Tests
             transition.FadeIn(0.5f, true);
             EngineLoop.Frame(0.1f);
             Assert.InRange(label.color.a, 0.5f, 1f);
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void KeyboardDeleteTakesTheCharacterBeforeTheCaret()
+        {
+            var keyboard = new GameObject("Keyboard").AddComponent<KeyboardController>();
+            var field = keyboard.TargetInput = new GameObject("Field").AddComponent<InputField>();
+            field.text = "abc";
+            field.caretPosition = 1;
+            keyboard.ReceivedString(null, keyboard.DeleteKey);
+            Assert.Equal(("bc", 0), (field.text, field.caretPosition));
+            keyboard.ReceivedString(null, keyboard.DeleteKey);
+            Assert.Equal(("bc", 0), (field.text, field.caretPosition));
             EngineLoop.Reset();
         }
 

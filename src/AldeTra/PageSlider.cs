@@ -118,7 +118,8 @@ namespace AldeTra
                 //reset
                 _activePage.SetAlpha(1);
                 page2.rectTransform.localScale = page1.rectTransform.localScale = Vector3.one;
-                _activePage.rectTransform.SetX(0);
+                if (orientation == OrientationType.HORIZONTAL) _activePage.rectTransform.SetX(0);
+                else _activePage.rectTransform.SetY(0);
                 //next
                 LoadPageData(_activePage, _currentId);
             }

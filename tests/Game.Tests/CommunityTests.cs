@@ -83,6 +83,7 @@ namespace Game.Tests
             using var game = new GameHarness();
             game.LoginAs("alice", "alice123");
             var p = game.Open<ProfileScreen>(ScreenTypes.Profile);
+            p.logoPopup.orientation = OrientationType.VERTICAL;
             p.OnLogoButtonClick();
             game.Wait(0.2);
             game.Press(p.logoPopup.nextButton);
@@ -92,6 +93,8 @@ namespace Game.Tests
             game.Ok();
             game.RunUntil(() => Core.main.player.LogoId == 3, "the logo saved");
             Assert.Equal(3, game.State().Find("alice").id_logo);
+            p.OnLogoButtonClick();   // shown again at once: the first page back in place
+            Assert.Equal(Vector2.zero, p.logoPopup.page1.rectTransform.anchoredPosition);
         }
 
         [Fact]

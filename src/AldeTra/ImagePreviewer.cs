@@ -85,6 +85,8 @@ namespace AldeTra
 
 		public virtual void SetData(int id, string text1, string text2, int spriteId) {
 
+			Id = id;
+
 			// Texts are set only when at least two Text children exist; the first two found are
 			// used in hierarchy order.
 			if (_texts != null && _texts.Length > 1) {

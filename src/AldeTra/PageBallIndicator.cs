@@ -129,7 +129,7 @@ namespace AldeTra
                 currentPage = page;
                 currentPage = Mathf.Min(currentPage, numPages);
                 currentPage = Mathf.Max(1, currentPage);
-                _ballOn.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
+                _ballOn.position = _ballsOf[currentPage-1].position;
             }
             
         }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace AldeTra
 {
-    [RequireComponent(typeof (Button), typeof (Button))]
+    [RequireComponent(typeof (Button), typeof (Image))]
     public class StateButton : MonoBehaviour
     {
         public bool autoChangeOnClick;

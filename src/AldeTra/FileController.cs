@@ -19,12 +19,18 @@ namespace AldeTra
 
         public void downloadFileList(List<DownloadVO> list)
         {
-            // An empty list makes downloadNext index past the end and throw.
             _list = list;
             _filesCount = 0;
+            if (_list.Count == 0)
+            {
+                onListComplete.Invoke("All Files Downloaded");
+                return;
+            }
             // The listener is only removed once the whole list is done, so starting a second list
             // before the first finishes adds a second listener and counts each file twice.
             onFileComplete.AddListener(onFileCompleteForList);
+            // A failed file counts as done too, so the rest of the list is still fetched.
+            onFileError.AddListener(onFileCompleteForList);
             downloadNext();
         }
         
@@ -32,13 +38,12 @@ namespace AldeTra
         {
             _filesCount ++;
             
-            // A file error never raises onFileComplete, so the count stops and the rest of the
-            // list is never fetched.
             if (_filesCount == _list.Count)
             {
                 Core.notify.Show(NotifyType.Info,"Downloader","List completed",2f);
                 onListComplete.Invoke("All Files Downloaded");
                 onFileComplete.RemoveListener(onFileCompleteForList);
+                onFileError.RemoveListener(onFileCompleteForList);
             }
             else
             {

@@ -89,5 +89,21 @@ namespace Game.Tests
             Assert.Equal("", file.Sentences());
             Assert.NotEmpty(file.KeeperData());
         }
+
+        /// <summary>A file list goes on past a file that fails and completes.</summary>
+        [Fact]
+        public void FileListGoesOnPastAFailedFileAndCompletes()
+        {
+            using var game = new GameHarness();
+            game.Boot();
+            var files = new GameObject("Files").AddComponent<FileController>();
+            EngineLoop.Frame(0.1f);
+            int completed = 0;
+            files.onListComplete.AddListener(m => completed++);
+            string url = "http://127.0.0.1:" + game.Port + "/jsons/en/", dir = Application.persistentDataPath + "/";
+            files.downloadFileList(new System.Collections.Generic.List<DownloadVO> { new DownloadVO(url, dir, "missing.json"), new DownloadVO(url, dir, "data.json") });
+            game.RunUntil(() => completed == 1, "list complete");
+            Assert.True(System.IO.File.Exists(dir + "data.json"));
+        }
     }
 }

@@ -45,7 +45,8 @@ namespace AldeTra
                             {
                                 // JsonUtility only fills fields declared on APIResponseModel; the
                                 // full text is kept in raw for payloads it cannot map.
-                                result = JsonUtility.FromJson<APIResponseModel>(resp.DataAsText);
+                                try { result = JsonUtility.FromJson<APIResponseModel>(resp.DataAsText); }
+                                catch (ArgumentException) { Log.doLog("API RESPONSE IS NOT JSON! Can't parse!"); }
                                 result.raw = resp.DataAsText;
                             }
                             
@@ -93,10 +94,10 @@ namespace AldeTra
                     // The request aborted, initiated by the user.
                     case HTTPRequestStates.Aborted:
                         Core.notify.Show(NotifyType.Error, "CALL ERROR", Core.locale["system_connection_aborted"], 3f);
-                        Log.doLog("Connection aborted: " + resp.StatusCode.ToString());
+                        Log.doLog("Connection aborted: " + (req.Exception != null ? req.Exception.Message : "No Exception"));
                         result.code = APIResponseCode.Error;
-                        result.msg = resp.StatusCode + " : " + Core.locale["system_connection_aborted"];
-                        result.raw = resp.DataAsText;
+                        result.msg = Core.locale["system_connection_aborted"];
+                        result.raw = string.Empty;
                         if (callback != null)
                             callback(result);
                         if(onEnded != null)
@@ -106,10 +107,10 @@ namespace AldeTra
                     // Connecting to the server is timed out.
                     case HTTPRequestStates.ConnectionTimedOut:
                         Core.notify.Show(NotifyType.Error, "CALL ERROR", Core.locale["system_connection_timeout"], 3f);
-                        Log.doLog("Connection timedout: " + resp.StatusCode.ToString());
+                        Log.doLog("Connection timedout: " + (req.Exception != null ? req.Exception.Message : "No Exception"));
                         result.code = APIResponseCode.Error;
-                        result.msg = resp.StatusCode + " : " + Core.locale["system_connection_timeout"];
-                        result.raw = resp.DataAsText;
+                        result.msg = Core.locale["system_connection_timeout"];
+                        result.raw = string.Empty;
                         if (callback != null)
                             callback(result);
                         if(onEnded != null)
@@ -119,10 +120,10 @@ namespace AldeTra
                     // The request didn't finish in the given time.
                     case HTTPRequestStates.TimedOut:
                         Core.notify.Show(NotifyType.Error, "CALL ERROR", Core.locale["system_connection_timeout"], 3f);
-                        Log.doLog("Request timedout: " + resp.StatusCode.ToString());
+                        Log.doLog("Request timedout: " + (req.Exception != null ? req.Exception.Message : "No Exception"));
                         result.code = APIResponseCode.Error;
-                        result.msg = resp.StatusCode + " : " + Core.locale["system_connection_timeout"];
-                        result.raw = resp.DataAsText;
+                        result.msg = Core.locale["system_connection_timeout"];
+                        result.raw = string.Empty;
                         if (callback != null)
                             callback(result);
                         if(onEnded != null)

@@ -9,8 +9,7 @@ namespace AldeTra {
 
         public event Action dataChangedEvent;
         public void SetData() {
-            // Throws if no handler is added.
-            dataChangedEvent ();
+            dataChangedEvent.SafeInvoke();
         }
 
         public static void Reset()

@@ -157,7 +157,7 @@ namespace AldeTra
 
         IEnumerator StartMoss() {
             // The anti-cache randomizer keeps a cached status reply from being reused.
-            string url = file.URLAntiCacheRandomizer("http://" + ((settings.Debug && settings.DebugLocal) ? settings.DebugIP : settings.ServerIP) + "/status");
+            string url = file.URLAntiCacheRandomizer(settings.UrlScheme() + ((settings.Debug && settings.DebugLocal) ? settings.DebugIP : settings.ServerIP) + "/status");
             WWW www = new WWW(url);
             Log.doLog("WWW checking server status at - " + www.url);
             yield return www;

@@ -156,7 +156,7 @@ namespace AldeTra
             _socketTimeout = socketTimeout;
             _pongDelay = socketPongTimeout;
 
-            Uri uriAddress = new Uri("ws://" + _host + ":" + _port);
+            Uri uriAddress = new Uri(Core.settings.ServerScheme() + _host + ":" + _port);
 
             Log.doLog(uriAddress.AbsoluteUri);
 

@@ -78,7 +78,7 @@ namespace AldeTra
         private Dictionary<int, System.Action<object[]>> _reqCallback = new Dictionary<int, System.Action<object[]>>();
 
         Regex _commandsPat = new Regex("connect|waiting|disconnect|updateStatus|getUser|getUsers|getUsersCount|invoke|invokeOnRoom|invokeOnAll|setTimeOut|ping|pong|randomPlayer|setData|log");
-        Regex _processPat = new Regex("^#MOSS#<!(.+)!>#<!(.+)?!>#<!(.+)?!>#<!(.+)?!>#$");
+        Regex _processPat = new Regex("^#MOSS#<!(.+)!>#<!(.*)!>#<!(.*)!>#<!(.*)!>#$");
         
         public static readonly int SOCKET_TIMEOUT_DISABLED = 60000;
         public static readonly int SOCKET_TIMEOUT_DEFAULT = 10000;
@@ -87,6 +87,7 @@ namespace AldeTra
         const string _PING_CHARACTER = "@";
         
         float _pingDelay = 0, _pongDelay = 0, _pongTimeTemp = 0;
+        Coroutine _pingTimer, _pongTimer;
         
         bool _isConnected;
         
@@ -210,9 +211,9 @@ namespace AldeTra
             set {
                 if (value > 0)
                 {
-                    StopCoroutine(PingTimer());
+                    if (_pingTimer != null) StopCoroutine(_pingTimer);
                     _pingDelay = value;
-                    StartCoroutine(PingTimer());
+                    _pingTimer = StartCoroutine(PingTimer());
                 }
             }
             get { return _pingDelay; }
@@ -226,10 +227,10 @@ namespace AldeTra
             set {
                 if (value > 0)
                 {
-                    StopCoroutine(PongTimer());
+                    if (_pongTimer != null) StopCoroutine(_pongTimer);
                     _pongDelay = value;
                     _pongTimeTemp = 0;
-                    StartCoroutine(PongTimer());
+                    _pongTimer = StartCoroutine(PongTimer());
                 }
             }
             get { return _pongDelay; }
@@ -380,7 +381,7 @@ namespace AldeTra
             {
                 foreach (string skey in search.Keys)
                 {
-                    searchString += skey + "," + search[skey];
+                    searchString += (searchString.Length > 0 ? "," : "") + skey + "," + search[skey];
                 }
             }
             _SendMessage("_getUsers", callback, string.IsNullOrEmpty(room) ? _user.room : room, limit.ToString(), page.ToString(), available.ToString(), searchString);
@@ -743,7 +744,7 @@ namespace AldeTra
                     case "_joinRoom":
                         break;
                     case "_updateRoom":
-                        user.room = message;
+                        _user.room = message;
                         break;
 
                     case "_serverTime":

@@ -103,8 +103,8 @@ namespace ServerStandIn
             else Log("not implemented: " + msg.Action);
         }
 
-        // Server frame: #MOSS#<!action!>#<!user!>#<!message!>#<!request!>#, each slot non-empty
-        // (the client drops frames with an empty slot), one line, no '|' inside.
+        // Server frame: #MOSS#<!action!>#<!user!>#<!message!>#<!request!>#, each slot non-empty,
+        // one line, no '|' inside.
         static string Frame(string action, string user, string message, string req)
         {
             if (string.IsNullOrEmpty(message)) message = action.StartsWith("_") ? "null" : "{}";

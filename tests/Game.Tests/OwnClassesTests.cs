@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading.Tasks;
@@ -78,6 +79,23 @@ namespace Game.Tests
             Assert.False(replaced);
             Assert.Equal("2", joined.id);
             Assert.Equal("Bob Rovers", joined.data.clubName);
+
+            // A frame with an empty slot still arrives; a room update moves the player's own room.
+            var onMessage = typeof(Moss<PQMossUserVO>).GetMethod("_OnMessage", BindingFlags.NonPublic | BindingFlags.Instance);
+            string pushed = null;
+            moss.messageEvent += (action, message, user) => pushed = message;
+            onMessage.Invoke(moss, new object[] { "#MOSS#<!NEWS!>#<!!>#<!hello!>#<!!>#" });
+            Assert.Equal("hello", pushed);
+            onMessage.Invoke(moss, new object[] { "#MOSS#<!_updateRoom!>#<!1&;main&;&;on&;1&;{}!>#<!lobby!>#<!0!>#" });
+            Assert.Equal("lobby", moss.Room);
+
+            // A pong timeout set twice counts once a second: no disconnect before it runs out.
+            bool disconnected = false;
+            moss.disconnectEvent += () => disconnected = true;
+            moss.PongTimeout = 4;
+            moss.PongTimeout = 4;
+            game.Wait(3.5);
+            Assert.False(disconnected);
         }
 
         /// <summary>Runs a check with the process's local zone (and the invariant culture) set.</summary>

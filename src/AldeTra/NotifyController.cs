@@ -112,11 +112,12 @@ namespace AldeTra
                     SpawnPopup( popUpOkCancel, header, message, withOverlay, timeToShow, persistent);
                     break;
                 case NotifyType.Tutorial:
-                    // The tutorial popup takes no persistent flag; each show adds it to the list
-                    // again, even if it is already there.
+                    // The tutorial popup takes no persistent flag; a show again moves it to the
+                    // end of the list, so it is listed once.
                     tutorialPopUp.WithOverlay = withOverlay;
                     tutorialPopUp.TimeUntilClose = timeToShow;
                     tutorialPopUp.Show(message);
+                    _popups.Remove(tutorialPopUp);
                     _popups.Add(tutorialPopUp);
                     break;
                 case NotifyType.ProfilePopup:

@@ -56,11 +56,13 @@ namespace Game.Tests
             using var game = new GameHarness();
             game.LoginAs("carol", "carol123");
             var tutorial = Core.notify.tutorialPopUp;
+            Core.notify.Show(NotifyType.Tutorial);
             Assert.Equal("1 / 3", tutorial.pageText.text);
             tutorial.nextButton.onClick.Invoke();
             Assert.Equal("2 / 3", tutorial.pageText.text);
             tutorial.closeButton.onClick.Invoke();
             Assert.False(tutorial.IsShown);
+            Assert.DoesNotContain(tutorial, Core.notify._popups);
             Assert.Equal("Your goalkeeper left the club. Hire a new one.", LastNotice);
 
             PressOk();

@@ -76,8 +76,8 @@ namespace AldeTra
             // don't overlap.
             bool wasTutorialShown = Core.main.player.ShowTutorial;
             if (wasTutorialShown) {
-                TutorialPopup tutorialPopup = Core.notify.Show(NotifyType.Tutorial) as TutorialPopup;
-                tutorialPopup.OnCloseEvent += ShowWarningMessages;
+                tutPop = Core.notify.Show(NotifyType.Tutorial) as TutorialPopup;
+                tutPop.OnCloseEvent += ShowWarningMessages;
             } else {
                 ShowWarningMessages();
             }

@@ -72,6 +72,7 @@ namespace AldeTra
         void OnCancel() {            
             ResetFields();
             loginPanel.gameObject.SetActive(true);
+            if (_serverPanel) _serverPanel.gameObject.SetActive(true);
             gameObject.SetActive(false);
         }
 
@@ -93,8 +94,8 @@ namespace AldeTra
 
         void ValidateApiData()
         { 
-            // Buttons stay off until the callback turns them back on. A code of 0 or RET_UNKNOWN
-            // returns early and never turns them back on.
+            // Buttons stay off until the callback turns them back on. A code of 0 returns early
+            // and leaves them off while the login runs.
             if (_allButtons) _allButtons.off();
             _api.user.ConnectRegister(Username.text,Email.text,Password.text, ClubName.text, Country.GetComponent<CountrySelector>().CurrentId, OnRegisterCallback);
         }
@@ -105,6 +106,7 @@ namespace AldeTra
             if (response.code == 0) return;
             
             if (response.code == (int)GenericResponseErrors.RET_UNKNOWN) {
+                if (_allButtons) _allButtons.on();
                 return;
             }
             // The code is a bit set, so one response can mark several labels. For example, email

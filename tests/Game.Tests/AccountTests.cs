@@ -117,6 +117,12 @@ namespace Game.Tests
             game.RunUntil(() => Marked(reg.EmailLabel), "e-mail marked");
             Assert.False(Marked(reg.ClubNameLabel) || Marked(reg.UsernameLabel));
             Assert.True(reg.RegisterButton.interactable);
+
+            // The server's unknown-error answer (-1) gives the buttons back too.
+            reg.GetComponent<EnableAllButtons>().off();
+            typeof(RegisterPanel).GetMethod("OnRegisterCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(reg, new object[] { new GenericResponseVO { code = (int)GenericResponseErrors.RET_UNKNOWN } });
+            Assert.True(reg.CancelButton.interactable && reg.RegisterButton.interactable);
         }
 
         // Each error bit of the server's answer marks its own field.

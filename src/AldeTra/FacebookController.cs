@@ -114,16 +114,17 @@ namespace AldeTra
                     if (!string.IsNullOrEmpty(graphResult.Error))
                     {
                         Log.doLog("could not get email address");
-                        // On a Graph error nothing is invoked, so listeners wait with no result.
+                        // On a Graph error the listeners get a result with error set to true.
+                        OnRequestResult.Invoke(new Dictionary<string, object> { { "error", true } });
                         return;
                     }
 
                     var resultData = graphResult.ResultDictionary;
                     // The token object is added to the result under the key "token" before the
                     // "error" flag is set.
-                    resultData.Add("token", aToken);
                     if (resultData != null)
                     {
+                        resultData.Add("token", aToken);
                         resultData["error"] = false;
                         OnRequestResult.Invoke(resultData);
                     }

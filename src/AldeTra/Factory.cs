@@ -15,7 +15,7 @@ namespace AldeTra {
 		static Hashtable _goList = new Hashtable();
 
 		public static GameObject Get(string goName) {
-			if (_goList[goName] != null) {
+			if (_goList[goName] as GameObject != null) {
 				return _goList[goName] as GameObject;
 			}
 
@@ -23,7 +23,7 @@ namespace AldeTra {
 		}
 
 		public static GameObject Get(string goName, GameObject goParent) {
-			if (_goList[goName] != null) {
+			if (_goList[goName] as GameObject != null) {
 				return _goList[goName] as GameObject;
 			}
 
@@ -38,7 +38,7 @@ namespace AldeTra {
 		}
 
 		public static GameObject Get(string folderPath, string goName) {
-			if (_goList[goName] != null) {
+			if (_goList[goName] as GameObject != null) {
 				return _goList[goName] as GameObject;
 			}
 
@@ -52,7 +52,7 @@ namespace AldeTra {
 		}
 
 		public static GameObject Get(string folderPath, string goName, GameObject goParent) {
-			if (_goList[goName] != null) {
+			if (_goList[goName] as GameObject != null) {
 				return _goList[goName] as GameObject;
 			}
 

@@ -42,9 +42,9 @@ public class DataInitializer : MonoBehaviour
     {
         foreach(string key in _files.Keys)
         {
-            // Resources.LoadAsync is passed the full disk path, not a path relative to a Resources
-            // folder.
-            ResourceRequest request = Resources.LoadAsync(_files[key].FullName);
+            // Resources.LoadAsync takes the path inside the Resources folder, without extension.
+            string path = Path.ChangeExtension(Path.GetRelativePath("Assets/Resources/", _files[key].FullName), null);
+            ResourceRequest request = Resources.LoadAsync(path.Replace('\\', '/'));
             while (!request.isDone)
                 yield return null;
             _loadedAssets[key] = request.asset;

@@ -351,6 +351,9 @@ namespace AldeTra
 
 			_allButtons.on();
 			_checkingMoss = true;
+			// The saved password in the field is a hash, which a login by hand would hash again.
+			if (_tryingAutoLogin) password.text = string.Empty;
+			_tryingAutoLogin = false;
 			// An empty message leaves FailPanel to show its own text.
 			ViewLoginFailed(string.Empty);
 			_moss.SetSocketTimeOut(Moss<PQMossUserVO>.SOCKET_TIMEOUT_DEFAULT);

@@ -98,6 +98,10 @@ namespace Game.Tests
             Assert.False(disconnected);
         }
 
+        /// <summary>A data change with no listener raises nothing.</summary>
+        [Fact]
+        public void AppDataChangeWithNoListenerRaisesNothing() => new AppData().SetData();
+
         /// <summary>Runs a check with the process's local zone (and the invariant culture) set.</summary>
         static void InZone(string zone, Action check)
         {

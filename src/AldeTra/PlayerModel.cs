@@ -103,7 +103,7 @@ namespace AldeTra
     public void ResetStoreableData()
     {
       // Clears these fields first, so the write that follows stores them empty.
-      facebook = password = email = string.Empty;
+      facebook = facebookToken = password = email = string.Empty;
       SaveStoreableData();
     }
 

@@ -84,6 +84,11 @@ namespace Game.Tests
             game.Relaunch(keepPrefs: true);
             game.Boot("Home");
             Assert.Equal("Social Stars", Core.main.player.ClubName);
+
+            // A reset of the saved login (MainController's, after errors) drops the token too.
+            Assert.Contains("fb-test-token", SavedLogin);
+            typeof(MainController).GetMethod("ReloadLoginAndReset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Core.main, null);
+            Assert.DoesNotContain("fb-test-token", SavedLogin);
         }
 
         [Fact]

@@ -362,6 +362,7 @@ namespace AldeTra
         public void GameEnd(bool wasCancelled, List<QuestionData> questions)
         {   
             _gameState = GameState.GAME_END;
+            CancelInvoke();
             if (wasCancelled)
             {
                 AudioManager.PlaySound("apito", false, 0);
@@ -379,6 +380,7 @@ namespace AldeTra
         public void GameAbort()
         {
             _gameState = GameState.GAME_END;
+            CancelInvoke();
             AudioManager.PlaySound("apito", false, 0);
             Core.notify.Show(NotifyType.Info,
             MultiLangText.Translate("game_canceled"),

@@ -196,6 +196,7 @@ namespace AldeTra
 		public void TrainEnd(int rounds, int goals, int saves, int sequence, int best)
 		{
 			_gameState = GameState.GAME_END;
+			CancelInvoke();
 			AudioManager.PlaySound("apito", false, 0);
 			bar.ShowEndGame();
 

@@ -234,6 +234,7 @@ namespace Game.Tests
         }
 
         // A forfeit ends the match for both: the quitter goes back to the Lobby, the other wins 3-0.
+        // alice's question is still showing alone: its answers do not open after the end.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -241,6 +242,8 @@ namespace Game.Tests
         {
             var (bob, view) = LeagueMatch();
             using var _ = bob;
+            view.GetNewQuestion("left,5");
+            game.RunUntil(() => view.QuestionsView.question.GetComponentInChildren<Text>(true).text != "", "the question");
             if (aliceQuits)
             {
                 view.CancelGame();
@@ -252,6 +255,8 @@ namespace Game.Tests
             if (!aliceQuits)
             {
                 game.RunUntil(() => Popup() == MultiLangText.Translate("game_canceled_text"), "the cancelled notice");
+                game.Wait(6);
+                Assert.DoesNotContain(view.QuestionsView.answers, b => b.interactable);
                 game.Ok();
             }
             game.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", "back in the Lobby");

@@ -265,8 +265,6 @@ namespace AldeTra
             // If no round has started within 15 seconds, the match is aborted; the first round
             // start or the game end cancels this.
             Invoke("AutoCancelGame", 15f);
-
-            AnalyticsController.ThrowHandShakeFail();
         }
         
 		private void PlayerUserAddon_Handler(AddonResponseModel response)

@@ -177,6 +177,7 @@ namespace Game.Tests
             Play(view, () => view.gameEndPopup.IsShown);
             Assert.True(bot.Wait(5000));
             Assert.Equal("5 : 0", view.Score.text);
+            Assert.DoesNotContain(UnityEngine.Analytics.Analytics.RecordedEvents, e => e.Key == AnalyticsErrors.GAME_HANDSHAKE_FAIL);
             var end = Vo(bob.Expect("GAME_END"));
             Assert.Equal((0, 5, "ended"), ((int)end["score"], (int)end["scoreOp"], (string)end["status"]));
             var alice = game.State().Accounts.First(u => u.id == 1);
@@ -277,6 +278,7 @@ namespace Game.Tests
             bob.Send("GAME_REQUEST_ACCEPTED", "{\"id_opponent\":\"1\"}");
             bob.Expect("GAME_HANDSHAKE_TIMEOUT");
             game.RunUntil(() => Popup() == MultiLangText.Translate("game_aborted_text"), "the aborted notice");
+            Assert.Single(UnityEngine.Analytics.Analytics.RecordedEvents, e => e.Key == AnalyticsErrors.GAME_HANDSHAKE_FAIL);
             game.Ok();
             game.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", "back in the Lobby");
             Assert.Equal(results, game.State().Results.Count);

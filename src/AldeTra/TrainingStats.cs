@@ -52,6 +52,9 @@ namespace AldeTra
 
     	public override void Show()
     	{
+    		// Init subscribes to user data on the first Show; later Shows subscribe again.
+    		if (_initialized)
+    			_player.OnUserDataUpdated += UpdateData;
     		base.Show();
     		// Subscribes on each Show. Hide removes it, and OnDestroy calls Hide.
     		_moss.messageEvent += OnMessage;
@@ -119,6 +122,9 @@ namespace AldeTra
 
     			index++;
     		}
+    		// Rows left over from a longer ranking are hidden again.
+    		for (; index < _rankItems.Length; index++)
+    			_rankItems[index].gameObject.SetActive(false);
     	}
 
     	void UpdateNavigation(int boardIndex)

@@ -72,6 +72,10 @@ namespace Game.Tests
             Assert.Equal(new[] { "Alice United 30", "Bob Rovers 12" }, rows);
             s.PrevRanking();
             Assert.Equal("75%", s.GetComponentInChildren<RankTrainingItem>().value.text);
+            game.Open<PlayMenu>(ScreenTypes.Game);
+            game.Open<TrainingScreen>(ScreenTypes.Training);
+            Core.main.moss.UserGetAddons();
+            game.RunUntil(() => s.GetComponentInChildren<RankTrainingItem>().value.text == "30", "a data update to refresh the screen shown again");
             StartTraining(game);
             Assert.Equal("Alice United", View.Team.text);
             Assert.Equal("Goals: 0  Sequence: 0", View.Score.text);

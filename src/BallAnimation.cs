@@ -57,6 +57,7 @@ public class BallAnimation
     public void animate()
     {
         IsPoleAnim = false;
+        _animation_string = string.Empty;
         // Levels 1 and 2 are always treated as a centre shot, whatever side was passed.
         if (_level == 1 || _level == 2)
         {

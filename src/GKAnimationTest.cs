@@ -191,7 +191,8 @@ public class GKAction : MonoBehaviour
 
     private void addEventBall()
     {
-        // Added on every animation start, so the handler piles up across shots.
+        // Taken off first, so the handler is attached once however many shots start it.
+        ball.AnimationState.Complete -= OnBallAnimComplete;
         ball.AnimationState.Complete += OnBallAnimComplete;
     }
 

@@ -29,14 +29,14 @@ public class KeeperData
     }
 
     /// <summary>
-    /// Ids below 1 become 1; ids past the end go to Count-1, so the next-to-last head is used.
+    /// Ids below 1 become 1; ids past the end go to Count, so the last head is used.
     /// </summary>
     public int getType(int id) {
         if (id <= 1) {
             id = 1;
         }
         if (id-1 >= kList.head.Count) {
-            id = kList.head.Count -1;
+            id = kList.head.Count;
         }
 
         return kList.head [id - 1].id_type;
@@ -54,7 +54,7 @@ public class KeeperData
             id = 1;
         }
         if (id-1 >= kList.head.Count) {
-            id = kList.head.Count-1;
+            id = kList.head.Count;
         }
         return kList.head [id - 1];
     }

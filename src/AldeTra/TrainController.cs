@@ -139,6 +139,8 @@ public class TrainController : MonoBehaviour
 
 				if(data.goal == "goal")
 					_goals++;
+				else if(data.goal == "defense")
+					_saves++;
 				
 				view.SetRoundResult(new RoundResultData
 				                    {

@@ -200,8 +200,8 @@ namespace AldeTra
 			AudioManager.PlaySound("apito", false, 0);
 			bar.ShowEndGame();
 
-            // With rounds equal to 0, the efficiency is NaN or infinity.
-            trainEndPopup.Show(rounds, goals, ((float)goals / rounds) * 100, sequence, best);
+            // With rounds equal to 0, the efficiency is 0.
+            trainEndPopup.Show(rounds, goals, rounds == 0 ? 0 : ((float)goals / rounds) * 100, sequence, best);
         }
 
 		public void RoundStart()

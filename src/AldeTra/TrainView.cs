@@ -196,11 +196,12 @@ namespace AldeTra
 		public void TrainEnd(int rounds, int goals, int saves, int sequence, int best)
 		{
 			_gameState = GameState.GAME_END;
+			CancelInvoke();
 			AudioManager.PlaySound("apito", false, 0);
 			bar.ShowEndGame();
 
-            // With rounds equal to 0, the efficiency is NaN or infinity.
-            trainEndPopup.Show(rounds, goals, ((float)goals / rounds) * 100, sequence, best);
+            // With rounds equal to 0, the efficiency is 0.
+            trainEndPopup.Show(rounds, goals, rounds == 0 ? 0 : ((float)goals / rounds) * 100, sequence, best);
         }
 
 		public void RoundStart()

@@ -72,6 +72,10 @@ namespace Game.Tests
             Assert.Equal(new[] { "Alice United 30", "Bob Rovers 12" }, rows);
             s.PrevRanking();
             Assert.Equal("75%", s.GetComponentInChildren<RankTrainingItem>().value.text);
+            game.Open<PlayMenu>(ScreenTypes.Game);
+            game.Open<TrainingScreen>(ScreenTypes.Training);
+            Core.main.moss.UserGetAddons();
+            game.RunUntil(() => s.GetComponentInChildren<RankTrainingItem>().value.text == "30", "a data update to refresh the screen shown again");
             StartTraining(game);
             Assert.Equal("Alice United", View.Team.text);
             Assert.Equal("Goals: 0  Sequence: 0", View.Score.text);
@@ -110,6 +114,21 @@ namespace Game.Tests
             Click(View.trainEndPopup, "ExitButton");
             game.RunUntil(() => Scene == "Home" && GameHarness.Find<TrainingScreen>() is { } s && s.totalShots.text.EndsWith("43"), "Home training screen");
             Assert.Equal(ScreenTypes.Training, GameHarness.Find<HomeController>().CurrentScreenType);
+        }
+
+        /// <summary>A finish while the question still shows alone: its answers do not open behind the summary.</summary>
+        [Fact]
+        public void FinishWhileTheQuestionShowsAloneOpensNoAnswers()
+        {
+            using var game = new GameHarness();
+            OpenTraining(game);
+            StartTraining(game);
+            Click(View.AttackSideChooser.transform, "center1");
+            var qv = View.QuestionsView;
+            game.RunUntil(() => qv.question.GetComponentInChildren<Text>(true).text != "", "the question");
+            Finish(game);
+            game.Wait(6);
+            Assert.DoesNotContain(qv.answers, a => a.interactable);
         }
 
         /// <summary>The sequence counts goals in a row, a save or a miss resets it; the summary gives

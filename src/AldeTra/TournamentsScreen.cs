@@ -65,7 +65,6 @@ namespace AldeTra {
 				// The no-argument overload is used because the one taking a bool also binds to the
 				// player's events.
 				GetTournaments ();
-				_api.GetTournamentList (OnTournamentList_callback);
 			}
 		}
 
@@ -93,7 +92,6 @@ namespace AldeTra {
 		private void OnMossMessage(string command, string message, Moss<PQMossUserVO>.User user) {
 			switch (command) {
 				case Packets.TOUR_DISQUALIFIED:
-					_api.GetTournamentList (OnTournamentList_callback);
 					GetTournaments ();
 					break;
 			}
@@ -153,7 +151,6 @@ namespace AldeTra {
 			if (_isActualTournaments) {
 				GetPastTournaments ();
 			} else {
-				_api.GetTournamentList (OnTournamentList_callback);
 				GetTournaments ();
 			}
 		}
@@ -205,8 +202,8 @@ namespace AldeTra {
 		}
 
 		/// <summary>
-		/// Only resets the view and locks the buttons. The list itself comes from the separate
-		/// GetTournamentList call or the player's event.
+		/// Resets the view, locks the buttons and asks for the list; its callback fills the view and
+		/// unlocks them. The player's events reach it after a create, join or leave.
 		/// </summary>
 		void GetTournaments(bool success = true) {
 			if (success) {
@@ -216,6 +213,7 @@ namespace AldeTra {
 				SeeButton.interactable = false;
 				tournamentList.DestroyCurrentList ();
 				SeeTournamentButton.GetComponentInChildren<Text>(true).text = Core.locale ["see_past_tournaments"].ToUpper ();
+				_api.GetTournamentList (OnTournamentList_callback);
 			}
 		}
 

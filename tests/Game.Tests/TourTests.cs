@@ -85,7 +85,8 @@ namespace Game.Tests
         }
 
         // carol joins the password tournament: a wrong password is refused, the right one shows the
-        // players and the split of the fees; joining takes the fee, leaving gives it back.
+        // players and the split of the fees; joining takes the fee and the list comes again with her
+        // mark, leaving gives the fee back.
         [Fact]
         public void JoinsAPasswordTournamentAndLeavesIt()
         {
@@ -101,6 +102,8 @@ namespace Game.Tests
             Assert.Equal(("30", "JOIN"), (j.PrizeMoney1.text, j.JoinButton.GetComponentInChildren<UnityEngine.UI.Text>().text));
             game.Press(j.JoinButton);
             game.RunUntil(() => Core.main.player.Credits == 1950, "the fee taken");
+            game.RunUntil(() => s.tournamentList.items.Count > 0 && s.CreateButton.interactable, "the list again");
+            Assert.Equal(1f, Row(s, "Friends Trophy").Icon.color.a);
             Tour tour = game.State().Tours.Single(t => t.name == "Friends Trophy");
             Assert.Equal(new[] { 2, 3 }, tour.players);
 

@@ -45,16 +45,16 @@ namespace AldeTra
 
         void Update()
         {
-            // Runs every frame. The length test comes first so the parses below are reached only
-            // when the name and every field are filled in; a buy-in that is not a number still
-            // throws. The buy-in has to be from 50 to 5000.
+            // Runs every frame. The length test comes first so the parse below is reached only
+            // when the name and every field are filled in; a buy-in that is not a number keeps the
+            // button off. The buy-in has to be from 50 to 5000.
             CreateButton.interactable = tournamentName.text.Length >= 3 &&
                                         tournamentBuyIn.text != string.Empty &&
                                         tournamentDay.text != string.Empty &&
                                         tournamentName.text != string.Empty &&
                                         tournamentHour.text != string.Empty &&
-                                        int.Parse(tournamentBuyIn.text) >= 50 &&
-                                        int.Parse(tournamentBuyIn.text) <= 5000;
+                                        int.TryParse(tournamentBuyIn.text, out int buyIn) &&
+                                        buyIn >= 50 && buyIn <= 5000;
         }
 
         public override void Show()

@@ -172,6 +172,10 @@ namespace Game.Tests
             game.Press(c.HourPanel.DefineButton);
             c.inputPass.text = c.inputPassConfirm.text = "pw";
             game.Wait(0.2);
+            c.tournamentBuyIn.text = "9999999999";
+            game.Wait(0.2);
+            Assert.False(c.CreateButton.interactable);
+            c.tournamentBuyIn.text = "300";
             game.Press(c.CreateButton);
             game.RunUntil(() => !c.gameObject.activeSelf, "the tournament created");
             Tour t = game.State().Tours.Single(x => x.name == "Test Cup");

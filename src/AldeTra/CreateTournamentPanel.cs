@@ -146,9 +146,9 @@ namespace AldeTra
                 }
 
                 string date = tournamentDay.text + " " + tournamentHour.text + ":00";
-                // Parsed with the invariant culture but printed with the current culture, so the
-                // text sent depends on device settings.
-                var parsedDate = Convert.ToDateTime(date, CultureInfo.InvariantCulture).ToString();
+                // Parsed and printed with the invariant culture, so the text sent does not depend on
+                // device settings.
+                var parsedDate = Convert.ToDateTime(date, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
                 _api.CreateTournament(tournamentName.text, parsedDate, int.Parse(tournamentBuyIn.text),
                     tournamentParticipantsLimit.isOn ? int.Parse(tournamentMaxParticipants.captionText.text) : 0,
                     inputPass.text == string.Empty ? null : inputPass.text);

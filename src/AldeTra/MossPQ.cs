@@ -338,12 +338,12 @@ namespace AldeTra
         public void TournamentStadingsList(int id_tour, Action<TournamentStandingsResponseVO> callback) { Request(MossActions.STANDINGS_LIST, new TourIdVO { id_tour = id_tour }, callback); }
 
         /// <summary>
-        /// The date text (current culture, the player's local time) goes out as unix seconds and
+        /// The date text (invariant culture, the player's local time) goes out as unix seconds and
         /// the password as its MD5, the form the join request checks.
         /// </summary>
         public void TournamentCreate(string name, string date, int buyin, int maxPlayers, string password, Action<TournamentAddPlayerResponseVO> callback)
         {
-            Request(MossActions.ADD_TOURNAMENT, new TournamentAddRequestVO { name = name, date = DateUtil.ConvertToTimestamp(Convert.ToDateTime(date).ToUniversalTime()), buyin = buyin,
+            Request(MossActions.ADD_TOURNAMENT, new TournamentAddRequestVO { name = name, date = DateUtil.ConvertToTimestamp(Convert.ToDateTime(date, System.Globalization.CultureInfo.InvariantCulture).ToUniversalTime()), buyin = buyin,
                 maxPlayers = maxPlayers, password = password == null ? null : SecurityUtil.CalculateMD5Hash(password) }, callback);
         }
 

@@ -2,6 +2,7 @@
 // methods; the other players are MossBots. Server clocks are real time, the harness's game time
 // runs faster, so the live tests shorten the tournament pauses.
 using System;
+using System.Globalization;
 using System.Linq;
 using AldeTra;
 using ServerStandIn;
@@ -12,9 +13,11 @@ namespace Game.Tests
 {
     public class TourTests : IDisposable
     {
+        readonly CultureInfo _culture = CultureInfo.CurrentCulture;
+
         public TourTests() { TourClock.AcceptSeconds = 10; TourClock.PauseSeconds = 1; }
 
-        public void Dispose() { TourClock.AcceptSeconds = 30; TourClock.PauseSeconds = 8; }
+        public void Dispose() { TourClock.AcceptSeconds = 30; TourClock.PauseSeconds = 8; CultureInfo.CurrentCulture = _culture; }
 
         static string Scene => SceneManager.GetActiveScene().name;
 
@@ -150,10 +153,14 @@ namespace Game.Tests
             Assert.Empty(game.State().Tours.Single(t => t.id_tournament == 9).players);
         }
 
-        [Fact]
-        public void CreatesATournamentWithDateHourAndPassword()
+        // Also on a device whose culture prints dates that it cannot read back (dz-BT).
+        [Theory]
+        [InlineData("")]
+        [InlineData("dz-BT")]
+        public void CreatesATournamentWithDateHourAndPassword(string culture)
         {
             using var game = new GameHarness();
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
             game.LoginAs("alice", "alice123");
             var s = Open(game);
             game.Press(s.CreateButton);

@@ -46,8 +46,7 @@ namespace AldeTra {
 			Core.main.moss.GetServerTime();
 			Core.main.moss.GetUserCredits(Core.main.player.GetCredits_callback);
 
-			// Subscriptions added here are mostly undone in OnDisable. The list selection handler
-			// stays until OnDestroy, and the moss message handler is never removed.
+			// Subscriptions added here are undone in OnDisable.
 			Core.main.moss.messageEvent += OnMossMessage;
 			_player.OnTournamentCreated += GetTournaments;
 			_player.OnTournamentLeft += GetTournaments;
@@ -241,6 +240,8 @@ namespace AldeTra {
 			_player.OnTournamentCreated -= GetTournaments;
 			_player.OnTournamentLeft -= GetTournaments;
 			_player.OnTournamentJoin -= GetTournaments;
+			Core.main.moss.messageEvent -= OnMossMessage;
+			tournamentList.SelectedItemEvent -= OnTournamentSelected;
 		}
 
 		void OnDestroy() {

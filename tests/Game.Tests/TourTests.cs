@@ -56,6 +56,14 @@ namespace Game.Tests
             var past = s.tournamentList.items.Cast<TournamentPastListItem>().ToArray();
             Assert.Equal(new[] { ("Summer Shield", "Alice United", "300"), ("Autumn Cup", "Bob Rovers", "240") },
                 past.Select(r => (r.TournamentName.text, r.Winner.text, r.Prize.text)));
+
+            // Once the screen is left, a disqualification notice does not touch its list.
+            GameHarness.Find<HomeController>().BackHome();
+            using var bob = new MossBot(game.Port, "bob", "bob123");
+            bob.Send("_invoke", "1", "", "TOUR_DISQUALIFIED", "{\"id_tour\":" + Core.main.tourModel.id_tour + ",\"name\":\"Cup\"}");
+            game.RunUntil(() => HomeUi.Popup<PopUpOk>() != null, "the disqualification");
+            game.Wait(0.5);
+            Assert.True(past[0]);
         }
 
         [Fact]

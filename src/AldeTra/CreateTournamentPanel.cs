@@ -95,14 +95,15 @@ namespace AldeTra
         public void OpenDatePanel()
         {
             DatePanel.Show();
-            // Each time the panel opens another handler is added and none are taken away, so one
-            // pick may run the callback more than once.
+            // The handler is taken off before it is added, so one pick runs the callback once.
+            DatePanel.DateDefinedEvent -= OnDataDefined;
             DatePanel.DateDefinedEvent += OnDataDefined;
         }
 
         public void OpenHourPanel()
         {
             HourPanel.Show();
+            HourPanel.HourDefinedEvent -= OnhourDefined;
             HourPanel.HourDefinedEvent += OnhourDefined;
         }
 

@@ -92,8 +92,9 @@ namespace AldeTra
         public override void Show()
         {
             gameObject.SetActive(true);
-            // A listener is added on every Show and never taken off, so after several opens one
-            // click runs this handler that many times.
+            // The listener is taken off before it is added, so after several opens one click
+            // still runs this handler once.
+            DefineButton.onClick.RemoveListener(OnDateDefined);
             DefineButton.onClick.AddListener(OnDateDefined);
             base.Show();
         }

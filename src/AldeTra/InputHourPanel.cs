@@ -44,8 +44,8 @@ namespace AldeTra
         {
             base.Show();
             gameObject.SetActive(true);
-            // A listener is added on every Show and never taken off, so handlers stack over
-            // repeated opens.
+            // The listener is taken off before it is added, so repeated opens keep one.
+            DefineButton.onClick.RemoveListener(OnDateDefined);
             DefineButton.onClick.AddListener(OnDateDefined);
         }
 

@@ -81,6 +81,7 @@ namespace AldeTra
             // Unsubscribes first so one creation shuts the panel once, even if the event fires
             // again later.
             _player.OnTournamentCreated -= OnTournamentCreated;
+            _allButtons.on();
             Hide();
         }
 
@@ -133,7 +134,8 @@ namespace AldeTra
 
         public void CreateTournament()
         {
-            // Buttons stay off while a request is out; each early return turns them back on.
+            // Buttons stay off while a request is out; each early return and the creation turn them
+            // back on.
             _allButtons.off();
             if (_player.Credits >= int.Parse(tournamentBuyIn.text))
             {

@@ -20,6 +20,7 @@ public class TournamentListItem : ListItem {
         // state.
         rewardPanel.SetActive(false);
         dummyPanel.SetActive(false);
+        Prize.gameObject.SetActive(true);
 
 		TournamentVO vo = data as TournamentVO;
 		

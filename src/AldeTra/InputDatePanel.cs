@@ -1,6 +1,7 @@
 namespace AldeTra
 {
     using System;
+    using System.Globalization;
     using UnityEngine;
     using UnityEngine.UI;
 
@@ -69,8 +70,8 @@ namespace AldeTra
             string y = YearInput.GetElement(YearInput.Index).GetComponent<Text>().text;
 
             DateTime dt;
-            // Parsed with the current culture, so how y/m/d is read depends on device settings.
-            if (DateTime.TryParse(y + "/" + m + "/" + d, out dt))
+            // Parsed with the invariant culture, so y/m/d is read the same on every device.
+            if (DateTime.TryParse(y + "/" + m + "/" + d, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
             {
                 // Today is allowed; earlier dates are refused.
                 if (dt < DateTime.Today)

@@ -173,6 +173,8 @@ namespace AldeTra {
 		public void OpenJoinPanel() {
 
 			 _selectedTour = tournamentList.selectedItem as TournamentVO;
+			if (_selectedTour == null)
+				return;
 			// hasPass is read through Convert.ToBoolean, so 0 means no password and the join opens
 			// directly. Any other value opens the password panel first.
 			if(!Convert.ToBoolean(_selectedTour.hasPass)){

@@ -48,6 +48,8 @@ namespace Game.Tests
             game.LoginAs("alice", "alice123");
             var s = Open(game);
             var rows = s.tournamentList.items.Cast<TournamentListItem>().ToArray();
+            s.OpenJoinPanel();      // Details with no row picked: nothing opens
+            Assert.False(s.joinPanel.gameObject.activeSelf || s.tourLoginPanel.gameObject.activeSelf);
             Assert.Equal(new[] { ("Winter Cup", "200"), ("Friends Trophy", "50") }, rows.Select(r => (r.TournamentName.text, r.Entrance.text)));
             game.RunUntil(() => s.Clock.text != "", "the clock");
             Assert.Matches(@"^\d\d:\d\d:\d\d$", s.Clock.text);

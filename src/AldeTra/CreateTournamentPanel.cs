@@ -45,16 +45,16 @@ namespace AldeTra
 
         void Update()
         {
-            // Runs every frame. The length test comes first so the parses below are reached only
-            // when the name and every field are filled in; a buy-in that is not a number still
-            // throws. The buy-in has to be from 50 to 5000.
+            // Runs every frame. The length test comes first so the parse below is reached only
+            // when the name and every field are filled in; a buy-in that is not a number keeps the
+            // button off. The buy-in has to be from 50 to 5000.
             CreateButton.interactable = tournamentName.text.Length >= 3 &&
                                         tournamentBuyIn.text != string.Empty &&
                                         tournamentDay.text != string.Empty &&
                                         tournamentName.text != string.Empty &&
                                         tournamentHour.text != string.Empty &&
-                                        int.Parse(tournamentBuyIn.text) >= 50 &&
-                                        int.Parse(tournamentBuyIn.text) <= 5000;
+                                        int.TryParse(tournamentBuyIn.text, out int buyIn) &&
+                                        buyIn >= 50 && buyIn <= 5000;
         }
 
         public override void Show()
@@ -81,6 +81,7 @@ namespace AldeTra
             // Unsubscribes first so one creation shuts the panel once, even if the event fires
             // again later.
             _player.OnTournamentCreated -= OnTournamentCreated;
+            _allButtons.on();
             Hide();
         }
 
@@ -95,14 +96,15 @@ namespace AldeTra
         public void OpenDatePanel()
         {
             DatePanel.Show();
-            // Each time the panel opens another handler is added and none are taken away, so one
-            // pick may run the callback more than once.
+            // The handler is taken off before it is added, so one pick runs the callback once.
+            DatePanel.DateDefinedEvent -= OnDataDefined;
             DatePanel.DateDefinedEvent += OnDataDefined;
         }
 
         public void OpenHourPanel()
         {
             HourPanel.Show();
+            HourPanel.HourDefinedEvent -= OnhourDefined;
             HourPanel.HourDefinedEvent += OnhourDefined;
         }
 
@@ -132,7 +134,8 @@ namespace AldeTra
 
         public void CreateTournament()
         {
-            // Buttons stay off while a request is out; each early return turns them back on.
+            // Buttons stay off while a request is out; each early return and the creation turn them
+            // back on.
             _allButtons.off();
             if (_player.Credits >= int.Parse(tournamentBuyIn.text))
             {
@@ -146,9 +149,9 @@ namespace AldeTra
                 }
 
                 string date = tournamentDay.text + " " + tournamentHour.text + ":00";
-                // Parsed with the invariant culture but printed with the current culture, so the
-                // text sent depends on device settings.
-                var parsedDate = Convert.ToDateTime(date, CultureInfo.InvariantCulture).ToString();
+                // Parsed and printed with the invariant culture, so the text sent does not depend on
+                // device settings.
+                var parsedDate = Convert.ToDateTime(date, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
                 _api.CreateTournament(tournamentName.text, parsedDate, int.Parse(tournamentBuyIn.text),
                     tournamentParticipantsLimit.isOn ? int.Parse(tournamentMaxParticipants.captionText.text) : 0,
                     inputPass.text == string.Empty ? null : inputPass.text);

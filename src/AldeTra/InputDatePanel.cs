@@ -1,6 +1,7 @@
 namespace AldeTra
 {
     using System;
+    using System.Globalization;
     using UnityEngine;
     using UnityEngine.UI;
 
@@ -69,8 +70,8 @@ namespace AldeTra
             string y = YearInput.GetElement(YearInput.Index).GetComponent<Text>().text;
 
             DateTime dt;
-            // Parsed with the current culture, so how y/m/d is read depends on device settings.
-            if (DateTime.TryParse(y + "/" + m + "/" + d, out dt))
+            // Parsed with the invariant culture, so y/m/d is read the same on every device.
+            if (DateTime.TryParse(y + "/" + m + "/" + d, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
             {
                 // Today is allowed; earlier dates are refused.
                 if (dt < DateTime.Today)
@@ -92,8 +93,9 @@ namespace AldeTra
         public override void Show()
         {
             gameObject.SetActive(true);
-            // A listener is added on every Show and never taken off, so after several opens one
-            // click runs this handler that many times.
+            // The listener is taken off before it is added, so after several opens one click
+            // still runs this handler once.
+            DefineButton.onClick.RemoveListener(OnDateDefined);
             DefineButton.onClick.AddListener(OnDateDefined);
             base.Show();
         }

@@ -46,8 +46,7 @@ namespace AldeTra {
 			Core.main.moss.GetServerTime();
 			Core.main.moss.GetUserCredits(Core.main.player.GetCredits_callback);
 
-			// Subscriptions added here are mostly undone in OnDisable. The list selection handler
-			// stays until OnDestroy, and the moss message handler is never removed.
+			// Subscriptions added here are undone in OnDisable.
 			Core.main.moss.messageEvent += OnMossMessage;
 			_player.OnTournamentCreated += GetTournaments;
 			_player.OnTournamentLeft += GetTournaments;
@@ -65,7 +64,6 @@ namespace AldeTra {
 				// The no-argument overload is used because the one taking a bool also binds to the
 				// player's events.
 				GetTournaments ();
-				_api.GetTournamentList (OnTournamentList_callback);
 			}
 		}
 
@@ -93,7 +91,6 @@ namespace AldeTra {
 		private void OnMossMessage(string command, string message, Moss<PQMossUserVO>.User user) {
 			switch (command) {
 				case Packets.TOUR_DISQUALIFIED:
-					_api.GetTournamentList (OnTournamentList_callback);
 					GetTournaments ();
 					break;
 			}
@@ -153,7 +150,6 @@ namespace AldeTra {
 			if (_isActualTournaments) {
 				GetPastTournaments ();
 			} else {
-				_api.GetTournamentList (OnTournamentList_callback);
 				GetTournaments ();
 			}
 		}
@@ -177,6 +173,8 @@ namespace AldeTra {
 		public void OpenJoinPanel() {
 
 			 _selectedTour = tournamentList.selectedItem as TournamentVO;
+			if (_selectedTour == null)
+				return;
 			// hasPass is read through Convert.ToBoolean, so 0 means no password and the join opens
 			// directly. Any other value opens the password panel first.
 			if(!Convert.ToBoolean(_selectedTour.hasPass)){
@@ -205,8 +203,8 @@ namespace AldeTra {
 		}
 
 		/// <summary>
-		/// Only resets the view and locks the buttons. The list itself comes from the separate
-		/// GetTournamentList call or the player's event.
+		/// Resets the view, locks the buttons and asks for the list; its callback fills the view and
+		/// unlocks them. The player's events reach it after a create, join or leave.
 		/// </summary>
 		void GetTournaments(bool success = true) {
 			if (success) {
@@ -216,6 +214,7 @@ namespace AldeTra {
 				SeeButton.interactable = false;
 				tournamentList.DestroyCurrentList ();
 				SeeTournamentButton.GetComponentInChildren<Text>(true).text = Core.locale ["see_past_tournaments"].ToUpper ();
+				_api.GetTournamentList (OnTournamentList_callback);
 			}
 		}
 
@@ -243,6 +242,8 @@ namespace AldeTra {
 			_player.OnTournamentCreated -= GetTournaments;
 			_player.OnTournamentLeft -= GetTournaments;
 			_player.OnTournamentJoin -= GetTournaments;
+			Core.main.moss.messageEvent -= OnMossMessage;
+			tournamentList.SelectedItemEvent -= OnTournamentSelected;
 		}
 
 		void OnDestroy() {

@@ -2,6 +2,7 @@
 // methods; the other players are MossBots. Server clocks are real time, the harness's game time
 // runs faster, so the live tests shorten the tournament pauses.
 using System;
+using System.Globalization;
 using System.Linq;
 using AldeTra;
 using ServerStandIn;
@@ -12,9 +13,11 @@ namespace Game.Tests
 {
     public class TourTests : IDisposable
     {
+        readonly CultureInfo _culture = CultureInfo.CurrentCulture;
+
         public TourTests() { TourClock.AcceptSeconds = 10; TourClock.PauseSeconds = 1; }
 
-        public void Dispose() { TourClock.AcceptSeconds = 30; TourClock.PauseSeconds = 8; }
+        public void Dispose() { TourClock.AcceptSeconds = 30; TourClock.PauseSeconds = 8; CultureInfo.CurrentCulture = _culture; }
 
         static string Scene => SceneManager.GetActiveScene().name;
 
@@ -45,6 +48,8 @@ namespace Game.Tests
             game.LoginAs("alice", "alice123");
             var s = Open(game);
             var rows = s.tournamentList.items.Cast<TournamentListItem>().ToArray();
+            s.OpenJoinPanel();      // Details with no row picked: nothing opens
+            Assert.False(s.joinPanel.gameObject.activeSelf || s.tourLoginPanel.gameObject.activeSelf);
             Assert.Equal(new[] { ("Winter Cup", "200"), ("Friends Trophy", "50") }, rows.Select(r => (r.TournamentName.text, r.Entrance.text)));
             game.RunUntil(() => s.Clock.text != "", "the clock");
             Assert.Matches(@"^\d\d:\d\d:\d\d$", s.Clock.text);
@@ -53,6 +58,14 @@ namespace Game.Tests
             var past = s.tournamentList.items.Cast<TournamentPastListItem>().ToArray();
             Assert.Equal(new[] { ("Summer Shield", "Alice United", "300"), ("Autumn Cup", "Bob Rovers", "240") },
                 past.Select(r => (r.TournamentName.text, r.Winner.text, r.Prize.text)));
+
+            // Once the screen is left, a disqualification notice does not touch its list.
+            GameHarness.Find<HomeController>().BackHome();
+            using var bob = new MossBot(game.Port, "bob", "bob123");
+            bob.Send("_invoke", "1", "", "TOUR_DISQUALIFIED", "{\"id_tour\":" + Core.main.tourModel.id_tour + ",\"name\":\"Cup\"}");
+            game.RunUntil(() => HomeUi.Popup<PopUpOk>() != null, "the disqualification");
+            game.Wait(0.5);
+            Assert.True(past[0]);
         }
 
         [Fact]
@@ -85,7 +98,8 @@ namespace Game.Tests
         }
 
         // carol joins the password tournament: a wrong password is refused, the right one shows the
-        // players and the split of the fees; joining takes the fee, leaving gives it back.
+        // players and the split of the fees; joining takes the fee and the list comes again with her
+        // mark, leaving gives the fee back.
         [Fact]
         public void JoinsAPasswordTournamentAndLeavesIt()
         {
@@ -101,6 +115,8 @@ namespace Game.Tests
             Assert.Equal(("30", "JOIN"), (j.PrizeMoney1.text, j.JoinButton.GetComponentInChildren<UnityEngine.UI.Text>().text));
             game.Press(j.JoinButton);
             game.RunUntil(() => Core.main.player.Credits == 1950, "the fee taken");
+            game.RunUntil(() => s.tournamentList.items.Count > 0 && s.CreateButton.interactable, "the list again");
+            Assert.Equal(1f, Row(s, "Friends Trophy").Icon.color.a);
             Tour tour = game.State().Tours.Single(t => t.name == "Friends Trophy");
             Assert.Equal(new[] { 2, 3 }, tour.players);
 
@@ -147,10 +163,14 @@ namespace Game.Tests
             Assert.Empty(game.State().Tours.Single(t => t.id_tournament == 9).players);
         }
 
-        [Fact]
-        public void CreatesATournamentWithDateHourAndPassword()
+        // Also on a device whose culture prints dates that it cannot read back (dz-BT).
+        [Theory]
+        [InlineData("")]
+        [InlineData("dz-BT")]
+        public void CreatesATournamentWithDateHourAndPassword(string culture)
         {
             using var game = new GameHarness();
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
             game.LoginAs("alice", "alice123");
             var s = Open(game);
             game.Press(s.CreateButton);
@@ -158,17 +178,29 @@ namespace Game.Tests
             c.tournamentName.text = "Test Cup";
             c.tournamentBuyIn.text = "300";
             DateTime day = DateTime.Today.AddDays(1);
+            int picks = 0;
             c.OpenDatePanel();
+            c.CloseDatePanel();
+            c.OpenDatePanel();
+            c.DatePanel.DateDefinedEvent += (d, m, y) => picks++;
             c.DatePanel.DayInput.GotoIndex(day.Day - 1);
             c.DatePanel.MonthInput.GotoIndex(day.Month - 1);
             c.DatePanel.YearInput.GotoIndex(day.Year - DateTime.Now.Year);
             game.Press(c.DatePanel.DefineButton);
             c.OpenHourPanel();
+            c.CloseHourPanel();
+            c.OpenHourPanel();
+            c.HourPanel.HourDefinedEvent += (h, m) => picks++;
             c.HourPanel.HourInput.GotoIndex(18);
             c.HourPanel.MinuteInput.GotoIndex(6);
             game.Press(c.HourPanel.DefineButton);
+            Assert.Equal(2, picks);
             c.inputPass.text = c.inputPassConfirm.text = "pw";
             game.Wait(0.2);
+            c.tournamentBuyIn.text = "9999999999";
+            game.Wait(0.2);
+            Assert.False(c.CreateButton.interactable);
+            c.tournamentBuyIn.text = "300";
             game.Press(c.CreateButton);
             game.RunUntil(() => !c.gameObject.activeSelf, "the tournament created");
             Tour t = game.State().Tours.Single(x => x.name == "Test Cup");

@@ -94,6 +94,8 @@ namespace AldeTra {
         }
 
         protected void LoadList() {
+            // A new list has no selection, so buying waits for a keeper to be picked again.
+            buyButton.interactable = false;
             list.DestroyCurrentList();
             list.CreateList(_keepers);
         }

@@ -71,10 +71,12 @@ namespace Game.Tests
             Assert.Equal("Hire a goalkeeper first.", LastNotice);
 
             var keepers = GameHarness.Find<KeepersScreen>();
+            Assert.False(keepers.buyButton.interactable);
             Pick(keepers.list, 0);
             keepers.buyButton.onClick.Invoke();
             keepers.popupPanels[0].transform.Find("ConfirmButton").GetComponent<Button>().onClick.Invoke();
             game.RunUntil(() => Player.KeeperId == 1, "keeper signed");
+            Assert.False(keepers.buyButton.interactable);
             Assert.Equal(1500, Player.Credits);
             Assert.Equal("1 500", GameHarness.Find<UserCredits>().GetComponent<Text>().text);
             Assert.False(HomeController.GoalkeeperLockdown);

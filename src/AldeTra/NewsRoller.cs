@@ -36,7 +36,7 @@ namespace AldeTra
 
             _api = Core.main.API.home;
 
-            // News is requested once, at setup; later Show calls only restart scrolling.
+            // News is requested here for the first Show; later Show calls request it again.
             _api.GetHomeNews(OnGetHomeNews_callback);
 
             PositionItems();
@@ -68,6 +68,7 @@ namespace AldeTra
 
         public override void Show()
         {
+            if (_initialized) _api.GetHomeNews(OnGetHomeNews_callback);
             base.Show();
 
             _currentNewsIndex = 0;
@@ -112,9 +113,9 @@ namespace AldeTra
                     Text first = _texts[0];
                     _texts.RemoveAt(0);
                     LoadText(first);
-                    // After the removal the old last item sits at Count - 1, so this slot is the
-                    // one before it and the moved text is placed next to it.
-                    Text last = _texts[_texts.Count - 2];
+                    // After the removal the old last item sits at Count - 1, and the moved text is
+                    // placed next to it.
+                    Text last = _texts[_texts.Count - 1];
                     first.rectTransform.SetX(last.rectTransform.anchoredPosition.x + last.rectTransform.sizeDelta.x + spacing);
                     _texts.Add(first);
                 }

@@ -117,6 +117,19 @@ namespace Game.Tests
             var ticker = GameHarness.Find<NewsRoller>();
             game.RunUntil(() => ticker.GetComponentInChildren<Text>() != null, "ticker");
             Assert.Equal("Alice United beat Carol Athletic 5 - 0 - 09/12/2025", ticker.GetComponentInChildren<Text>().text);
+            ticker.Hide();
+            ticker.Show();
+            game.RunUntil(() => ticker.transform.Find("Lines").gameObject.activeSelf, "the ticker shown again", 5);
+
+            // A ticker of two lines sends the first, once off the left edge, behind the second.
+            var two = Scenes.Add<NewsRoller>("TwoLines", ticker.transform.parent);
+            two.direction = -1;
+            two.scrollSpeed = 100;
+            var lines = Scenes.Obj("Lines", two.transform).transform;
+            var (a, b) = (Scenes.Label("A", lines, ""), Scenes.Label("B", lines, ""));
+            a.rectTransform.sizeDelta = b.rectTransform.sizeDelta = new Vector2(600, 40);
+            game.Wait(8);
+            Assert.True(a.rectTransform.anchoredPosition.x > b.rectTransform.anchoredPosition.x);
 
             var news = game.Open<NewsScreen>(ScreenTypes.News);
             var general = news.newsContent.GetComponentInChildren<GenericList>();

@@ -116,8 +116,7 @@ namespace AldeTra {
             friendsBottom.gameObject.SetActive(true);
             createQuestionContent.SetActive(false);
             friendsList.DestroyCurrentList();
-            // Unlike the inbox, a failed friends reply leaves the buttons off, since only the
-            // success branch turns them on.
+            // Buttons stay off until the friends reply arrives, failed or not.
             _allButtons.off();
             friendsAPI.GetFriendsList(GetFriendsListCallback);
             // Clearing the text raises onValueChanged, which reruns the filter with an empty
@@ -132,6 +131,7 @@ namespace AldeTra {
                 friendsList.CreateList(_friends);
                 _allButtons.on();
             } else {
+                _allButtons.on();
             }
         }
 

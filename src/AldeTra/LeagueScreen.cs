@@ -102,7 +102,7 @@ namespace AldeTra {
                 ValidateNavButtons();
             }
             else {
-
+                _allButtons.on();
             }
         }
 

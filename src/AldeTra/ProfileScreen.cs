@@ -130,8 +130,9 @@ namespace AldeTra {
             
             if (!response.sucess) {
                 
-                  // Code -1 returns early and leaves the buttons disabled.
+                  // Code -1 marks no field; it returns early with the buttons enabled again.
                   if (response.code == -1) {
+                      _allButtons.on();
                       return;
                   }   
             
@@ -228,7 +229,7 @@ namespace AldeTra {
             else if(inputEmail.text != _player.Email) {
                 hasData = true;
             }
-            else if(inputMessage.text != _player.UserBio && inputMessage.text != string.Empty && _player.UserBio == null) {
+            else if(inputMessage.text != (_player.UserBio ?? string.Empty)) {
                 hasData = true;
             }
             else if(inputCountry.CurrentId != _player.CountryId) {

@@ -77,6 +77,11 @@ namespace AldeTra
                 _allButtons.on();
                 SeeButton.interactable = false;
             }
+            else
+            {
+                _allButtons.on();
+                SeeButton.interactable = false;
+            }
         }
 
         void OnDisable()

@@ -149,6 +149,12 @@ namespace AldeTra
 				}
 
             }
+            else
+            {
+                Core.notify.Show(NotifyType.Info,  MultiLangText.Translate("connection_error"), MultiLangText.Translate("connection_error_message"));
+                _allbuttons.on();
+                Hide();
+            }
         }
 
 

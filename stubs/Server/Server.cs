@@ -94,7 +94,7 @@ namespace ServerStandIn
             if (!m.Success) { Log("bad frame: " + frame); return; }
             Msg msg = new Msg { Action = m.Groups[1].Value, Args = m.Groups[2].Value.Split("&!"), Req = m.Groups[3].Value };
             Action<Session, Msg> handler;
-            if (_handlers.TryGetValue(msg.Action, out handler))
+            if (_handlers.TryGetValue(msg.Action, out handler) && !_state.Failing.Contains(msg.Action))
             {
                 try { handler(s, msg); }
                 catch (Exception e) { Log(msg.Action + " failed: " + e); }

@@ -50,6 +50,7 @@ namespace ServerStandIn
     {
         public readonly List<Account> Accounts;
         public readonly JObject Catalog;        // the GameData sections, in the client's JSON shape
+        public readonly HashSet<string> Failing = new HashSet<string>();   // API actions that answer code -1
         readonly JObject _newUser;
 
         State(JObject seed)

@@ -229,12 +229,18 @@ namespace Game.Tests
             GameHarness.Find<LoginController>().DoFacebookLogin();
             game.RunUntil(() => Home, "Home");
             EngineLoop.Frame(0.1f);
+            game.State().Failing.Add("API_SPONSORS_LIST");
             PressOk();
-            var picker = GameHarness.Find<SponsorPopUp>();
+            var finances = GameHarness.Find<FinancesScreen>();
+            var picker = finances.popupPanels[0].GetComponent<SponsorPopUp>();
+            game.RunUntil(() => !picker.IsShown, "the picker closed on a failed list", 5);
+            game.Wait(1);           // the credits reply opens the picker again, and its list fails too
+            PressOk();
+            game.State().Failing.Clear();
+            finances.OpenSponsor();
             game.RunUntil(() => picker.pageText.text == "1 / 3", "sponsor offers");
             picker.nextButton.onClick.Invoke();
             picker.ContractSponsor();
-            var finances = GameHarness.Find<FinancesScreen>();
             game.RunUntil(() => finances.MySponsorValue.text == "1 800 / week", "my sponsor");
             Assert.Equal(2, Player.Sponsor.id);
             Assert.Equal("8 weeks", finances.MySponsorTime.text);

@@ -34,7 +34,13 @@ namespace Game.Tests
             p.inputCountry.GetComponent<Dropdown>().value = 2;
             p.inputMessage.text = "Coach since 2020";
             p.inputPass.text = p.inputPassConfirm.text = "newpass1";
+            game.State().Failing.Add("API_PROFILE_UPDATE");
             p.OnSaveButtonClick();
+            game.Ok();
+            var save = p.transform.Find("SaveButton").GetComponent<Button>();
+            game.RunUntil(() => save.interactable, "the save button after a failed save", 5);
+            game.State().Failing.Clear();
+            game.Press(save);
             game.Ok();
             game.RunUntil(() => GameHarness.Find<HomeController>().CurrentScreenType == ScreenTypes.Home, "back home");
             int country = Core.main.gameData.country[2].id;
@@ -49,6 +55,9 @@ namespace Game.Tests
             p = game.Open<ProfileScreen>(ScreenTypes.Profile);
             Assert.Equal(("Alicia", "Alice City", "Coach since 2020", country),
                 (p.inputName.text, p.inputClubName.text, p.inputMessage.text, p.inputCountry.CurrentId));
+            p.inputMessage.text = "Coach since 2021";
+            p.OnExitButtonClick();
+            Assert.Equal(MultiLangText.Translate("exit_w_saving_confirm"), game.Notice());
         }
 
         // Empty fields stop on the client with a notice; the server's MossErrors login bits mark
@@ -185,7 +194,10 @@ namespace Game.Tests
             game.State().Find("alice").friends.AddRange(new[] { 3, 4 });
             game.LoginAs("alice", "alice123");
             var c = Community(game);
+            game.State().Failing.Add("API_FRIEND_LIST");
             game.Press(c.tabFriends.GetComponent<Button>());
+            game.State().Failing.Clear();
+            game.Press(c.tabFriends.GetComponent<Button>());      // the buttons are back after a failed list
             game.RunUntil(() => c.friendsList.items.Count == 3, "the friends list");
             c.searchFriend.text = "ROV";
             Assert.Equal(new[] { "Bob Rovers" }, c.friendsList.items.Where(i => i.gameObject.activeSelf).Select(i => ((FriendsListItem)i).Team.text));

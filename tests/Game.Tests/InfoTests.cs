@@ -36,6 +36,12 @@ namespace Game.Tests
             game.RunUntil(() => league.CurrentPage.text == "2", "page 2");
             Assert.Equal("2", league.CurrentPage.text);
             Assert.StartsWith("11|Club 9|", Texts(league.ListHolder.transform));
+            game.State().Failing.UnionWith(new[] { "API_CHAMPIONSHIP_TABLE", "API_PAST_SEASONS" });
+            game.Press(league.Minus1);
+            game.RunUntil(() => league.Minus1.IsInteractable(), "the buttons after a failed page", 5);
+            league.OpenSeasonsPopUp();
+            game.Press(league.SeasonsPopup.transform.Find("CloseButton").GetComponent<Button>());
+            game.State().Failing.Clear();
 
             league.OpenSeasonsPopUp();
             var seasons = league.SeasonsPopup.SeasonList;

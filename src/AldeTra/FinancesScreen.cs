@@ -275,8 +275,7 @@ namespace AldeTra {
 						_salaries_w += result;
 						break;
 					case "8":
-					// Weekly winnings omit type "9", which the season sum includes under
-					// "8","9","10","27".
+					case "9":
 					case "10":
 					case "27":
 						_winnings_others_w += result;

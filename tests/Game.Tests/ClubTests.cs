@@ -211,13 +211,14 @@ namespace Game.Tests
         public void TheFinancesSumTheWeekAndTheSeason()
         {
             using var game = new GameHarness();
+            game.State().Find("alice").ledger.Add(new ServerStandIn.Entry { id_activity_type = 9, value = 300, week = 0 });
             game.LoginAs("alice", "alice123");
             var finances = Open<FinancesScreen>(ScreenTypes.Finance);
             string Value(GameObject box, string row) => box.transform.Find(row).GetComponent<Text>().text;
             game.RunUntil(() => Value(finances.weekValuesContainer, "Difference") != "", "financials");
-            Assert.Equal(("2 200", "-700", "+1 500"), (Value(finances.weekValuesContainer, "TotalIncome"),
+            Assert.Equal(("2 500", "-700", "+1 800"), (Value(finances.weekValuesContainer, "TotalIncome"),
                 Value(finances.weekValuesContainer, "TotalCosts"), Value(finances.weekValuesContainer, "Difference")));
-            Assert.Equal("+6 900", Value(finances.seasonValuesContainer, "Difference"));
+            Assert.Equal("+7 200", Value(finances.seasonValuesContainer, "Difference"));
             game.RunUntil(() => finances.MySponsorValue.text == "1 000 / week", "my sponsor");
         }
 

@@ -74,6 +74,8 @@ namespace AldeTra
         {
             base.Show();
             gameObject.SetActive(true);
+            // Removed first so a panel shown again holds one listener.
+            removeButton.onClick.RemoveListener(OnSeatsDefined);
             removeButton.onClick.AddListener(OnSeatsDefined);
         }
 

@@ -138,7 +138,7 @@ namespace AldeTra
 						item.SetHighlight (list.TextHighlightColor);
 						int.TryParse(model.image_id, out img_id);
 
-						_imagePreview.SetData (s_id, model.name, MultiLangText.Translate ("remaining_games") + ": " + model.quantity, img_id);	
+						_imagePreview.SetData (s_id, model.name, MultiLangText.Translate ("remaining_games") + ": " + _shoes[0].quantity, img_id);	
 					}
 				}
 			}

@@ -59,6 +59,11 @@ namespace AldeTra {
 			if(_moss){
 				_moss.SetSocketTimeOut (Moss<PQMossUserVO>.SOCKET_TIMEOUT_DEFAULT, null);
 			}
+
+			if (_iap) {
+				_iap.OnInitComplete -= OnStoreInit;
+				_iap.OnInitFailed -= OnStoreInitFailed;
+			}
 		}
 
 		protected override void Init ()

@@ -72,13 +72,14 @@ namespace AldeTra {
                     break;
             }
             int i = 0;
-            // Needs at least as many RankItems as entries, or this overruns. Rows from a longer
-            // earlier table stay active with old data.
+            // Needs at least as many RankItems as entries, or this overruns. Rows past a shorter
+            // table are hidden.
             foreach (var item in array) {
                 _rankItems[i].SetData(i + 1, item);
                 if (!_rankItems[i].gameObject.activeSelf) _rankItems[i].gameObject.SetActive(true);
                 i++;
             }
+            for (; i < _rankItems.Length; i++) _rankItems[i].gameObject.SetActive(false);
         }
 
         public void GotoDataIndex(int boardIndex) {

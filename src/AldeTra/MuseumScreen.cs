@@ -68,6 +68,7 @@ namespace AldeTra {
                 TrophiesNumber.text = s;
             }
             else {
+                Core.notify.Show(NotifyType.Info, MultiLangText.Translate("connection_error"), MultiLangText.Translate("connection_error_message"));
             }
         }
         

@@ -46,7 +46,7 @@ public class ReportMessagePopup : PopUpOk {
 		if(response.code != 0) {
 			Core.notify.Show(NotifyType.Info, MultiLangText.Translate("error"), MultiLangText.Translate("send_message_error"));
 		} else {
-			Core.notify.Show(NotifyType.Info, MultiLangText.Translate("error"), MultiLangText.Translate("send_message_success"));
+			Core.notify.Show(NotifyType.Info, MultiLangText.Translate("message"), MultiLangText.Translate("send_message_success"));
 			AudioManager.PlaySound("message_mail");
 		}
 		OnOkClicked();
@@ -59,7 +59,7 @@ public class ReportMessagePopup : PopUpOk {
 				Core.notify.Show(NotifyType.Info, MultiLangText.Translate("error"), MultiLangText.Translate("send_message_error"));
 			break;
 			case APIResponseCode.Success:
-				Core.notify.Show(NotifyType.Info, MultiLangText.Translate("error"), MultiLangText.Translate("send_message_success"));
+				Core.notify.Show(NotifyType.Info, MultiLangText.Translate("message"), MultiLangText.Translate("send_message_success"));
 				AudioManager.PlaySound("message_mail");
 			break;
 		}

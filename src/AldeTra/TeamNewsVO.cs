@@ -52,8 +52,8 @@ namespace AldeTra
           
           pMessage = pMessage.Replace(args_format[i], argsArray[i]);
         }
-        // Removes every ".0" from the final text.
-        this.message = pMessage.Replace(".0",string.Empty);
+        // Removes a ".0" that ends a number, e.g. "1500.0" reads "1500" and "1.05" stays.
+        this.message = System.Text.RegularExpressions.Regex.Replace(pMessage, "\\.0(?!\\d)", string.Empty);
       }
       else
       {

@@ -224,7 +224,8 @@ public class PlayerProfilePopup : PopUpOk {
 		// Equipment id 1 is used when the player has no equipment.
 		int eqId = 1;
 
-        stars.SetData(hide ? 0 : keeper.level.id);
+        // A club without a goalkeeper has a keeper with no level: no stars.
+        stars.SetData(hide || keeper.level == null ? 0 : keeper.level.id);
 
 		if(_player.equipment != null && _player.equipment.Length > 0) {
 			var eq = _player.equipment[0];

@@ -255,6 +255,11 @@ namespace Game.Tests
             game.Press(pop.removeFriendButton);
             game.RunUntil(() => !game.State().Find("alice").friends.Contains(4), "friend removed");
             Assert.True(pop.addFriendButton.isActiveAndEnabled);
+
+            pop.Hide();
+            pop = Core.notify.Show(NotifyType.ProfilePopup) as PlayerProfilePopup;
+            pop.Load(5, false);                                   // Dave Keeperless, as his league row opens it
+            game.RunUntil(() => pop.gkeeper.gameObject.activeSelf, "the profile of a club without a goalkeeper", 5);
         }
 
         // Adding a friend past the friends limit: the server refuses with the MossErrors friend code

@@ -54,8 +54,8 @@ namespace AldeTra {
         public override void Show() {
             base.Show();
             ListHolder.SetActive(false);
-            // Buttons stay off until a table arrives, so no second request starts while one is
-            // pending.
+            // Buttons stay off until the table's reply arrives, so no second request starts while
+            // one is pending.
             _allButtons.off();
             // Page -1 and a null season ask for the default table of the current season.
             _api.GetChampionShipTable(1, null, -1, OnTableReceived_callback);

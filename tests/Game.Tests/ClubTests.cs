@@ -73,10 +73,12 @@ namespace Game.Tests
             Assert.Equal("Hire a goalkeeper first.", LastNotice);
 
             var keepers = GameHarness.Find<KeepersScreen>();
+            Assert.False(keepers.buyButton.interactable);
             Pick(keepers.list, 0);
             keepers.buyButton.onClick.Invoke();
             keepers.popupPanels[0].transform.Find("ConfirmButton").GetComponent<Button>().onClick.Invoke();
             game.RunUntil(() => Player.KeeperId == 1, "keeper signed");
+            Assert.False(keepers.buyButton.interactable);
             Assert.Equal(1500, Player.Credits);
             Assert.Equal("1 500", GameHarness.Find<UserCredits>().GetComponent<Text>().text);
             Assert.False(HomeController.GoalkeeperLockdown);
@@ -211,13 +213,14 @@ namespace Game.Tests
         public void TheFinancesSumTheWeekAndTheSeason()
         {
             using var game = new GameHarness();
+            game.State().Find("alice").ledger.Add(new ServerStandIn.Entry { id_activity_type = 9, value = 300, week = 0 });
             game.LoginAs("alice", "alice123");
             var finances = Open<FinancesScreen>(ScreenTypes.Finance);
             string Value(GameObject box, string row) => box.transform.Find(row).GetComponent<Text>().text;
             game.RunUntil(() => Value(finances.weekValuesContainer, "Difference") != "", "financials");
-            Assert.Equal(("2 200", "-700", "+1 500"), (Value(finances.weekValuesContainer, "TotalIncome"),
+            Assert.Equal(("2 500", "-700", "+1 800"), (Value(finances.weekValuesContainer, "TotalIncome"),
                 Value(finances.weekValuesContainer, "TotalCosts"), Value(finances.weekValuesContainer, "Difference")));
-            Assert.Equal("+6 900", Value(finances.seasonValuesContainer, "Difference"));
+            Assert.Equal("+7 200", Value(finances.seasonValuesContainer, "Difference"));
             game.RunUntil(() => finances.MySponsorValue.text == "1 000 / week", "my sponsor");
         }
 
@@ -229,12 +232,18 @@ namespace Game.Tests
             GameHarness.Find<LoginController>().DoFacebookLogin();
             game.RunUntil(() => Home, "Home");
             EngineLoop.Frame(0.1f);
+            game.State().Failing.Add("API_SPONSORS_LIST");
             PressOk();
-            var picker = GameHarness.Find<SponsorPopUp>();
+            var finances = GameHarness.Find<FinancesScreen>();
+            var picker = finances.popupPanels[0].GetComponent<SponsorPopUp>();
+            game.RunUntil(() => !picker.IsShown, "the picker closed on a failed list", 5);
+            game.Wait(1);           // the credits reply opens the picker again, and its list fails too
+            PressOk();
+            game.State().Failing.Clear();
+            finances.OpenSponsor();
             game.RunUntil(() => picker.pageText.text == "1 / 3", "sponsor offers");
             picker.nextButton.onClick.Invoke();
             picker.ContractSponsor();
-            var finances = GameHarness.Find<FinancesScreen>();
             game.RunUntil(() => finances.MySponsorValue.text == "1 800 / week", "my sponsor");
             Assert.Equal(2, Player.Sponsor.id);
             Assert.Equal("8 weeks", finances.MySponsorTime.text);

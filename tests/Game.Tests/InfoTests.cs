@@ -36,6 +36,12 @@ namespace Game.Tests
             game.RunUntil(() => league.CurrentPage.text == "2", "page 2");
             Assert.Equal("2", league.CurrentPage.text);
             Assert.StartsWith("11|Club 9|", Texts(league.ListHolder.transform));
+            game.State().Failing.UnionWith(new[] { "API_CHAMPIONSHIP_TABLE", "API_PAST_SEASONS" });
+            game.Press(league.Minus1);
+            game.RunUntil(() => league.Minus1.IsInteractable(), "the buttons after a failed page", 5);
+            league.OpenSeasonsPopUp();
+            game.Press(league.SeasonsPopup.transform.Find("CloseButton").GetComponent<Button>());
+            game.State().Failing.Clear();
 
             league.OpenSeasonsPopUp();
             var seasons = league.SeasonsPopup.SeasonList;
@@ -117,6 +123,19 @@ namespace Game.Tests
             var ticker = GameHarness.Find<NewsRoller>();
             game.RunUntil(() => ticker.GetComponentInChildren<Text>() != null, "ticker");
             Assert.Equal("Alice United beat Carol Athletic 5 - 0 - 09/12/2025", ticker.GetComponentInChildren<Text>().text);
+            ticker.Hide();
+            ticker.Show();
+            game.RunUntil(() => ticker.transform.Find("Lines").gameObject.activeSelf, "the ticker shown again", 5);
+
+            // A ticker of two lines sends the first, once off the left edge, behind the second.
+            var two = Scenes.Add<NewsRoller>("TwoLines", ticker.transform.parent);
+            two.direction = -1;
+            two.scrollSpeed = 100;
+            var lines = Scenes.Obj("Lines", two.transform).transform;
+            var (a, b) = (Scenes.Label("A", lines, ""), Scenes.Label("B", lines, ""));
+            a.rectTransform.sizeDelta = b.rectTransform.sizeDelta = new Vector2(600, 40);
+            game.Wait(8);
+            Assert.True(a.rectTransform.anchoredPosition.x > b.rectTransform.anchoredPosition.x);
 
             var news = game.Open<NewsScreen>(ScreenTypes.News);
             var general = news.newsContent.GetComponentInChildren<GenericList>();

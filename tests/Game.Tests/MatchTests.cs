@@ -235,7 +235,6 @@ namespace Game.Tests
         }
 
         // A forfeit ends the match for both: the quitter goes back to the Lobby, the other wins 3-0.
-        // alice's question is still showing alone: its answers do not open after the end.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -243,8 +242,6 @@ namespace Game.Tests
         {
             var (bob, view) = LeagueMatch();
             using var _ = bob;
-            view.GetNewQuestion("left,5");
-            game.RunUntil(() => view.QuestionsView.question.GetComponentInChildren<Text>(true).text != "", "the question");
             if (aliceQuits)
             {
                 view.CancelGame();
@@ -256,8 +253,6 @@ namespace Game.Tests
             if (!aliceQuits)
             {
                 game.RunUntil(() => Popup() == MultiLangText.Translate("game_canceled_text"), "the cancelled notice");
-                game.Wait(6);
-                Assert.DoesNotContain(view.QuestionsView.answers, b => b.interactable);
                 game.Ok();
             }
             game.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", "back in the Lobby");

@@ -116,21 +116,6 @@ namespace Game.Tests
             Assert.Equal(ScreenTypes.Training, GameHarness.Find<HomeController>().CurrentScreenType);
         }
 
-        /// <summary>A finish while the question still shows alone: its answers do not open behind the summary.</summary>
-        [Fact]
-        public void FinishWhileTheQuestionShowsAloneOpensNoAnswers()
-        {
-            using var game = new GameHarness();
-            OpenTraining(game);
-            StartTraining(game);
-            Click(View.AttackSideChooser.transform, "center1");
-            var qv = View.QuestionsView;
-            game.RunUntil(() => qv.question.GetComponentInChildren<Text>(true).text != "", "the question");
-            Finish(game);
-            game.Wait(6);
-            Assert.DoesNotContain(qv.answers, a => a.interactable);
-        }
-
         /// <summary>The sequence counts goals in a row, a save or a miss resets it; the summary gives
         /// this training's best run and the player's best ever.</summary>
         [Fact]

@@ -75,7 +75,6 @@ namespace AldeTra {
             Core.main.moss.GetUserCredits(Core.main.player.GetCredits_callback);
             // Removed again in Hide, so the handler is attached only while the screen is shown.
             _player.OnUserDataUpdated += OnUserDataUpdated;
-            buyButton.interactable = true;
 
             for(int i = 0; i < _transitions.Length; i++) {
                 _transitions[i].Play();

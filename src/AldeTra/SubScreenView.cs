@@ -10,7 +10,7 @@ namespace AldeTra
 
 		// INTERNAL
 		protected bool _isInitalized = false;
-		protected TransitionBase[] _trans = null;
+		protected TransitionBase[] _transitions = null;
 
         public virtual ScreenTypes GetScreenType()
         {
@@ -29,9 +29,9 @@ namespace AldeTra
 
             gameObject.SetActive(true);
 
-            for (int i=0; i< _trans.Length; i++)
+            for (int i=0; i< _transitions.Length; i++)
             {
-                _trans[i].Play();
+                _transitions[i].Play();
             }
         }
 
@@ -40,7 +40,7 @@ namespace AldeTra
             _isInitalized = true;
             // Includes inactive children, since the screen may still be hidden here; cached once,
             // so transitions added later are never played.
-            _trans = GetComponentsInChildren<TransitionBase>(true);
+            _transitions = GetComponentsInChildren<TransitionBase>(true);
         }
 
         public bool IsShown

@@ -22,7 +22,7 @@ namespace AldeTra
         private Transform _ballOn;
         private RectTransform _rect;
 
-        private Transform[] _ballsOf;
+        private Transform[] _ballsOff;
         private bool _building;
 
         protected override void Init()
@@ -79,14 +79,14 @@ namespace AldeTra
             _rect.SetWidth(group.sizeDelta.x);
 
             //number of balls
-            _ballsOf = new Transform[numPages];
+            _ballsOff = new Transform[numPages];
             for (int i = 0; i < numPages; i++)
             {
                 Transform ball = Instantiate(ballTemplateOff);
                 ball.SetParent(_layoutGroup.transform, false);
                 ball.localScale = Vector3.one;
 
-                _ballsOf[i] = ball;
+                _ballsOff[i] = ball;
             }
         }
 
@@ -129,7 +129,7 @@ namespace AldeTra
                 currentPage = page;
                 currentPage = Mathf.Min(currentPage, numPages);
                 currentPage = Mathf.Max(1, currentPage);
-                _ballOn.position = _ballsOf[currentPage-1].position;
+                _ballOn.position = _ballsOff[currentPage-1].position;
             }
             
         }
@@ -146,7 +146,7 @@ namespace AldeTra
             currentPage = Mathf.Min(currentPage, numPages);
             currentPage = Mathf.Max(1, currentPage);
 
-            _ballOn.position = _ballsOf[currentPage-1].position;
+            _ballOn.position = _ballsOff[currentPage-1].position;
         }
     }
 }

@@ -42,14 +42,14 @@ namespace AldeTra
 
 		public void SetData(string id) {
 
-			int iid = 0;
-			// When parsing fails iid stays 0, so the loop looks for the item with id 0.
-			if( int.TryParse( id, out iid) ) {
+			int parsedId = 0;
+			// When parsing fails parsedId stays 0, so the loop looks for the item with id 0.
+			if( int.TryParse( id, out parsedId) ) {
 
 				for (int i = 0; i < items.Length; i++) {
 					// The first matching item wins; with no match the current sprite is left
 					// unchanged.
-					if (_image && items [i].id == iid) {					
+					if (_image && items [i].id == parsedId) {					
 						_image.sprite = items[i].sprite;
 						_image.SetNativeSize();
 
@@ -59,7 +59,7 @@ namespace AldeTra
 			} else {
 
 				for (int i = 0; i < items.Length; i++) {
-					if (_image && items [i].id == iid) {					
+					if (_image && items [i].id == parsedId) {					
 						_image.sprite = items[i].sprite;
 						_image.SetNativeSize();
 

@@ -11,8 +11,8 @@ namespace AldeTra
     {
         private void Start()
         {
-            Button b = gameObject.GetComponent<Button>();
-            b.onClick.AddListener(OnSoundClick);
+            Button button = gameObject.GetComponent<Button>();
+            button.onClick.AddListener(OnSoundClick);
         }
 
         private void OnSoundClick()

@@ -21,7 +21,7 @@ namespace AldeTra
 
         private int _index;
         private List<Transform> _elements = new List<Transform>();
-        private int _initial;
+        private int _dragStart;
 
         /// <summary>
         /// Highest valid index, so one less than the element count; all bounds checks treat it as
@@ -73,15 +73,15 @@ namespace AldeTra
         {
             // Direction comes only from where the drag ended compared with where it began, not
             // from the content offset.
-            int dif = (int) (Horizontal ? eventData.position.x : eventData.position.y) > _initial ? 1 : -1;
+            int direction = (int) (Horizontal ? eventData.position.x : eventData.position.y) > _dragStart ? 1 : -1;
             var calculatedIndex = _index;
-            if (dif < 0)
+            if (direction < 0)
             {
                 _calculatedIndex = (int) ((Horizontal ? Content.anchoredPosition.x : Content.anchoredPosition.y) / ItemStep);
                 calculatedIndex = _calculatedIndex;
             }
 
-            if (dif > 0)
+            if (direction > 0)
             {
                 _calculatedIndex = (int) ((Horizontal ? Content.anchoredPosition.x : Content.anchoredPosition.y) / ItemStep) + 1;
                 calculatedIndex = _calculatedIndex;
@@ -117,7 +117,7 @@ namespace AldeTra
 
         public void OnBeginDrag(PointerEventData eventData)
         {
-            _initial = Horizontal ? (int) eventData.position.x : (int) eventData.position.y;
+            _dragStart = Horizontal ? (int) eventData.position.x : (int) eventData.position.y;
         }
 
         public void OnDrag(PointerEventData eventData)

@@ -64,7 +64,7 @@ namespace AldeTra
         /// set the id to use for the current image
         /// </summary>
         /// <param name="newId">new selected skin</param>
-        protected virtual void UpdateSprite(int newId, bool anim = false, int signal = -1)
+        protected virtual void UpdateSprite(int newId, bool anim = false, int direction = -1)
         {
             // Asking for the index already shown does nothing, so callers set _currentId to
             // another value to force a reload.
@@ -81,8 +81,8 @@ namespace AldeTra
                 _activePage.rectTransform.localScale = Vector3.one;
 
                 LeanTween.scale(_activePage.rectTransform, Vector3.one * 0.5f, animTimes).setEase(LeanTweenType.easeOutCirc);
-                if (orientation == OrientationType.HORIZONTAL) LeanTween.moveX(_activePage.rectTransform, signal * slideOffset, animTimes).setEase(LeanTweenType.easeOutCirc);
-                else LeanTween.moveY(_activePage.rectTransform, signal * slideOffset, animTimes).setEase(LeanTweenType.easeOutCirc);
+                if (orientation == OrientationType.HORIZONTAL) LeanTween.moveX(_activePage.rectTransform, direction * slideOffset, animTimes).setEase(LeanTweenType.easeOutCirc);
+                else LeanTween.moveY(_activePage.rectTransform, direction * slideOffset, animTimes).setEase(LeanTweenType.easeOutCirc);
                 // The page going out is turned off only once its fade ends, so both are visible
                 // while sliding.
                 LeanTween.alpha(_activePage.rectTransform, 0, animTimes).setEase(LeanTweenType.easeOutCirc).setOnComplete(OnFadeOutComplete, _activePage);
@@ -95,9 +95,9 @@ namespace AldeTra
                 LoadPageData(_activePage, _currentId);
                 Vector2 pos = _activePage.rectTransform.anchoredPosition;
                 // The incoming page starts on the side opposite to where the outgoing one goes,
-                // e.g. signal -1 with offset 350 starts it at +350 and sends the old one to -350.
-                if (orientation == OrientationType.HORIZONTAL) pos.x = -signal * slideOffset;
-                else pos.y = -signal * slideOffset;
+                // e.g. direction -1 with offset 350 starts it at +350 and sends the old one to -350.
+                if (orientation == OrientationType.HORIZONTAL) pos.x = -direction * slideOffset;
+                else pos.y = -direction * slideOffset;
                 _activePage.rectTransform.anchoredPosition = pos;
 
                 //next
@@ -111,7 +111,7 @@ namespace AldeTra
             else
             {
                 //current
-                page2.rectTransform.SetX(signal * slideOffset);
+                page2.rectTransform.SetX(direction * slideOffset);
                 page2.gameObject.SetActive(false);                
                 _activePage = page1;
                 _activePage.gameObject.SetActive(true);
@@ -146,7 +146,7 @@ namespace AldeTra
 
         protected virtual void OnPrev()
         {
-            // Stops at the first item; the signal 1 slides pages the other way from OnNext.
+            // Stops at the first item; the direction 1 slides pages the other way from OnNext.
             UpdateSprite(Mathf.Max(_currentId - 1, 0),true,1);
         }
 

@@ -18,9 +18,9 @@ namespace AldeTra
             _pageIndicator = GetComponentInChildren<PageBallIndicator>(true);
         }
 
-        protected override void UpdateSprite(int newId, bool anim = false, int signal = -1)
+        protected override void UpdateSprite(int newId, bool anim = false, int direction = -1)
         {
-            base.UpdateSprite(newId, anim, signal);
+            base.UpdateSprite(newId, anim, direction);
             // The close button stays visible on every page, whatever the base class sets.
             closeButton.gameObject.SetActive(true);
         }

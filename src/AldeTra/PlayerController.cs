@@ -66,7 +66,7 @@ namespace AldeTra
 				
 				for (int a = 0; a < _model.addons.Length; a++) 
 				{
-					if(_model.addons[a].id_addon_type == 2 && _model.addons[a].quantity > 0) return true;
+					if(_model.addons[a].id_addon_type == (int)AddonType.RABID_DOG && _model.addons[a].quantity > 0) return true;
 				}
 				
 				return false;
@@ -81,7 +81,7 @@ namespace AldeTra
 				
 				for (int a = 0; a < _model.addons.Length; a++) 
 				{
-					if(_model.addons[a].id_addon_type == 4 && _model.addons[a].quantity > 0) return true;
+					if(_model.addons[a].id_addon_type == (int)AddonType.JOKER && _model.addons[a].quantity > 0) return true;
 				}
 				
 				return false;
@@ -96,7 +96,7 @@ namespace AldeTra
 				
 				for (int a = 0; a < _model.addons.Length; a++) 
 				{
-					if(_model.addons[a].id_addon_type == 1 && _model.addons[a].quantity > 0) return true;
+					if(_model.addons[a].id_addon_type == (int)AddonType.BLACKOUT && _model.addons[a].quantity > 0) return true;
 				}
 				
 				return false;
@@ -111,7 +111,7 @@ namespace AldeTra
 				
 				for (int a = 0; a < _model.addons.Length; a++) 
 				{
-					if(_model.addons[a].id_addon_type == 3 && _model.addons[a].quantity > 0) return true;
+					if(_model.addons[a].id_addon_type == (int)AddonType.VUVUZELA && _model.addons[a].quantity > 0) return true;
 				}
 				
 				return false;
@@ -440,21 +440,21 @@ namespace AldeTra
 
 			if(response.code == -1) return;
 			
-			if((response.code & 1) != 0 ) 
+			if((response.code & MossErrors.ERR_TOUR_NOT_ENOUGH_CREDITS) != 0 ) 
 			{
 				Log.doLog("ERR_TOUR_NOT_ENOUGH_CREDITS");
 				Core.notify.Show(NotifyType.Info, MultiLangText.Translate("error"), MultiLangText.Translate("error_generic"));
 				OnTournamentJoin.SafeInvoke(false);
 			}
 			
-			if((response.code & 2) != 0)
+			if((response.code & MossErrors.ERR_TOUR_ADD_PLAYER) != 0)
 			{
 				Log.doLog("ERR_TOUR_ADD_PLAYER");
 				Core.notify.Show(NotifyType.Info, MultiLangText.Translate("error"), MultiLangText.Translate("error_generic"));
 				OnTournamentJoin.SafeInvoke(false);
 			}
 			
-			if((response.code & 4) != 0)
+			if((response.code & MossErrors.ERR_TOUR_CREATE) != 0)
 			{
 				Log.doLog("ERR_TOUR_CREATE");
 				Core.notify.Show(NotifyType.Info, MultiLangText.Translate("error"), MultiLangText.Translate("error_generic"));

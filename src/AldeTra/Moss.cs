@@ -749,7 +749,7 @@ namespace AldeTra
 
                     case "_serverTime":
                         long serverTime = long.Parse(message) / 1000;
-                        timeStampDifference = serverTime - (long)DateUtil.ConvertToTimestamp(DateTime.Now);
+                        timeStampDifference = serverTime - DateUtil.ConvertToTimestamp(DateTime.Now);
                         Core.main.ServerTime.StopTicking();
                         Core.main.ServerTime.StartTicking(serverTime);
                     break;

@@ -86,7 +86,7 @@ namespace AldeTra
         const char _SOCKET_DELIMITER = '|';
         const string _PING_CHARACTER = "@";
         
-        float _pingDelay = 0, _pongDelay = 0, _pongTimeTemp = 0;
+        float _pingDelay = 0, _pongDelay = 0, _secondsSincePong = 0;
         Coroutine _pingTimer, _pongTimer;
         
         bool _isConnected;
@@ -229,7 +229,7 @@ namespace AldeTra
                 {
                     if (_pongTimer != null) StopCoroutine(_pongTimer);
                     _pongDelay = value;
-                    _pongTimeTemp = 0;
+                    _secondsSincePong = 0;
                     _pongTimer = StartCoroutine(PongTimer());
                 }
             }
@@ -241,10 +241,10 @@ namespace AldeTra
             while (HasServerConnection)
             {
                 yield return new WaitForSecondsRealtime(1);
-                _pongTimeTemp++;
-                if (_pongTimeTemp > _pongDelay)
+                _secondsSincePong++;
+                if (_secondsSincePong > _pongDelay)
                 {
-                    _pongTimeTemp = 0;
+                    _secondsSincePong = 0;
                     Disconnect();
                 }
             }
@@ -453,7 +453,7 @@ namespace AldeTra
         /// <param name="id"></param>
         /// <param name="command"></param>
         /// <param name="values"></param>
-        /// <param name="room"></param>%
+        /// <param name="room"></param>
         protected void Invoke(string id, string command, object values = null, string room = null, Action<object[]> callback = null)
         {
             _SendMessage("_invoke", callback, id, (string.IsNullOrEmpty(room)) ? _user.room : room, command, (values != null) ? JsonUtility.ToJson(values) : string.Empty);
@@ -666,30 +666,30 @@ namespace AldeTra
                         break;
 
                     case "_getUser":
-                        User u = new User();
-                        u.Parse(message);
+                        User requestedUser = new User();
+                        requestedUser.Parse(message);
 
-                        userEvent.SafeInvoke(u);
-                        ReqCallback(request, new object[] { u });
+                        userEvent.SafeInvoke(requestedUser);
+                        ReqCallback(request, new object[] { requestedUser });
                         break;
 
                     case "_getUsers":
                         string[] users = message.Split(new string[] { MESSAGE_DELIMITER }, StringSplitOptions.None);
 
-                        List<User> lusers = new List<User>();
+                        List<User> userList = new List<User>();
 
                         for (int i = 0; i < users.Length; i++)
                         {
                             if (string.IsNullOrEmpty(users[i]))
                                 continue;
 
-                            User user2 = new User();
-                            user2.Parse(users[i]);
-                            lusers.Add(user2);
+                            User listedUser = new User();
+                            listedUser.Parse(users[i]);
+                            userList.Add(listedUser);
                         }
 
-                        usersEvent.SafeInvoke(lusers);
-                        ReqCallback(request, lusers.ToArray());
+                        usersEvent.SafeInvoke(userList);
+                        ReqCallback(request, userList.ToArray());
                         break;
 
                     case "_getUsersCount":
@@ -735,7 +735,7 @@ namespace AldeTra
 
                     case "_pong":
                         // got the pong, reset timeout
-                        _pongTimeTemp = 0;
+                        _secondsSincePong = 0;
                         break;
 
                     case "_token":

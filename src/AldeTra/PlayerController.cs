@@ -64,9 +64,9 @@ namespace AldeTra
 			{
 				if(_model.addons == null || _model.addons.Length == 0) return false;
 				
-				for (int a = 0; a < _model.addons.Length; a++) 
+				for (int i = 0; i < _model.addons.Length; i++) 
 				{
-					if(_model.addons[a].id_addon_type == (int)AddonType.RABID_DOG && _model.addons[a].quantity > 0) return true;
+					if(_model.addons[i].id_addon_type == (int)AddonType.RABID_DOG && _model.addons[i].quantity > 0) return true;
 				}
 				
 				return false;
@@ -79,9 +79,9 @@ namespace AldeTra
 			{
 				if(_model.addons == null || _model.addons.Length == 0) return false;
 				
-				for (int a = 0; a < _model.addons.Length; a++) 
+				for (int i = 0; i < _model.addons.Length; i++) 
 				{
-					if(_model.addons[a].id_addon_type == (int)AddonType.JOKER && _model.addons[a].quantity > 0) return true;
+					if(_model.addons[i].id_addon_type == (int)AddonType.JOKER && _model.addons[i].quantity > 0) return true;
 				}
 				
 				return false;
@@ -94,9 +94,9 @@ namespace AldeTra
 			{
 				if(_model.addons == null || _model.addons.Length == 0) return false;
 				
-				for (int a = 0; a < _model.addons.Length; a++) 
+				for (int i = 0; i < _model.addons.Length; i++) 
 				{
-					if(_model.addons[a].id_addon_type == (int)AddonType.BLACKOUT && _model.addons[a].quantity > 0) return true;
+					if(_model.addons[i].id_addon_type == (int)AddonType.BLACKOUT && _model.addons[i].quantity > 0) return true;
 				}
 				
 				return false;
@@ -109,9 +109,9 @@ namespace AldeTra
 			{
 				if(_model.addons == null || _model.addons.Length == 0) return false;
 				
-				for (int a = 0; a < _model.addons.Length; a++) 
+				for (int i = 0; i < _model.addons.Length; i++) 
 				{
-					if(_model.addons[a].id_addon_type == (int)AddonType.VUVUZELA && _model.addons[a].quantity > 0) return true;
+					if(_model.addons[i].id_addon_type == (int)AddonType.VUVUZELA && _model.addons[i].quantity > 0) return true;
 				}
 				
 				return false;
@@ -155,9 +155,9 @@ namespace AldeTra
 			{
 				if(_model.shoes == null || _model.shoes.Length == 0) return null;
 				
-				for (int a = 0; a < _model.shoes.Length; a++) 
+				for (int i = 0; i < _model.shoes.Length; i++) 
 				{
-					if(_model.shoes[a].quantity > 0) return _model.shoes[a];
+					if(_model.shoes[i].quantity > 0) return _model.shoes[i];
 				}
 				
 				return null;
@@ -289,10 +289,10 @@ namespace AldeTra
 
 			if (equipment != null)
 			{
-				int num;
-				if (int.TryParse(equipment.id, out num))
+				int id;
+				if (int.TryParse(equipment.id, out id))
 				{
-					return num;
+					return id;
 				}
 			}
 
@@ -356,15 +356,15 @@ namespace AldeTra
 		}
 		
 		
-		public void UpdatePlayerProfile(string _name, string _email, string _club_name, int _id_country, int id_logo, string _biography, string password, bool _safeInvoke = true)
+		public void UpdatePlayerProfile(string name, string email, string club_name, int id_country, int id_logo, string biography, string password, bool success = true)
 		{
-			if(_safeInvoke)
+			if(success)
 			{
-				_model.name = _name;
-				_model.email = _email;
-				_model.club_name = _club_name;
-				_model.id_country = _id_country;
-				_model.biography = _biography;
+				_model.name = name;
+				_model.email = email;
+				_model.club_name = club_name;
+				_model.id_country = id_country;
+				_model.biography = biography;
 				_model.id_logo = id_logo;
 
 				if(password != string.Empty)
@@ -533,9 +533,9 @@ namespace AldeTra
 			return _model.facebookToken;
 		}
 
-		public void UpdateLocalCredits(int newVals)
+		public void UpdateLocalCredits(int credits)
 		{
-			_model.credits = newVals;
+			_model.credits = credits;
 			OnUserDataUpdated.SafeInvoke(true);
 		}
 

@@ -178,9 +178,9 @@ namespace AldeTra
                     popup.data = data;
 
                     popup.OnCancelEvent += OnTourCancel;
-                    popup.OnOkEvent += delegate(IPopup obj)
+                    popup.OnOkEvent += delegate(IPopup accepted)
                     {
-                        TourVO tourData = (obj as Popup).data as TourVO;
+                        TourVO tourData = (accepted as Popup).data as TourVO;
                         _tourRequesting = false;
                         // When the player is already in a different tour, that tour is left first,
                         // and a running tour match is cancelled too if it belongs to another tour.
@@ -239,7 +239,7 @@ namespace AldeTra
                         Popup tourPopup = Core.notify.Show(NotifyType.Info, MultiLangText.Translate("tour_game"), MultiLangText.Translate("tour_game_not_happening", tourDataNot.name), false) as Popup;
                         // The player is sent Home on close only if still in the lobby and not
                         // moved to another tour in the meantime.
-                        tourPopup.OnCloseEvent += delegate (IPopup pp) {
+                        tourPopup.OnCloseEvent += delegate (IPopup closed) {
                             if (SceneManager.GetActiveScene().name.Equals("TourLobby"))
                             {
                                 if (moss.Status == "tour_" + tourDataNot.id_tour || moss.Status == string.Empty || moss.Status == "null")
@@ -317,7 +317,7 @@ namespace AldeTra
         /// 6 more errors the count drops below zero and a full reset runs. Errors while a reload is
         /// already scheduled are ignored.
         /// </summary>
-        private void OnMossError(string arg0)
+        private void OnMossError(string message)
         {
             if (IsInvoking("ReloadLogin") || IsInvoking("ReloadLoginAndReset"))
             {
@@ -341,7 +341,7 @@ namespace AldeTra
                 }
             }
 
-            Log.doLog(this + " OnMossError! " + arg0);
+            Log.doLog(this + " OnMossError! " + message);
             Core.notify.Show(NotifyType.Error, MultiLangText.Translate("connection_error"), MultiLangText.Translate("server_error"), 3f);
             Log.doLog(this + " invoke reload!!");
             Invoke("ReloadLogin", 2f);

@@ -142,34 +142,34 @@ namespace AldeTra
             return _popups[_popups.Count - 1];
         }
 
-        void SpawnPopup(Popup pop, string message, bool withOverlay, float timeToShow, bool persistent = false)
+        void SpawnPopup(Popup prefab, string message, bool withOverlay, float timeToShow, bool persistent = false)
         {
             // Spawned popups become children of this object, and SetAsLastSibling draws them on
             // top of the rest.
-            GameObject tmpPopup = Instantiate(pop.gameObject, transform, false);
-            tmpPopup.transform.SetAsLastSibling();
-            Popup tmpScript = tmpPopup.GetComponent<Popup>();
-            tmpScript.WithOverlay = withOverlay;
-            tmpScript.Persistent = persistent;
-            tmpScript.TimeUntilClose = timeToShow;
-            tmpScript.Show(message);
+            GameObject popupObject = Instantiate(prefab.gameObject, transform, false);
+            popupObject.transform.SetAsLastSibling();
+            Popup popup = popupObject.GetComponent<Popup>();
+            popup.WithOverlay = withOverlay;
+            popup.Persistent = persistent;
+            popup.TimeUntilClose = timeToShow;
+            popup.Show(message);
             // Subscribed after Show, so a close raised inside Show would not reach this
             // controller.
-            tmpScript.OnCloseEvent += OnCloseEvent;
-            _popups.Add(tmpScript);
+            popup.OnCloseEvent += OnCloseEvent;
+            _popups.Add(popup);
         }
 
-        void SpawnPopup (PopUpOkCancel pop, string header, string message, bool withOverlay, float timeToShow, bool persistent = false)
+        void SpawnPopup (PopUpOkCancel prefab, string header, string message, bool withOverlay, float timeToShow, bool persistent = false)
 		{
-			GameObject tmpPopup = Instantiate(pop.gameObject, transform, false);
-			tmpPopup.transform.SetAsLastSibling ();
-			PopUpOkCancel tmpScript = tmpPopup.GetComponent<PopUpOkCancel>();
-            tmpScript.WithOverlay = withOverlay;
-            tmpScript.Persistent = persistent;
-            tmpScript.TimeUntilClose = timeToShow;
-            tmpScript.Show(header, message);
-            tmpScript.OnCloseEvent += OnCloseEvent;
-            _popups.Add(tmpScript);
+			GameObject popupObject = Instantiate(prefab.gameObject, transform, false);
+			popupObject.transform.SetAsLastSibling ();
+			PopUpOkCancel popup = popupObject.GetComponent<PopUpOkCancel>();
+            popup.WithOverlay = withOverlay;
+            popup.Persistent = persistent;
+            popup.TimeUntilClose = timeToShow;
+            popup.Show(header, message);
+            popup.OnCloseEvent += OnCloseEvent;
+            _popups.Add(popup);
 		}
         #endregion
 

@@ -223,8 +223,7 @@ namespace AldeTra
             string rand = string.Empty;
             rand += UnityEngine.Random.Range(1000000, 8000000);
             rand += UnityEngine.Random.Range(1000000, 8000000);
-            string tmpUrl = url + "?p=" + rand;
-            return tmpUrl;
+            return url + "?p=" + rand;
         }
 
         public System.Collections.IEnumerator LoadJsonWeb(string fileFolder, string fileName)

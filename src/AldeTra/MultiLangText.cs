@@ -47,8 +47,7 @@ namespace AldeTra {
 
 			if (_text == null) return;
 
-			string txt = String.Empty;
-			txt = Core.locale[key];
+			string txt = Core.locale[key];
 			// A missing translation keeps the current text instead of blanking it.
 			if (txt == String.Empty) {
 				txt = _text.text;
@@ -83,8 +82,7 @@ namespace AldeTra {
 		/// placeholders exceed args throws.
 		/// </summary>
 		public static string Translate(string key, params string[] args) {
-			string arguments = String.Format(Core.locale[key], args);
-			return arguments;
+			return String.Format(Core.locale[key], args);
 		}
 	}
 }

@@ -32,10 +32,7 @@ namespace AldeTra
       string savedData = PlayerPrefs.GetString("PlayerData", string.Empty);
       if (savedData != string.Empty)
       {
-        PlayerStorableModel model = new PlayerStorableModel();
-        // FromJson returns a new object, so the instance created on the line above is thrown away.
-        model = JsonUtility.FromJson<PlayerStorableModel>(savedData);
-        playerSavedData = model;
+        playerSavedData = JsonUtility.FromJson<PlayerStorableModel>(savedData);
       }
     }
 

@@ -62,8 +62,7 @@ namespace AldeTra {
 				case SettingsGroup.Sockets:
 					// Save hands the raw field text to SetData, so parsing and rejecting bad
 					// values is up to SocketsSettings.
-					SocketsSettings data = Core.settings.Sockets;
-					data.SetData(Key, _input.text);
+					Core.settings.Sockets.SetData(Key, _input.text);
 					break;
 				default:
 					break;

@@ -42,7 +42,7 @@ namespace AldeTra {
 		/// </summary>
 	    void doAnaliticsTest()
 	    {
-	        string nameT = "unityTest";
+	        string eventName = "unityTest";
 	        Dictionary<string,object> data = new Dictionary<string, object>();
 	        data.Add("source","framework");
 	       
@@ -52,7 +52,7 @@ namespace AldeTra {
 	        data.Add("version", "version "+_data.Version+"\n"+_data.Copyright);
 
 	        
-	        sendAnalitics(nameT,data);
+	        sendAnalitics(eventName,data);
 	    }
 
 		/// <summary>

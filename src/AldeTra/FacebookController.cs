@@ -98,15 +98,15 @@ namespace AldeTra
         private void OnLogin(ILoginResult result)
         {
 
-            AccessToken aToken = AccessToken.CurrentAccessToken;
+            AccessToken accessToken = AccessToken.CurrentAccessToken;
             Log.doLog("FKBOOK RAW RESULT_1 received");
 
             if (FB.IsLoggedIn)
             {
                 // The id and token are saved before the Graph request, so they are already stored
                 // even if that request fails.
-                Core.main.player.SaveFacebookID(aToken.UserId);
-                Core.main.player.SaveFacebookToken(aToken.TokenString);
+                Core.main.player.SaveFacebookID(accessToken.UserId);
+                Core.main.player.SaveFacebookToken(accessToken.TokenString);
                 FB.API("/me?fields=name,email,locale", HttpMethod.GET, graphResult =>
                 {
 
@@ -124,7 +124,7 @@ namespace AldeTra
                     // "error" flag is set.
                     if (resultData != null)
                     {
-                        resultData.Add("token", aToken);
+                        resultData.Add("token", accessToken);
                         resultData["error"] = false;
                         OnRequestResult.Invoke(resultData);
                     }

@@ -60,14 +60,14 @@ public class LocalizationSettings {
 	/// appended after them.
 	/// </summary>
 	public void AddJsonFile(string file) {
-		List<LocalizationLine> newLocales = null;
+		List<LocalizationLine> lines = null;
 		if(texts!=null && texts.Length > 0) {
-			newLocales = new List<LocalizationLine>(texts);
+			lines = new List<LocalizationLine>(texts);
 		}
 		JsonUtility.FromJsonOverwrite(file, this);
-		if(newLocales != null) {
-			newLocales.AddRange(texts);
-			texts = newLocales.ToArray();
+		if(lines != null) {
+			lines.AddRange(texts);
+			texts = lines.ToArray();
 		}
 	}
 

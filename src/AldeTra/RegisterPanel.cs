@@ -82,9 +82,9 @@ namespace AldeTra
         }
 
         void ResetFields() {
-            foreach (InputField ifs in _inputFields)
+            foreach (InputField field in _inputFields)
             {
-                ifs.text = string.Empty;
+                field.text = string.Empty;
             }
         }
 

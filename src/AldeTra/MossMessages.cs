@@ -130,10 +130,10 @@ namespace AldeTra
 
     /// GAMEPLAY
     public const string USE_JOKER = "USE_JOKER";
+    public const string USE_REPLACE = "USE_REPLACE";
     /// <summary>
     /// The only lowercase action value. Match it exactly as written.
     /// </summary>
-    public const string USE_REPLACE = "USE_REPLACE";
     public const string USE_ADDON = "use_addon";
     public const string GAME_CHAT = "GAME_CHAT";
     

@@ -82,10 +82,10 @@ namespace AldeTra {
 		/// <returns>The image object.</returns>
 		public static Image GetImageObject() {
 			// A fully transparent white image on a new, unparented object.
-			GameObject obj = new GameObject();
-			Image img = obj.AddComponent<Image>();
-			img.color = new Color(1, 1, 1, 0);
-			return img;
+			GameObject imageObject = new GameObject();
+			Image image = imageObject.AddComponent<Image>();
+			image.color = new Color(1, 1, 1, 0);
+			return image;
 		}
 	}
 }

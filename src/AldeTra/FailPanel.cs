@@ -28,14 +28,14 @@ public class FailPanel : PanelView
 
 			message.key = "outdated_version";
 			message.SetTexts();
-			for(int v=0; v < buttons.Length; v++){
-				buttons[v].gameObject.SetActive(false);
+			for(int i=0; i < buttons.Length; i++){
+				buttons[i].gameObject.SetActive(false);
 			}
 		}else{
 			message.key = "incorrect_data";
 			message.SetTexts();
-			for(int v=0; v < buttons.Length; v++){
-				buttons[v].gameObject.SetActive(true);
+			for(int i=0; i < buttons.Length; i++){
+				buttons[i].gameObject.SetActive(true);
 			}
 
 		}

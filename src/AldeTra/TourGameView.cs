@@ -31,8 +31,8 @@ namespace AldeTra
 		[SerializeField]
 		bool _linesDrawn;
 
-		Image _sc1;
-		Image _sc2;
+		Image _scoreBgImage1;
+		Image _scoreBgImage2;
 
 		public void SetData(TourGameVO data) {
 			
@@ -58,12 +58,12 @@ namespace AldeTra
 				_rect = GetComponent<RectTransform> ();
 			}
 
-			if (!_sc1) {
-				_sc1 = scoreBg1.GetComponent<Image> ();
+			if (!_scoreBgImage1) {
+				_scoreBgImage1 = scoreBg1.GetComponent<Image> ();
 			}
 
-			if( !_sc2 ) {
-				_sc2 = scoreBg2.GetComponent<Image> ();
+			if( !_scoreBgImage2 ) {
+				_scoreBgImage2 = scoreBg2.GetComponent<Image> ();
 			}
 
 			// Bounce-in animation every time data is set.
@@ -108,25 +108,25 @@ namespace AldeTra
 			switch (state) {
 			case "started":
 
-					_sc1.color = gameColor;
-					_sc2.color = gameColor;
+					_scoreBgImage1.color = gameColor;
+					_scoreBgImage2.color = gameColor;
 
 				break;
 
-			// A draw leaves score at 0, so both sides get the win colour.
+			// A draw leaves winner at 0, so both sides get the win colour.
 			case "ended": case "canceled":
 
-					int score = 0;
+					int winner = 0;
 
 					if (_data.user_1.score > _data.user_2.score) {
-						score = 1;
+						winner = 1;
 					} else if (_data.user_1.score < _data.user_2.score) {
-						score = 2;
+						winner = 2;
 					}
 
 					// The loser gets loseColor; the winner and both sides of a draw get wincolor.
-					_sc1.color = score == 2 ? loseColor : wincolor;
-					_sc2.color = score == 1 ? loseColor : wincolor;
+					_scoreBgImage1.color = winner == 2 ? loseColor : wincolor;
+					_scoreBgImage2.color = winner == 1 ? loseColor : wincolor;
 
 
 				break;
@@ -161,32 +161,32 @@ namespace AldeTra
 				game2.x -= pos.x;
 				game2.y -= pos.y;
 
-				float ww = _rect.sizeDelta.x * .5f;
-				float hh = _rect.sizeDelta.y * .5f;
+				float halfWidth = _rect.sizeDelta.x * .5f;
+				float halfHeight = _rect.sizeDelta.y * .5f;
 
 				//offset
-				float ang = 0f;
+				float angle = 0f;
 
-				// With ang at 0 the tangent is 0, so xx is 0 and the vertical joins stand
+				// With angle at 0 the tangent is 0, so skew is 0 and the vertical joins stand
 				// straight.
-				float xx = Mathf.Tan (Mathf.Deg2Rad * ang) * ((game2.y - game1.y) * .5f);
+				float skew = Mathf.Tan (Mathf.Deg2Rad * angle) * ((game2.y - game1.y) * .5f);
 
 				float lineH = 5f;
 
 
 				// Shifts each point to the right edge and vertical middle of its card, assuming
 				// the source cards are the same size as this one.
-				game1.x += ww * 2f;
-				game1.y -= hh;
-				game2.x += ww * 2f;
-				game2.y -= hh;
+				game1.x += halfWidth * 2f;
+				game1.y -= halfHeight;
+				game2.x += halfWidth * 2f;
+				game2.y -= halfHeight;
 
 				// Example: game1.x of 400 after the shift puts the vertical join at x 200, halfway
 				// between the earlier column and this card.
-				Vector3 midPoint = new Vector3 (game1.x * .5f, pos.y - hh, 0f);
+				Vector3 midPoint = new Vector3 (game1.x * .5f, pos.y - halfHeight, 0f);
 
 
-				Vector3 pt1 = new Vector3 (midPoint.x - xx, game1.y,0f);
+				Vector3 pt1 = new Vector3 (midPoint.x - skew, game1.y,0f);
 
 				Image img = Factory.GetImageObject();
 				img.transform.SetParent( transform, false );
@@ -200,7 +200,7 @@ namespace AldeTra
 				img.color = col;
 
 
-				Vector3 pt2 = new Vector3 (midPoint.x + xx, game2.y, 0f);
+				Vector3 pt2 = new Vector3 (midPoint.x + skew, game2.y, 0f);
 
 				img = Factory.GetImageObject();
 				img.transform.SetParent( transform, false );
@@ -226,10 +226,10 @@ namespace AldeTra
 				// Last segment runs from the vertical join to this card's left edge at its
 				// vertical centre.
 				pt2 = Vector3.zero;
-				pt2.y = -hh;
+				pt2.y = -halfHeight;
 
 				pt1 = midPoint;
-				pt1.y = -hh;
+				pt1.y = -halfHeight;
 
 				img = Factory.GetImageObject();
 				img.transform.SetParent( transform, false );

@@ -40,7 +40,7 @@ namespace AldeTra
         private float y0 = -40;
         private float xGap = 700f;
         private float ySingle = 170;
-        private float gap2 = 120;
+        private float yGap = 120;
         /// <summary>
         /// Overwritten for each round during layout; after the last round it holds that round's x,
         /// which the content width is based on.
@@ -136,7 +136,7 @@ namespace AldeTra
         }
 
         /// <summary>
-        /// Each game's y centres it between its two feeders. For example, with ySingle + gap2 =
+        /// Each game's y centres it between its two feeders. For example, with ySingle + yGap =
         /// 290, round 1 game 0 sits at -40 - (1 * 290 / 2) = -185, halfway between -40 and -330 for
         /// round 0 games 0 and 1.
         /// </summary>
@@ -145,8 +145,8 @@ namespace AldeTra
             _creating = true;
             if (_games == null) _games = new List<List<TourGameView>>();
 
-            int rc = rounds.Count;
-            for (int i = 0; i < rc; i++)
+            int roundCount = rounds.Count;
+            for (int i = 0; i < roundCount; i++)
             {
                 xPos = x0 + xGap * i;
                 List<TourGameVO> round = rounds[i];
@@ -155,20 +155,20 @@ namespace AldeTra
                 if (_games.Count-1 < i)
                     _games.Add(new List<TourGameView>());
 
-                int cc = round.Count;
-                for (int f = 0; f < cc; f++)
+                int gameCount = round.Count;
+                for (int j = 0; j < gameCount; j++)
                 {
-                    TourGameVO r = round[f];
+                    TourGameVO game = round[j];
                     // Matching on id_game within the round lets a fresh table update views already
                     // on screen in place.
-                    TourGameView tobj = _games[i].Find(x => x.IdGame == r.id_game);
-                    if (tobj != null)
+                    TourGameView shownView = _games[i].Find(x => x.IdGame == game.id_game);
+                    if (shownView != null)
                     {
-                        tobj.SetData(r);
+                        shownView.SetData(game);
                     }
                     else
                     {
-                        y1 = y0 - ((Mathf.Pow(2, i) - 1) * (ySingle + gap2) / 2 + f * (Mathf.Pow(2, i) * (ySingle + gap2)));
+                        y1 = y0 - ((Mathf.Pow(2, i) - 1) * (ySingle + yGap) / 2 + j * (Mathf.Pow(2, i) * (ySingle + yGap)));
                         // Keeps the lowest y so far, which sets the content height once layout
                         // ends.
                         if (Mathf.Abs(y1) > Mathf.Abs(yMax))
@@ -182,10 +182,10 @@ namespace AldeTra
 
                         row.transform.localScale = Vector3.one;
                         row.transform.localPosition = new Vector3(xPos, y1, 0);
-                        TourGameView tg = row.GetComponent<TourGameView>();
-                        tg.SetData(round[f]);
+                        TourGameView view = row.GetComponent<TourGameView>();
+                        view.SetData(round[j]);
 
-                        _games[i].Add(tg);
+                        _games[i].Add(view);
 
                         // Jumpy draw fix
                         yield return null;
@@ -195,10 +195,10 @@ namespace AldeTra
                         // the one before would index past its end.
                         if (i > 0)
                         {
-                            List<TourGameView> cRound = _games[i];
-                            int index = cRound.Count - 1;
-                            int ind = 2 * index;
-                            yield return tg.DrawLine(_games[i - 1][ind].transform.localPosition, _games[i - 1][ind + 1].transform.localPosition, linecolor, "col_" + i + "_g_" + ind);
+                            List<TourGameView> currentRound = _games[i];
+                            int index = currentRound.Count - 1;
+                            int feederIndex = 2 * index;
+                            yield return view.DrawLine(_games[i - 1][feederIndex].transform.localPosition, _games[i - 1][feederIndex + 1].transform.localPosition, linecolor, "col_" + i + "_g_" + feederIndex);
                         }
 
                     }
@@ -212,7 +212,7 @@ namespace AldeTra
             tableContent.SetWidth(xPos + xGap);
             // Height covers the lowest row plus one gap and twice the top margin; y0 is negative,
             // so subtracting it adds space.
-            tableContent.SetHeight(Mathf.Abs(yMax) + Mathf.Abs(gap2) - y0 * 2f);
+            tableContent.SetHeight(Mathf.Abs(yMax) + Mathf.Abs(yGap) - y0 * 2f);
 
             // Slides the content left so the last round is visible when the bracket is wider than
             // the viewport.
@@ -231,12 +231,12 @@ namespace AldeTra
         {
             // Debug helper that gives a random game a score of 3 for one random side; it expects
             // _games to have been built.
-            int row = Random.Range(0, _games.Count);
-            int col = Random.Range(0, _games[row].Count);
+            int round = Random.Range(0, _games.Count);
+            int game = Random.Range(0, _games[round].Count);
             int winner = Random.Range(0, 2);
 
-            TourGameView team = _games[row][col];
-            team.UpdateScore(winner < 1 ? team.Data.user_1.id : team.Data.user_2.id, 3);
+            TourGameView view = _games[round][game];
+            view.UpdateScore(winner < 1 ? view.Data.user_1.id : view.Data.user_2.id, 3);
         }
 
         void OnDestroy()

@@ -78,12 +78,12 @@ namespace AldeTra
       string s = "TourTableVO.table :";
       for (int i = 0; i < tourTable.Count; i++)
       {
-        var completeTable = tourTable[i];
+        var roundGames = tourTable[i];
         s += "=============================";
         s += "\nROUND : " + i + " \n";
-        for (int j = 0; j < completeTable.Count; j++)
+        for (int j = 0; j < roundGames.Count; j++)
         {
-          s += completeTable[j].ToString();
+          s += roundGames[j].ToString();
           s += "\n";
         }
         s += "\n";

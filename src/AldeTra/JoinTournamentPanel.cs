@@ -243,7 +243,7 @@ namespace AldeTra
             if (_tournamentData.signed)
             {
                 var popup = Core.notify.Show(NotifyType.Warning, string.Empty, MultiLangText.Translate("leave_tour_text")) as PopUpOkCancel;
-                popup.OnOkEvent += OnJoinConfirmed;
+                popup.OnOkEvent += OnLeaveConfirmed;
                 popup.OnCloseEvent += delegate(IPopup pp) { _allButtons.on(); };
             }
             else if (this._player.Credits >= _tournamentData.buyIn)
@@ -259,7 +259,7 @@ namespace AldeTra
             }
         }
 
-        void OnJoinConfirmed(IPopup pop)
+        void OnLeaveConfirmed(IPopup pop)
         {
             _allButtons.on();
             LeaveTournament();

@@ -135,10 +135,10 @@ namespace AldeTra
             }
             else
             {
-                if((response.code & 8) != 0)
+                if((response.code & MossErrors.ERR_TOUR_AUTH_PASSWORD_INVALID) != 0)
                     _popUp = Core.notify.Show(NotifyType.Info, string.Empty, MultiLangText.Translate("invalid_password"));
 
-                if((response.code & 16) != 0)
+                if((response.code & MossErrors.ERR_TOUR_AUTH_PASSWORD_REQUIRED) != 0)
                     _popUp = Core.notify.Show(NotifyType.Info, string.Empty, MultiLangText.Translate("invalid_password"));
 
                 this.JoinButton.interactable = false;

@@ -113,7 +113,7 @@ namespace AldeTra
                     // Pot is buyIn times players, in float to avoid int overflow. For example, 100
                     // credits times 10 players gives 1000, shown as 600, 300 and 100; each share
                     // is cut down to a whole number.
-                    var totalRecaudo = (float)_tournamentData.buyIn * (float)_tournamentData.usersInTournament;
+                    var totalRecaudo = (float)_tournamentData.buyIn * _tournamentData.usersInTournament;
                     this.PrizeMoney1.text = StringUtil.FormatCredits((int)(totalRecaudo * 0.6f));
                     this.PrizeMoney2.text = StringUtil.FormatCredits((int)(totalRecaudo * 0.3f));
                     this.PrizeMoney3.text = StringUtil.FormatCredits((int)(totalRecaudo * 0.1f));
@@ -151,15 +151,12 @@ namespace AldeTra
         /// </summary>
         IEnumerator LoadRewardImages()
         {
-            var imgUrl = _tournamentData.prize1;
-            yield return LoadImageFromUrl(rewardImage1, imgUrl);
+            yield return LoadImageFromUrl(rewardImage1, _tournamentData.prize1);
             rewardDescription1.text = _tournamentData.prize1Description != null && _tournamentData.prize1Description != string.Empty ? _tournamentData.prize1Description : "description 1 missing";
-            imgUrl = _tournamentData.prize2;
-            yield return LoadImageFromUrl(rewardImage2, imgUrl);
+            yield return LoadImageFromUrl(rewardImage2, _tournamentData.prize2);
             rewardDescription2.text = _tournamentData.prize2Description != null && _tournamentData.prize2Description != string.Empty ? _tournamentData.prize2Description : "description 2 missing";
             reward[1].SetActive(false);
-            imgUrl = _tournamentData.prize3;
-            yield return LoadImageFromUrl(rewardImage3, imgUrl);
+            yield return LoadImageFromUrl(rewardImage3, _tournamentData.prize3);
             rewardDescription3.text = _tournamentData.prize3Description != null && _tournamentData.prize3Description != string.Empty ? _tournamentData.prize3Description : "description 3 missing";
             reward[2].SetActive(false);
             currentRewardOnDisplay = 0;

@@ -31,7 +31,7 @@ namespace AldeTra
             HourInput.GotoIndex(DateTime.Now.Hour);
         }
 
-        void OnDateDefined()
+        void OnHourDefined()
         {
             string hour = HourInput.Index.ToString("D2");
             // The minute comes from the label text, since the index alone is not the minute value.
@@ -45,8 +45,8 @@ namespace AldeTra
             base.Show();
             gameObject.SetActive(true);
             // The listener is taken off before it is added, so repeated opens keep one.
-            DefineButton.onClick.RemoveListener(OnDateDefined);
-            DefineButton.onClick.AddListener(OnDateDefined);
+            DefineButton.onClick.RemoveListener(OnHourDefined);
+            DefineButton.onClick.AddListener(OnHourDefined);
         }
 
         public override void Hide()

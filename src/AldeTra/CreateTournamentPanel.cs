@@ -97,8 +97,8 @@ namespace AldeTra
         {
             DatePanel.Show();
             // The handler is taken off before it is added, so one pick runs the callback once.
-            DatePanel.DateDefinedEvent -= OnDataDefined;
-            DatePanel.DateDefinedEvent += OnDataDefined;
+            DatePanel.DateDefinedEvent -= OnDateDefined;
+            DatePanel.DateDefinedEvent += OnDateDefined;
         }
 
         public void OpenHourPanel()
@@ -114,7 +114,7 @@ namespace AldeTra
             HourPanel.Hide();
         }
 
-        private void OnDataDefined(string day, string month, string year)
+        private void OnDateDefined(string day, string month, string year)
         {
             // Stored as year-month-day, which CreateTournament later reads with the invariant
             // culture.
@@ -168,12 +168,12 @@ namespace AldeTra
 
         void SetParticipants()
         {
-            List<string> _numParticipants = new List<string>();
+            List<string> options = new List<string>();
             foreach (int participant in NumParticipants)
             {
-                _numParticipants.Add(participant.ToString());
+                options.Add(participant.ToString());
             }
-            Participants.AddOptions(_numParticipants);
+            Participants.AddOptions(options);
         }
 
         /// <summary>

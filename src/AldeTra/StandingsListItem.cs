@@ -25,8 +25,8 @@ public class StandingsListItem : MonoBehaviour {
     	if(!Core.IsSet){
     		return;
     	}
-    	PlayerProfilePopup p = Core.notify.Show(NotifyType.ProfilePopup) as PlayerProfilePopup;
-    	p.Load(Id, false);
+    	PlayerProfilePopup popup = Core.notify.Show(NotifyType.ProfilePopup) as PlayerProfilePopup;
+    	popup.Load(Id, false);
 
     }
 

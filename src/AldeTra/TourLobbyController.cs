@@ -180,7 +180,7 @@ namespace AldeTra
                         tourEndPopup.Show(tourModel.myPrize.position, tourModel.myPrize.prize, tourModel.myPrize.reward, tourModel.myPrize.reward_desc);
                     } else
                     {
-                        PopUpOk popup = Core.notify.Show(NotifyType.Info, string.Empty, MultiLangText.Translate("tour_game_ended", tourModel.name)) as PopUpOk;
+                        Core.notify.Show(NotifyType.Info, string.Empty, MultiLangText.Translate("tour_game_ended", tourModel.name));
                     }
                     break;
                 case MossPQ.Packets.GAME_STARTING:

@@ -137,35 +137,35 @@ namespace AldeTra {
                   }   
             
                   // Other failure codes are bit flags, one per failed field, and several may be
-                  // set at once; bit 64 is not checked.
-                  if ((response.code & 1) != 0) {
+                  // set at once; ERR_LOGIN_PASSWORD_MD5_REQUIRED is not checked.
+                  if ((response.code & MossErrors.ERR_LOGIN_EMAIL_INVALID) != 0) {
                       EmailLabel.MarkAsError();
                   }
-                  if ((response.code & 2) != 0) {
+                  if ((response.code & MossErrors.ERR_LOGIN_EMAIL_IN_USE) != 0) {
                       EmailLabel.MarkAsError();
                   }
-                  if ((response.code & 4) != 0) {
+                  if ((response.code & MossErrors.ERR_LOGIN_EMAIL_REQUIRED) != 0) {
                       EmailLabel.MarkAsError();
                   }
-                  if ((response.code & 8) != 0) {
+                  if ((response.code & MossErrors.ERR_LOGIN_CLUB_NAME_INVALID) != 0) {
                       ClubNameLabel.MarkAsError();
                   }
-                  if ((response.code & 16) != 0) {
+                  if ((response.code & MossErrors.ERR_LOGIN_CLUB_NAME_IN_USE) != 0) {
                       ClubNameLabel.MarkAsError();
                   }
-                  if ((response.code & 32) != 0) {
+                  if ((response.code & MossErrors.ERR_LOGIN_CLUB_NAME_REQUIRED) != 0) {
                       ClubNameLabel.MarkAsError();
                   }
-                  if ((response.code & 128) != 0) {
+                  if ((response.code & MossErrors.ERR_LOGIN_NAME_INVALID) != 0) {
                       UsernameLabel.MarkAsError();
                   }
-                  if ((response.code & 256) != 0) {
+                  if ((response.code & MossErrors.ERR_LOGIN_NAME_REQUIRED) != 0) {
                       UsernameLabel.MarkAsError();
                   }
-                  if ((response.code & 512) != 0) {
+                  if ((response.code & MossErrors.LOGIN_ERR_BIOGRAPHY_REQUIRED) != 0) {
                       BioLabel.MarkAsError();
                   }
-                  if ((response.code & 1024) != 0) {
+                  if ((response.code & MossErrors.LOGIN_ERR_BIOGRAPHY_INVALID) != 0) {
                       BioLabel.MarkAsError();
                   }
                 

@@ -57,11 +57,11 @@ namespace AldeTra {
         /// Filters friend rows by team name, case-insensitively; an empty query shows every row
         /// again. Only runs while the friends panel is active and its list exists.
         /// </summary>
-        void OnSearchValueChanged(string msg) {
+        void OnSearchValueChanged(string query) {
 
-            msg = msg.ToLower();
+            query = query.ToLower();
             if (friendsContent.gameObject.activeSelf && friendsList.items != null) {
-                if (string.IsNullOrEmpty(msg)) {
+                if (string.IsNullOrEmpty(query)) {
                     var items = friendsList.items;
                     for (int i = 0, j = items.Count; i < j; i++) {
                         items[i].gameObject.SetActive(true);
@@ -72,7 +72,7 @@ namespace AldeTra {
                         // Assumes every friends row is a FriendsListItem; any other item type here
                         // gives null and throws.
                         var item = (items[i]) as FriendsListItem;
-                        item.gameObject.SetActive(item.Team.text.ToLower().Contains(msg));
+                        item.gameObject.SetActive(item.Team.text.ToLower().Contains(query));
                     }
                 }
             }

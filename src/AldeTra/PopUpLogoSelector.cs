@@ -16,7 +16,7 @@ namespace AldeTra
         private int _currentLogo;
 
         private UserAPI _api;
-        private ProfileScreen ps;
+        private ProfileScreen _profileScreen;
 
         protected override void Awake()
         {
@@ -38,9 +38,9 @@ namespace AldeTra
         {
             // When opened from a profile screen, the choice goes back to that screen and nothing
             // is sent to the server.
-            if (ps != null)
+            if (_profileScreen != null)
             {
-                ps.UpdateLogo(_data[_currentId]);
+                _profileScreen.UpdateLogo(_data[_currentId]);
                 OnCloseClicked();
 
                 return;
@@ -90,10 +90,10 @@ namespace AldeTra
             UpdateSprite(Array.IndexOf(_data, Core.main.player.LogoId), false, -1);
         }
 
-        public void Show(ProfileScreen ps)
+        public void Show(ProfileScreen profileScreen)
         {
             base.Show();
-            this.ps = ps;
+            _profileScreen = profileScreen;
             //this workarround is to fix animation not doint
             _currentId = -1;
 

@@ -62,18 +62,18 @@ namespace AldeTra {
 			// Starts at 1 because the template already holds topic 1, so nIndexes 18 gives 17
 			// clones named Toggle2..Toggle18.
 			for (int i = 1; i < nIndexes; i++) {
-				var tempGo = Instantiate(_template.gameObject, _leftContent.transform);
-				tempGo.name = "Toggle" + (i + 1);
-				mlItem = tempGo.GetComponentInChildren<MultiLangText>(true);
+				var clone = Instantiate(_template.gameObject, _leftContent.transform);
+				clone.name = "Toggle" + (i + 1);
+				mlItem = clone.GetComponentInChildren<MultiLangText>(true);
 				mlItem.key = string.Format(title_format, i + 1);
 				mlItem.SetTexts();
 
-				var temp = tempGo.GetComponent<Toggle>();
+				var toggle = clone.GetComponent<Toggle>();
 
-				tempGo.transform.SetAsLastSibling();
-				temp.isOn = false;
-				_toggles.Add(temp);
-				temp.onValueChanged.AddListener(OnToggleChanged);
+				clone.transform.SetAsLastSibling();
+				toggle.isOn = false;
+				_toggles.Add(toggle);
+				toggle.onValueChanged.AddListener(OnToggleChanged);
 			}
 			
 			ShowInfo(1);

@@ -157,9 +157,9 @@ namespace AldeTra
                 for (int i = 0; i < messages.Length; i++)
                 {
                     ActivityVO item = messages[i];
-                    ActivityTypeVO ac = Core.main.gameData.GetUserActivityTypeById(item.id_activity_type);
+                    ActivityTypeVO activityType = Core.main.gameData.GetUserActivityTypeById(item.id_activity_type);
                     // Messages with an unknown activity type keep their text unchanged.
-                    if(ac!=null)item.BuildMessage(ac.sentence);
+                    if(activityType!=null)item.BuildMessage(activityType.sentence);
                 }
 
                 //init the text news

@@ -155,9 +155,9 @@ public class PlayerProfilePopup : PopUpOk {
 	/// </summary>
 	private void LoadGameResults() {
 		var str = string.Empty;
-		int idUser = Core.main.player.UserID;
+		int localUserId = Core.main.player.UserID;
 		for (int i = 0; i < _versusStats.games.Length; i++) {
-			str += _versusStats.games[i].winner != idUser ? MultiLangText.Translate("char_wins") + " " : MultiLangText.Translate("char_lost") + " ";
+			str += _versusStats.games[i].winner != localUserId ? MultiLangText.Translate("char_wins") + " " : MultiLangText.Translate("char_lost") + " ";
 		}
 		var percent = _versusStats.wins+_versusStats.losts == 0 ? "0" : string.Format("{0:0.0}", (((float)_versusStats.wins/(_versusStats.wins+_versusStats.losts))*100));
 		string stats = string.Format("{0} {1} | {2} {3} ({4}%)", _versusStats.wins, MultiLangText.Translate("char_wins"), _versusStats.losts, MultiLangText.Translate("char_lost"), percent);
@@ -240,8 +240,8 @@ public class PlayerProfilePopup : PopUpOk {
 		_moss.GetUser(_player.id_user.ToString(), _player.id_division.ToString(), OnMossGetUser);
 	}
 
-	private void OnMossGetUser(object[] obj) {
-		var account = obj[0] as Moss<PQMossUserVO>.User;
+	private void OnMossGetUser(object[] data) {
+		var account = data[0] as Moss<PQMossUserVO>.User;
 		challengeButton.interactable = inviteEnabled && account.online;
 	}
 

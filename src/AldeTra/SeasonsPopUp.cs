@@ -53,7 +53,7 @@ namespace AldeTra
             SeeSeasonEvent(SeasonList.selectedItem as string);
             Hide();
         }
-        void OnItemSelected(ListItem obj)
+        void OnItemSelected(ListItem item)
         {
             // The see button is enabled only once an item is picked; the list callback turns it
             // off again.

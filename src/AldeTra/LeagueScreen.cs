@@ -89,7 +89,7 @@ namespace AldeTra {
                 list = response.data.list;
                 offset = response.data.offset;
                 page = response.data.page;
-                SeasonId.text = string.IsNullOrEmpty(_currentSeason) ? Core.main.ServerTime.GetSeason() : _currentSeason.ToString();
+                SeasonId.text = string.IsNullOrEmpty(_currentSeason) ? Core.main.ServerTime.GetSeason() : _currentSeason;
                 _currentPage = page;
                 // Pages are zero-based on the server and one-based on screen.
                 CurrentPage.text = (page + 1).ToString();

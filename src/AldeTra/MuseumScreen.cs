@@ -29,8 +29,7 @@ namespace AldeTra {
             _api = Core.main.API.stats;
             _list = GetComponentInChildren<GenericList>(true);
 
-            var title = string.Format(formatTitles, MultiLangText.Translate("museum"), Core.main.player.ClubName );
-            Title.text = title;
+            Title.text = string.Format(formatTitles, MultiLangText.Translate("museum"), Core.main.player.ClubName );
             TrophiesNumber.text = string.Empty;
             _achievements = Core.main.gameData.achievements;
             
@@ -64,8 +63,7 @@ namespace AldeTra {
                 // achievement data still raise it, e.g. "Trophies : 5/40".
                 var number = _ids.Length;
                 
-                var s = string.Format(formatTrophies, MultiLangText.Translate("trophies_number"), number, _achievements.Length);
-                TrophiesNumber.text = s;
+                TrophiesNumber.text = string.Format(formatTrophies, MultiLangText.Translate("trophies_number"), number, _achievements.Length);
             }
             else {
                 Core.notify.Show(NotifyType.Info, MultiLangText.Translate("connection_error"), MultiLangText.Translate("connection_error_message"));

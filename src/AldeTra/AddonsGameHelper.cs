@@ -165,15 +165,15 @@ namespace AldeTra
         }
 
         /// <summary>
-        /// These checks compare raw ids, not AddonType values.
+        /// These checks take raw type ids and compare them with the AddonType values.
         /// </summary>
-        public static bool IsJoker(int id) { return id == 4; }
+        public static bool IsJoker(int id) { return id == (int)AddonType.JOKER; }
 
-        public static bool IsVuvuzela(int id) { return id == 3; }
+        public static bool IsVuvuzela(int id) { return id == (int)AddonType.VUVUZELA; }
 
-        public static bool IsReplace(int id) { return id == 5; }
+        public static bool IsReplace(int id) { return id == (int)AddonType.REPLACE; }
 
-        public static bool IsDogBarking(int id) { return id == 2; }
+        public static bool IsDogBarking(int id) { return id == (int)AddonType.RABID_DOG; }
 
         public static void Clear() { }
     }

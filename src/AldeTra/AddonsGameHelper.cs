@@ -33,40 +33,40 @@ namespace AldeTra
         {
             _currentAddon = -1;
 
-            List<AddonModel> _return = new List<AddonModel>();
+            List<AddonModel> autoAddons = new List<AddonModel>();
             if (addons != null && addons.Length > 0)
             {
                 for (int i = 0; i < addons.Length; i++)
                 {
-                    AddonResponseModel a = addons[i];
-                    if (a.quantity > 0)
+                    AddonResponseModel owned = addons[i];
+                    if (owned.quantity > 0)
                     {
 
-                        if (IsAddonAutoUsable((AddonType)a.id_addon_type))
+                        if (IsAddonAutoUsable((AddonType)owned.id_addon_type))
                         {
-                            AddonModel addon = Core.main.gameData.GetAddonByType(a.id_addon_type);
+                            AddonModel addon = Core.main.gameData.GetAddonByType(owned.id_addon_type);
                             if (addon != null)
                             {
                                 // Dedupes by image_id, so two types sharing an image show once.
-                                if ((from x in _return where x.image_id == addon.image_id select x).ToList().Count == 0)
+                                if ((from x in autoAddons where x.image_id == addon.image_id select x).ToList().Count == 0)
                                 {
-                                    _return.Add(addon);
+                                    autoAddons.Add(addon);
                                 }
                             }
                         }
                         else
                         {
                             // Highest type id wins, e.g. types 4 and 5 leave 5.
-                            if (CurrentAddonID < a.id_addon_type)
+                            if (CurrentAddonID < owned.id_addon_type)
                             {
-                                CurrentAddonID = a.id_addon_type;
+                                CurrentAddonID = owned.id_addon_type;
                             }
                         }
                     }
                 }
             }
 
-            return _return;
+            return autoAddons;
         }
 
         /// <summary>
@@ -98,10 +98,10 @@ namespace AldeTra
 
             for (int i = 0; i < addons.Length; i++)
             {
-                AddonResponseModel a = addons[i];
-                if (a.quantity > 0)
+                AddonResponseModel owned = addons[i];
+                if (owned.quantity > 0)
                 {
-                    if (HideGoalkeeper((AddonType)a.id_addon_type))
+                    if (HideGoalkeeper((AddonType)owned.id_addon_type))
                     {
                         return true;
                     }

@@ -87,21 +87,21 @@ namespace AldeTra
 		void ValidateItem_Addon (GenericList list, ListItem item)
 		{
 			AddonModel model = (item.Data as AddonModel);
-			AddonResponseModel[] _userAddons = _player.Addons;
+			AddonResponseModel[] userAddons = _player.Addons;
 
 			// No owned add-ons yet means nothing to highlight.
-			if (_userAddons == null) {
+			if (userAddons == null) {
 				return;
 			}
 
-			for (int j = 0; j < _userAddons.Length; j++) {
-				if (model.id_addon_type == _userAddons [j].id_addon_type && _userAddons [j].quantity > 0) {
+			for (int j = 0; j < userAddons.Length; j++) {
+				if (model.id_addon_type == userAddons [j].id_addon_type && userAddons [j].quantity > 0) {
 					int img_id = -1;
 					item.SetHighlight (list.TextHighlightColor);
 					// A non-numeric image id leaves TryParse's 0, not -1.
 					int.TryParse (model.image_id, out img_id);
 					
-					_imagePreview.SetData (model.id_addon_type, model.name, MultiLangText.Translate ("remaining_games") + ": " + _userAddons [j].quantity, img_id);	
+					_imagePreview.SetData (model.id_addon_type, model.name, MultiLangText.Translate ("remaining_games") + ": " + userAddons [j].quantity, img_id);	
 				}
 			}
 		}
@@ -127,18 +127,18 @@ namespace AldeTra
 		void ValidateItem_Shoe (GenericList list, ListItem item)
 		{
 			AddonModel model = (item.Data as AddonModel);
-			ShoeResponseModel[] _shoes = _player.Shoes;
+			ShoeResponseModel[] userShoes = _player.Shoes;
 
 			// Only the first owned shoe is treated as the current one.
-			if (_shoes != null && _shoes.Length > 0) {
-				int s_id = -1;
+			if (userShoes != null && userShoes.Length > 0) {
+				int shoeId = -1;
 				int img_id = -1;
-				if (Int32.TryParse (model.id, out s_id)) {
-					if(s_id == _shoes[0].id){
+				if (Int32.TryParse (model.id, out shoeId)) {
+					if(shoeId == userShoes[0].id){
 						item.SetHighlight (list.TextHighlightColor);
 						int.TryParse(model.image_id, out img_id);
 
-						_imagePreview.SetData (s_id, model.name, MultiLangText.Translate ("remaining_games") + ": " + _shoes[0].quantity, img_id);	
+						_imagePreview.SetData (shoeId, model.name, MultiLangText.Translate ("remaining_games") + ": " + userShoes[0].quantity, img_id);	
 					}
 				}
 			}
@@ -164,28 +164,28 @@ namespace AldeTra
 
 		protected virtual void OnItemSelected (ListItem item)
 		{
-			AddonModel _model = (list.selectedItem as AddonModel);
+			AddonModel model = (list.selectedItem as AddonModel);
 			int item_id = -1;
 			int img_id = -1;
-			Int32.TryParse(_model.id, out item_id);
-			Int32.TryParse (_model.image_id, out img_id);
+			Int32.TryParse(model.id, out item_id);
+			Int32.TryParse (model.image_id, out img_id);
 
 			switch (type) {
 			case GameItemType.Addon:
-				int qtde = 0;
+				int quantity = 0;
 				// Add-ons are identified to the previewer by type, not by their own id.
-				item_id = _model.id_addon_type;
+				item_id = model.id_addon_type;
 				// The remaining quantity is looked up only for owned, highlighted items; otherwise
 				// it shows 0.
 				if (item.IsHighlight) {
-					AddonResponseModel[] _userAddons = _player.Addons;
+					AddonResponseModel[] userAddons = _player.Addons;
 
 					int parsed_id;
-					if (_userAddons != null){
-						if(Int32.TryParse(_model.id, out parsed_id)){
-							for (int j = 0; j < _userAddons.Length; j++) {
-								if (_userAddons[j].id_addon_type == item_id) {
-									qtde = _userAddons[j].quantity;
+					if (userAddons != null){
+						if(Int32.TryParse(model.id, out parsed_id)){
+							for (int j = 0; j < userAddons.Length; j++) {
+								if (userAddons[j].id_addon_type == item_id) {
+									quantity = userAddons[j].quantity;
 									break;
 								}
 							}
@@ -193,36 +193,36 @@ namespace AldeTra
 					}
 				}
 
-				_imagePreview.SetData (item_id, _model.name, MultiLangText.Translate ("remaining_games") + ": " + qtde, img_id);
+				_imagePreview.SetData (item_id, model.name, MultiLangText.Translate ("remaining_games") + ": " + quantity, img_id);
 				break;
 			case GameItemType.Equipment:
 				// Equipment is previewed on the player's goalkeeper; id_type is shifted down by
 				// one for the previewer.
 				KeeperModel keeper = Core.main.gameData.GetKeeperById (_player.KeeperId);
 
-				int global_eq_id;
-				Int32.TryParse(_model.id, out global_eq_id);
-				AddonModel actual_eq = Core.main.gameData.GetEquipmentById (global_eq_id);
+				int equipmentId;
+				Int32.TryParse(model.id, out equipmentId);
+				AddonModel selectedEquipment = Core.main.gameData.GetEquipmentById (equipmentId);
 
-				(_imagePreview as KeeperPreviewer).SetData (keeper.id, keeper.id_type - 1, _model.name, MultiLangText.Translate ("actual") + ": " + (actual_eq != null ? actual_eq.name : string.Empty), item_id);
+				(_imagePreview as KeeperPreviewer).SetData (keeper.id, keeper.id_type - 1, model.name, MultiLangText.Translate ("actual") + ": " + (selectedEquipment != null ? selectedEquipment.name : string.Empty), item_id);
 				break;
 			case GameItemType.Shoe:
-				int qtdeS = 0;
+				int shoeQuantity = 0;
 				if (item.IsHighlight) {
-					ShoeResponseModel[] _userShoes = _player.Shoes;
+					ShoeResponseModel[] userShoes = _player.Shoes;
 
-					if (_userShoes != null) {
-						if(Int32.TryParse(_model.id, out item_id)){
-							for (int j = 0; j < _userShoes.Length; j++) {
-								if (_userShoes[j].id == item_id) {
-									qtdeS = _userShoes[j].quantity;
+					if (userShoes != null) {
+						if(Int32.TryParse(model.id, out item_id)){
+							for (int j = 0; j < userShoes.Length; j++) {
+								if (userShoes[j].id == item_id) {
+									shoeQuantity = userShoes[j].quantity;
 									break;
 								}
 							}
 						}
 					}
 				}
-				_imagePreview.SetData (item_id, _model.name, MultiLangText.Translate ("remaining_games") + ": " + qtdeS, img_id);
+				_imagePreview.SetData (item_id, model.name, MultiLangText.Translate ("remaining_games") + ": " + shoeQuantity, img_id);
 				break;
 			default:
 				break;
@@ -243,19 +243,19 @@ namespace AldeTra
 				list.CreateList (_equipment);
 				KeeperModel keeper = Core.main.gameData.GetKeeperById (_player.KeeperId);
 
-				int b_global_eq_id;
+				int equipmentId;
 				// A player with no equipment is shown with equipment id 1, and "1" is passed when
 				// that lookup fails.
 				bool useDefault = _player.Equipments == null || _player.Equipments.Length == 0;
 				if(useDefault){
-					b_global_eq_id = 1;
+					equipmentId = 1;
 				}else{
-					b_global_eq_id = _player.Equipments[0].id;
+					equipmentId = _player.Equipments[0].id;
 				}
 
-				AddonModel actual_eq = Core.main.gameData.GetEquipmentById (b_global_eq_id);
+				AddonModel currentEquipment = Core.main.gameData.GetEquipmentById (equipmentId);
 
-				(_imagePreview as KeeperPreviewer).SetData (keeper.id, keeper.id_type - 1, actual_eq != null ? actual_eq.name : string.Empty, MultiLangText.Translate ("actual") + ": " + (actual_eq != null ? actual_eq.name : string.Empty), actual_eq != null ? actual_eq.id : "1");
+				(_imagePreview as KeeperPreviewer).SetData (keeper.id, keeper.id_type - 1, currentEquipment != null ? currentEquipment.name : string.Empty, MultiLangText.Translate ("actual") + ": " + (currentEquipment != null ? currentEquipment.name : string.Empty), currentEquipment != null ? currentEquipment.id : "1");
 				break;
 			case GameItemType.Shoe:
 				list.CreateList (_shoes);

@@ -42,17 +42,17 @@ namespace AldeTra {
             if (keeper.id == _player.KeeperId) {
                 item.SetHighlight(list.TextHighlightColor);
 
-                var addons = _player.GetEquipmentId();
+                var equipmentId = _player.GetEquipmentId();
                 // id_type is shifted down by one, so the previewer takes a zero-based type.
-                keepersPreview.SetData(keeper.id, keeper.id_type - 1, keeper.name,StringUtil.FormatCredits(keeper.level.weekly_wage.ToString()) + MultiLangText.Translate("week"), addons);
+                keepersPreview.SetData(keeper.id, keeper.id_type - 1, keeper.name,StringUtil.FormatCredits(keeper.level.weekly_wage.ToString()) + MultiLangText.Translate("week"), equipmentId);
             }
         }
 
         private void OnItemSelected(ListItem item) {
             KeeperModel keeper = item.Data as KeeperModel;
 
-            var addons = _player.GetEquipmentId();
-            keepersPreview.SetData(keeper.id, keeper.id_type - 1, keeper.name, StringUtil.FormatCredits(keeper.level.weekly_wage.ToString()) + MultiLangText.Translate("week"), addons);
+            var equipmentId = _player.GetEquipmentId();
+            keepersPreview.SetData(keeper.id, keeper.id_type - 1, keeper.name, StringUtil.FormatCredits(keeper.level.weekly_wage.ToString()) + MultiLangText.Translate("week"), equipmentId);
             // Buying needs price_min plus one weekly wage in credits, e.g. price 500 and wage 100
             // need 600; a total of zero or less is always allowed, and the current keeper can
             // never be bought again.

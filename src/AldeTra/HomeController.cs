@@ -141,18 +141,18 @@ namespace AldeTra
         /// QuickGame has a fallback, loading the lobby scene; any other type leaves no screen
         /// shown.
         /// </summary>
-        public void NavigateTo(ScreenTypes screnType)
+        public void NavigateTo(ScreenTypes screenType)
         {
-            if (_HandleGoalkeeperLockdown() || currentScreenType == screnType)
+            if (_HandleGoalkeeperLockdown() || currentScreenType == screenType)
                 return;
 
-            _history.Add(currentScreenType, screnType);
+            _history.Add(currentScreenType, screenType);
 
             currentScreen.Hide();
             currentScreen = null;
             foreach (var item in iscreens)
             {
-                if( item.GetScreenType() == screnType)
+                if( item.GetScreenType() == screenType)
                 {
                     currentScreen = item;
                 }
@@ -161,11 +161,11 @@ namespace AldeTra
             if(currentScreen != null)
             {
                 currentScreen.Show();
-                currentScreenType = screnType;
+                currentScreenType = screenType;
             }
-            else if(screnType == ScreenTypes.QuickGame)
+            else if(screenType == ScreenTypes.QuickGame)
             {
-                currentScreenType = screnType;
+                currentScreenType = screenType;
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Lobby");
 			}
         }
@@ -173,14 +173,14 @@ namespace AldeTra
         /// <summary>
         /// Unlike NavigateTo, this hides every other screen and adds nothing to the history.
         /// </summary>
-        public void BackTo(ScreenTypes screnType)
+        public void BackTo(ScreenTypes screenType)
         {
             if (_HandleGoalkeeperLockdown()) { return; }
 
             currentScreen = null;
             foreach (var item in iscreens)
             {
-                if (item.GetScreenType() == screnType)
+                if (item.GetScreenType() == screenType)
                 {
                     currentScreen = item;
                 }
@@ -193,11 +193,11 @@ namespace AldeTra
             if(currentScreen != null)
             {
                 currentScreen.Show();
-                currentScreenType = screnType;
+                currentScreenType = screenType;
             }
-            else if(screnType == ScreenTypes.QuickGame)
+            else if(screenType == ScreenTypes.QuickGame)
             {
-                currentScreenType = screnType;
+                currentScreenType = screenType;
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Lobby");
             }
         }

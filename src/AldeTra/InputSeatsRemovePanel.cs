@@ -48,9 +48,9 @@ namespace AldeTra
         /// </summary>
         int GetSeats()
         {
-            string t = thousandsInput.Index.ToString("D0");
-            string h = hundredsInput.GetElement(hundredsInput.Index).GetComponent<Text>().text;
-            return int.Parse(t + h);
+            string thousands = thousandsInput.Index.ToString("D0");
+            string hundreds = hundredsInput.GetElement(hundredsInput.Index).GetComponent<Text>().text;
+            return int.Parse(thousands + hundreds);
         }
 
         void OnSeatsDefined()
@@ -91,12 +91,12 @@ namespace AldeTra
         /// </summary>
         public void UIUpdateCost()
         {
-            string _cost = (GetSeats() * seatCost).ToString();
+            string cost = (GetSeats() * seatCost).ToString();
 
-            StringBuilder verifiedMessage = new StringBuilder();
-            verifiedMessage.Append(MultiLangText.Translate("total_cost")).Append(" ").Append(_cost)
+            StringBuilder costMessage = new StringBuilder();
+            costMessage.Append(MultiLangText.Translate("total_cost")).Append(" ").Append(cost)
                 .Append(MultiLangText.Translate("cr"));
-            costText.text = verifiedMessage.ToString();
+            costText.text = costMessage.ToString();
         }
     }
 }

@@ -35,7 +35,7 @@ namespace AldeTra
             base.Show();
             Core.main.moss.GetUserCredits (Core.main.player.GetCredits_callback);
 
-            StadiumAddonList.SelectedItemEvent += OnitemSelected;
+            StadiumAddonList.SelectedItemEvent += OnItemSelected;
             _player.OnUserDataUpdated += OnDataUpdated;
             StadiumAddonList.CreateList(Core.main.gameData.stadium_addons);
             // Stays disabled until an item is picked, since no price is known before then.
@@ -57,7 +57,7 @@ namespace AldeTra
             }
         }
 
-        void OnitemSelected (ListItem obj){
+        void OnItemSelected (ListItem item){
             _item = StadiumAddonList.selectedItem as StadiumAddons;
             if (_item != null) {
                 // Only enabled when current credits cover the price; a later credit change does
@@ -70,10 +70,10 @@ namespace AldeTra
         void UpdateData(){
             Capacity.SetValue(StringUtil.FormatNumbers(_player.StadiumCapacity) + " " + Core.locale["spectators"]);
             Associates.SetValue(_player.Associates.ToString());
-            string str = Core.locale["tip_increase"] + " " + StringUtil.FormatNumbers(_player.CapacityUpgradeMissing) + " " + Core.locale["seats"];
+            string tip = Core.locale["tip_increase"] + " " + StringUtil.FormatNumbers(_player.CapacityUpgradeMissing) + " " + Core.locale["seats"];
             // Past 100000 seats the upgrade tip is replaced with the board's maximum-capacity
             // message.
-            TipIncrease.text = _player.StadiumCapacity < 100000 ? str : Core.locale["board_max_capacity"];
+            TipIncrease.text = _player.StadiumCapacity < 100000 ? tip : Core.locale["board_max_capacity"];
             // Removal needs credits for at least 100 seats (200 at the default cost of 2) and
             // capacity above the 300-seat floor.
             if (_player.Credits < (100 * seatRemoveCost) || _player.StadiumCapacity == 300) {
@@ -89,7 +89,7 @@ namespace AldeTra
             if (!Core.IsSet || !_player) return;
 
             StadiumAddonList.DestroyCurrentList();
-            StadiumAddonList.SelectedItemEvent -= OnitemSelected;
+            StadiumAddonList.SelectedItemEvent -= OnItemSelected;
             _player.OnUserDataUpdated -= OnDataUpdated;
             ConfirmPopUp.BuildEvent -= UpdateStadium;
         }

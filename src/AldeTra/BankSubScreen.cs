@@ -87,9 +87,9 @@ namespace AldeTra {
 
 		public void OnBuyClick ()
 		{
-			ProductVO pro = bankList.selectedItem as ProductVO;
+			ProductVO product = bankList.selectedItem as ProductVO;
 			// Purchases use the device-specific product id.
-			_iap.BuyProductID (pro.deviceId ());
+			_iap.BuyProductID (product.deviceId ());
 		}
 	}
 }

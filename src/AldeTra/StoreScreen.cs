@@ -103,11 +103,11 @@ namespace AldeTra{
 
 		private void UpdateButtons (int index)
 		{
-			GroupScreenTitle t = title as GroupScreenTitle;	
-			t.leftButton.interactable = index > 0;
+			GroupScreenTitle groupTitle = title as GroupScreenTitle;	
+			groupTitle.leftButton.interactable = index > 0;
 			// Arrows disable at the first and last page, matching the bounds in NextPage and
 			// PrevPage.
-			t.rightButton.interactable = index < subScreens.Length - 1;
+			groupTitle.rightButton.interactable = index < subScreens.Length - 1;
 		}
 
 		public override void SetTitle ()

@@ -39,18 +39,18 @@ namespace AldeTra
 			// Each page has its own value and duration labels, found once in Init.
 			if (target == page1)
 			{
-				var val = StringUtil.FormatCredits(data.fee.ToString());
-				var res = string.Format(_format, val, MultiLangText.Translate("week"));
-				_value1.text = res;
+				var fee = StringUtil.FormatCredits(data.fee.ToString());
+				var feePerWeek = string.Format(_format, fee, MultiLangText.Translate("week"));
+				_value1.text = feePerWeek;
 				// Picks the singular unit only for a duration of exactly 1.
 				_duration1.text = data.contract_time + " " + (data.contract_time == 1?MultiLangText.Translate("week"):MultiLangText.Translate("weeks"));
 				
 			}
 			else if (target == page2)
 			{
-				var val = StringUtil.FormatCredits(data.fee.ToString());
-				var res = string.Format(_format, val, MultiLangText.Translate("week"));
-				_value2.text = res;
+				var fee = StringUtil.FormatCredits(data.fee.ToString());
+				var feePerWeek = string.Format(_format, fee, MultiLangText.Translate("week"));
+				_value2.text = feePerWeek;
 				_duration2.text = data.contract_time + " " + (data.contract_time == 1?MultiLangText.Translate("week"):MultiLangText.Translate("weeks"));
 			}
         }

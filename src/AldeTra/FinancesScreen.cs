@@ -75,7 +75,7 @@ namespace AldeTra {
 		double _interest_negative_s = 0;
 		double _maintenance_s = 0;
 		double _salaries_s = 0;
-		double _winnings_other_s = 0;
+		double _winnings_others_s = 0;
 		double _taxes_tour_s = 0;
 		double _awards_s = 0;
 		double _expanses_general_s = 0;
@@ -237,7 +237,7 @@ namespace AldeTra {
 		private void UpdateTextValues() {
 			// All totals are reset so repeated replies do not add onto older sums.
 			_tickets_w = _expanses_others_w = _sponsors_w = _interest_positive_w = _interest_negative_w = _maintenance_w = _salaries_w = _winnings_others_w = _taxes_tour_w = _awards_w = _expanses_general_w = _winnings_general_w = _losses_general_w = _diffW = 0;
-			_tickets_s = _expanses_others_s = _sponsors_s = _interest_positive_s = _interest_negative_s = _maintenance_s = _salaries_s = _winnings_other_s = _taxes_tour_s = _awards_s = _expanses_general_s = _winnings_general_s = _losses_general_s = _diffS = 0;
+			_tickets_s = _expanses_others_s = _sponsors_s = _interest_positive_s = _interest_negative_s = _maintenance_s = _salaries_s = _winnings_others_s = _taxes_tour_s = _awards_s = _expanses_general_s = _winnings_general_s = _losses_general_s = _diffS = 0;
 			int i = 0;
 			double result;
 
@@ -327,7 +327,7 @@ namespace AldeTra {
 					case "9":
 					case "10":
 					case "27":
-						_winnings_other_s += result;
+						_winnings_others_s += result;
 						break;
 					case "11":
 						_taxes_tour_s += result;
@@ -345,7 +345,7 @@ namespace AldeTra {
 			// the rest. For example 500 income and 300 costs give a difference of 200.
 			_winnings_general_w = _tickets_w + _sponsors_w + _interest_positive_w + _winnings_others_w + _awards_w;
 			_losses_general_w = _expanses_others_w + _interest_negative_w + _maintenance_w + _salaries_w + _taxes_tour_w + _expanses_general_w;
-			_winnings_general_s = _tickets_s + _sponsors_s + _interest_positive_s + _winnings_other_s + _awards_s;
+			_winnings_general_s = _tickets_s + _sponsors_s + _interest_positive_s + _winnings_others_s + _awards_s;
 			_losses_general_s = _expanses_others_s + _interest_negative_s + _maintenance_s + _salaries_s + _taxes_tour_s + _expanses_general_s;
 			_diffW = _winnings_general_w - _losses_general_w;
 			_diffS = _winnings_general_s - _losses_general_s;
@@ -364,7 +364,7 @@ namespace AldeTra {
 			_seasonValues[1].text = "+" + StringUtil.FormatCredits(_sponsors_s);
 			_seasonValues[2].text = "+" + StringUtil.FormatCredits(_interest_positive_s);
 			_seasonValues[3].text = "+" + StringUtil.FormatCredits(_awards_s);
-			_seasonValues[4].text = "+" + StringUtil.FormatCredits(_winnings_other_s);
+			_seasonValues[4].text = "+" + StringUtil.FormatCredits(_winnings_others_s);
 			_seasonValues[5].GetComponent<CreditsText>().UpdateText(_winnings_general_s);
 
 			_weekValues[6].text = "-" + StringUtil.FormatCredits(_maintenance_w);

@@ -74,8 +74,8 @@ namespace AldeTra
             
             // When the tutorial is shown, the warning prompts wait until it closes so both popups
             // don't overlap.
-            bool wasTutorialShown = Core.main.player.ShowTutorial;
-            if (wasTutorialShown) {
+            bool showTutorial = Core.main.player.ShowTutorial;
+            if (showTutorial) {
                 tutPop = Core.notify.Show(NotifyType.Tutorial) as TutorialPopup;
                 tutPop.OnCloseEvent += ShowWarningMessages;
             } else {
@@ -106,8 +106,8 @@ namespace AldeTra
             
             if (Core.main.player.KeeperId < 0)
             {
-                PopUpOk notKeeper = Core.notify.Show(NotifyType.Info, string.Empty, MultiLangText.Translate("keeper_quit"), false) as PopUpOk;
-                notKeeper.OnOkEvent += (p) =>
+                PopUpOk noKeeperPopup = Core.notify.Show(NotifyType.Info, string.Empty, MultiLangText.Translate("keeper_quit"), false) as PopUpOk;
+                noKeeperPopup.OnOkEvent += (p) =>
                 {
                     NavigateTo(ScreenTypes.GoalKeeper);
                     GoalkeeperLockdown = true;

@@ -36,7 +36,7 @@ namespace AldeTra
 			Stadium.sprite = StadiumImages [_player.StadiumLevel - 1];
 
 			// Fill ratio is associates over the level's maximum capacity.
-			float stadiumPercentage = (float)_player.Associates/(float)Core.main.gameData.GetMaxStadiumCapacity(_player.StadiumLevel);
+			float stadiumPercentage = (float)_player.Associates/Core.main.gameData.GetMaxStadiumCapacity(_player.StadiumLevel);
 
 			People.sprite = PeopleImages [GetPeopleImage (stadiumPercentage)];
 
@@ -59,7 +59,7 @@ namespace AldeTra
 
 			Stadium.sprite = StadiumImages [stadiumId - 1];
 
-			float stadiumPercentage = (float)_player.Associates/(float)cap;
+			float stadiumPercentage = (float)_player.Associates/cap;
 
 			People.sprite = PeopleImages [GetPeopleImage (stadiumPercentage)];
 		}

@@ -27,14 +27,14 @@ namespace AldeTra
 
 		public void SetData(int id, int type, string text1, string text2, string eqId ) {
 
-			int iEqId = 0;
+			int equipmentId = 0;
 			// An eqId that does not parse leaves the preview entirely unchanged.
-			if( int.TryParse(eqId, out iEqId) ) {
+			if( int.TryParse(eqId, out equipmentId) ) {
 				Id = id;
 				_texts [0].text = text1;
 				_texts [1].text = text2;
 
-				keeper.updateGK (type, id, iEqId);
+				keeper.updateGK (type, id, equipmentId);
 				keeper.standBy ();
 			}
 		}

@@ -201,15 +201,15 @@ namespace AldeTra
 		/// </summary>
 		private Moss<PQMossUserVO>.User[] FilterUserList(Moss<PQMossUserVO>.User[] input, string idToFilterOut)
 		{
-			System.Collections.Generic.List<Moss<PQMossUserVO>.User> inputList = new System.Collections.Generic.List<Moss<PQMossUserVO>.User>();
+			System.Collections.Generic.List<Moss<PQMossUserVO>.User> keptUsers = new System.Collections.Generic.List<Moss<PQMossUserVO>.User>();
 			foreach (Moss<PQMossUserVO>.User item in input)
 			{
 				if (item.id != idToFilterOut)
 				{
-					inputList.Add(item);
+					keptUsers.Add(item);
 				}
 			}
-			return inputList.ToArray();
+			return keptUsers.ToArray();
 		}
 
 		private void OnUsers (System.Collections.Generic.List<Moss<PQMossUserVO>.User> users)

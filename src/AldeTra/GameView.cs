@@ -252,11 +252,11 @@ namespace AldeTra
         public void GetNewQuestion(string target)
         {
             string[] args = target.Split(new[] { ',' });
-            string name = args[0].ToLower();
-            int difficult;
-            if (Int32.TryParse(args[1], out difficult))
+            string side = args[0].ToLower();
+            int level;
+            if (Int32.TryParse(args[1], out level))
             {
-                GetNewQuestion(difficult, name);
+                GetNewQuestion(level, side);
             }
             else
             {
@@ -278,12 +278,12 @@ namespace AldeTra
             string scoreText = string.Format(_scoreFormat, data.score1, data.score2);
             Score.text = scoreText;
             // Dot values: 2 for a goal, 1 for a miss or a save, 0 if the result is not recognised.
-            int gol = 0;
+            int dotValue = 0;
             string suffix;
             switch (data.goal)
             {
                 case "goal":
-                    gol = 2;
+                    dotValue = 2;
                     Bar.ShowGoal();
                     // The sound is "_home" when the shot belongs to the home team: home attacking,
                     // or away defending with the opponent (home) shooting.
@@ -292,7 +292,7 @@ namespace AldeTra
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
                     break;
                 case "miss":
-                    gol = 1;
+                    dotValue = 1;
                     suffix = ((_data.first && _turn == "attack") || (!_data.first && _turn == "defense")) ? "_home" : "_opponent";
                     AudioManager.PlaySound("fail" + suffix, false, 0.5f);
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
@@ -301,7 +301,7 @@ namespace AldeTra
                 case "defense":
                     suffix = ((_data.first && _turn == "attack") || (!_data.first && _turn == "defense")) ? "_home" : "_opponent";
                     AudioManager.PlaySound("fail" + suffix, false, 0.5f);
-                    gol = 1;
+                    dotValue = 1;
                     Bar.ShowDefense();
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
                     break;
@@ -311,11 +311,11 @@ namespace AldeTra
             // teams.
             if (round % 2 == 0)
             {
-                dots1.AddValue(gol);
+                dots1.AddValue(dotValue);
             }
             else
             {
-                dots2.AddValue(gol);
+                dots2.AddValue(dotValue);
             }
         }
 

@@ -130,11 +130,11 @@ namespace AldeTra
         public void GetNewQuestion(string target)
         {
             string[] args = target.Split(new[] { ',' });
-            string name = args[0].ToLower();
-            int difficult;
-            if (Int32.TryParse(args[1], out difficult))
+            string side = args[0].ToLower();
+            int level;
+            if (Int32.TryParse(args[1], out level))
             {
-                GetNewQuestion(difficult, name);
+                GetNewQuestion(level, side);
             }
             else
             {
@@ -152,26 +152,26 @@ namespace AldeTra
             AttackSideChooser.SetActive(false);
 			AudioManager.PlaySound("ballKick", false, 0);
 			Score.text = MultiLangText.Translate(_scoreFormat, new string[] { goals.ToString(), sequence.ToString()});
-            int gol = 0;
+            int dotValue = 0;
 			switch (data.goal)
 			{
 				case "goal":
-					gol = 2;
+					dotValue = 2;
                     bar.ShowGoal();
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
 					break;
 				case "miss":
-                    gol = 1;
+                    dotValue = 1;
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
                     bar.ShowFail(keeper.IsPole);
 					break;
 				case "defense":
-					gol = 1;
+					dotValue = 1;
 					bar.ShowDefense();
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
 					break;
 			}
-            dots.AddValue(gol);
+            dots.AddValue(dotValue);
 			// The result is shown for 5 s before the next round starts.
 			Invoke("RoundStart", _timeout_question_shown);
 		}

@@ -85,7 +85,7 @@ namespace AldeTra
 		/// Once a joker or replace has succeeded, this stays true for the rest of the match, so
 		/// neither button is re-enabled.
 		/// </summary>
-		bool asUsedUsable = false;
+		bool _usableUsed = false;
 
         void OnSetupAddons(bool active)
         {
@@ -98,7 +98,7 @@ namespace AldeTra
         /// </summary>
         void SetupUsables(bool active)
         {
-            if (asUsedUsable)
+            if (_usableUsed)
                 return;
             if (active)
             {
@@ -296,18 +296,18 @@ namespace AldeTra
             if (sucess)
 			{
 				SetupUsables(false);
-				asUsedUsable = true;
+				_usableUsed = true;
             }
 		}
 
-		private void OnPlayerUseJoker_Handler(QuestionData obj)
+		private void OnPlayerUseJoker_Handler(QuestionData reply)
 		{
-            if (obj.sucess)
+            if (reply.sucess)
 			{
 				SetupUsables(false);
-                asUsedUsable = true;
+                _usableUsed = true;
 
-                view.HideWrongs(obj.wrongs);
+                view.HideWrongs(reply.wrongs);
 			}
 		}
 

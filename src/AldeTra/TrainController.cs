@@ -122,7 +122,7 @@ public class TrainController : MonoBehaviour
 			case "TRAINING_ROUND":
 				_rounds++;
 				
-				var qData = new QuestionData
+				var question = new QuestionData
 				{
 					question = data.question,
 					level = data.level,
@@ -132,7 +132,7 @@ public class TrainController : MonoBehaviour
 					ans3 = data.ans3
 				};
                 
-				view.QuestionReceived(qData);
+				view.QuestionReceived(question);
 				break;
 			
 			case "TRAINING_ROUND_RESULT":

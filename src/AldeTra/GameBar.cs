@@ -24,7 +24,7 @@ public class GameBar : TimerBar {
 
 
 	Image _img; 
-	const float _anim = 0.2f;
+	const float _blinkInterval = 0.2f;
 	bool _animating;
 	Sprite[] _currentSps;
     int _currentSpsIndex;
@@ -70,7 +70,7 @@ public class GameBar : TimerBar {
     	if(_animating){
     		_time += Time.deltaTime;
     		// Swaps sprite every 0.2 s, cycling through _currentSps and wrapping back to index 0.
-    		if(_time >= _anim){
+    		if(_time >= _blinkInterval){
     			_time = 0;
 	    		_currentSpsIndex++;
 	    		if(_currentSpsIndex > _currentSps.Length-1){

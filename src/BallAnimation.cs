@@ -39,11 +39,11 @@ public class BallAnimation
         standBy();
     }
 
-    public BallAnimation(SkeletonGraphic animation, string dside, string aside, int level, string action)
+    public BallAnimation(SkeletonGraphic animation, string defendSide, string attackSide, int level, string action)
     {
         _animation = animation;
-        _attack_side = aside;
-        _defend_side = dside;
+        _attack_side = attackSide;
+        _defend_side = defendSide;
         _level = level;
         _action = action;
         animate();

@@ -42,9 +42,7 @@ public class Keeper {
     }
 
     private void setKeeper() {
-        int _type = keeperData.getType(_id);
-
-        this._type = _type;
+        _type = keeperData.getType(_id);
 
         _baseInfo = keeperData.getBaseData(_type);
         _keeperInfo = keeperData.getHeadData(_id);

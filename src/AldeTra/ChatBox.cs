@@ -164,8 +164,7 @@ namespace AldeTra {
 		}
 		
 		private void AddLine(string nome, string message) {
-			string formatter = GenerateChatLine(nome, message);
-			AddLine(formatter);
+			AddLine(GenerateChatLine(nome, message));
 		}
 
 		public void Clear() {

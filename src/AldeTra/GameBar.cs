@@ -90,8 +90,7 @@ public class GameBar : TimerBar {
     		TimeSpan t = TimeSpan.FromSeconds(_timer.interval - _timer.currentTime);
     		// Only t.Seconds is formatted, so intervals of 60 s or more show just the seconds
     		// part.
-    		string timeText = string.Format(label, t.Seconds );
-	    	BarText.text = timeText;
+	    	BarText.text = string.Format(label, t.Seconds );
     	}
     }
 

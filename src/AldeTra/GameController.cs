@@ -456,8 +456,6 @@ namespace AldeTra
 		private void View_OnAttackAnsweredEvent(int answer)
 		{
 			// Takes the current round and the side chosen when the question was requested.
-			var round = this.round;
-
 			_moss.RoundShootResult(answer, round, _side);
 
 			SetupUsables(false);

@@ -117,13 +117,11 @@ namespace AldeTra
                 _timer = new Timer(3);
                 _timer.EndTimer.AddListener(delegate { ExitGame(); });
                 timerText.gameObject.SetActive(true);
-                string message = MultiLangText.Translate("time_to_return_to_tour", new[] { "3" });
-                timerText.text = message;
+                timerText.text = MultiLangText.Translate("time_to_return_to_tour", new[] { "3" });
                 
                 _timer.TickTimer.AddListener(delegate
                 {
-                    message = MultiLangText.Translate("time_to_return_to_tour", new[] { ((int) (_timer.interval - _timer.currentTime)).ToString() });
-                    timerText.text = message;
+                    timerText.text = MultiLangText.Translate("time_to_return_to_tour", new[] { ((int) (_timer.interval - _timer.currentTime)).ToString() });
                 });
                 _timer.Start();    
             }
@@ -203,8 +201,7 @@ namespace AldeTra
 				}
             }
             spectators.text = MultiLangText.Translate("game_intro_spectators", new string[]{model.stadium.assistance.ToString()});
-            string s = string.Format("{0} - {1}", model.score1, model.score2);
-            score.text = s;
+            score.text = string.Format("{0} - {1}", model.score1, model.score2);
             if (model.first)
             {
                 teamName1.text = player.ClubName;

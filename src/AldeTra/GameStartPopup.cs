@@ -28,8 +28,7 @@ namespace AldeTra
             gameObject.SetActive(true);
             // This uses string.Format with a {0} placeholder, whereas the end popup passes
             // arguments through Translate; both rely on the same key.
-            string s = string.Format(MultiLangText.Translate("game_intro_spectators"), model.stadium.assistance);
-            spectators.text = s;
+            spectators.text = string.Format(MultiLangText.Translate("game_intro_spectators"), model.stadium.assistance);
 
             switch (model.type)
             {
@@ -53,10 +52,8 @@ namespace AldeTra
             {
                 teamName1.text = player.ClubName;
                 teamName2.text = model.opponent.club_name;
-                s = string.Format(MultiLangText.Translate("game_intro_team_stats"), player.Name, player.Points);
-                team1Points.text = s;
-                s = string.Format(MultiLangText.Translate("game_intro_team_stats"), model.opponent.name, model.opponent.points);
-                team2Points.text = s;
+                team1Points.text = string.Format(MultiLangText.Translate("game_intro_team_stats"), player.Name, player.Points);
+                team2Points.text = string.Format(MultiLangText.Translate("game_intro_team_stats"), model.opponent.name, model.opponent.points);
                 logo1.sprite = Core.main.gameData.GetLogoById(player.LogoId);
                 logo1.SetNativeSize();
                 logo2.sprite = Core.main.gameData.GetLogoById(model.opponent.logo);
@@ -70,10 +67,8 @@ namespace AldeTra
                 logo1.SetNativeSize();
                 logo2.sprite = Core.main.gameData.GetLogoById(player.LogoId);
                 logo2.SetNativeSize();
-                s = string.Format(MultiLangText.Translate("game_intro_team_stats"), model.opponent.name, model.opponent.points);
-                team1Points.text = s;
-                s = string.Format(MultiLangText.Translate("game_intro_team_stats"), player.Name, player.Points);
-                team2Points.text = s;
+                team1Points.text = string.Format(MultiLangText.Translate("game_intro_team_stats"), model.opponent.name, model.opponent.points);
+                team2Points.text = string.Format(MultiLangText.Translate("game_intro_team_stats"), player.Name, player.Points);
             }
         }
 

@@ -275,8 +275,7 @@ namespace AldeTra
             AttackSideChooser.SetActive(false);
             DefenseSideChooser.SetActive(false);
             // The score is taken from the server result, e.g. score1=3, score2=2 gives "3 : 2".
-            string scoreText = string.Format(_scoreFormat, data.score1, data.score2);
-            Score.text = scoreText;
+            Score.text = string.Format(_scoreFormat, data.score1, data.score2);
             // Dot values: 2 for a goal, 1 for a miss or a save, 0 if the result is not recognised.
             int dotValue = 0;
             string suffix;
@@ -328,8 +327,7 @@ namespace AldeTra
         {
             if (addonsText)
             {
-                var addonString = MultiLangText.Translate(onMe? "addon_used_on_me" : "addon_used", new string[] { addon_name }) + "\n";
-                addonsText.text += addonString;
+                addonsText.text += MultiLangText.Translate(onMe? "addon_used_on_me" : "addon_used", new string[] { addon_name }) + "\n";
             }
         }
 

@@ -57,9 +57,7 @@ namespace AldeTra
             // shows "15s".
             TimeSpan t = TimeSpan.FromSeconds(_timer.interval - _timer.currentTime);  //convert it to Time Span        
             
-            string s = String.Format(label, t.Seconds);
-
-            BarText.text = s;
+            BarText.text = String.Format(label, t.Seconds);
         }
 
         public bool IsRunning {

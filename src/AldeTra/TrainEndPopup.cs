@@ -40,9 +40,8 @@ namespace AldeTra
 
             roundText.text = rounds.ToString();
             goalsText.text = goals.ToString();
-            string formattedEfficiency = string.Format("{0:0.00}%", efficiency);
             totalEfficiencyText.text = "N/A";
-            efficiencyText.text = formattedEfficiency;
+            efficiencyText.text = string.Format("{0:0.00}%", efficiency);
             bestSeqText.text = sequence.ToString();
             bestEverText.text = bestSequence.ToString();
 

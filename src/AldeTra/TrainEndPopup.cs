@@ -61,11 +61,11 @@ namespace AldeTra
                 training_total = response.data.training_total;
                 training_sequence = response.data.training_sequence;
                 // For example, 30 scored out of 40 gives 75. If training_total is 0, the result is 0.
-                Core.main.player.TrainEfficiency = training_total == 0 ? 0 : ((float)training_scored / (float)training_total)*100;
+                Core.main.player.TrainEfficiency = training_total == 0 ? 0 : ((float)training_scored / training_total)*100;
             }
 
             // On an error code this shows the stored previous value instead.
-            totalEfficiencyText.text = string.Format("{0:0.00}%", Core.main.player.TrainEfficiency); ;
+            totalEfficiencyText.text = string.Format("{0:0.00}%", Core.main.player.TrainEfficiency);
         }
 
         public override void Hide()

@@ -125,7 +125,7 @@ namespace AldeTra
         {
             ShoeResponseModel player_shoe = Core.main.player.ActiveShoe;
 
-            int opponent_shoe = (_data.opponent.id_boots);
+            int opponent_shoe = _data.opponent.id_boots;
 
             AddonModel shoe;
             if (_data.first)
@@ -444,7 +444,7 @@ namespace AldeTra
         {
             _turn = "defense";
             RoundStartCommon(round);
-            int keeper_equipment_id = (_player.GetEquipmentId());
+            int keeper_equipment_id = _player.GetEquipmentId();
             // Keeper type ids start at 1, while updateGK takes them from 0.
             keeper.updateGK((_player.Keeper.id_type - 1), _player.KeeperId ,keeper_equipment_id, AddonsGameHelper.HideGoalkeeper(_player.Addons)); 
             _gameState = GameState.CHOOSING_DEFENSE_SIDE;

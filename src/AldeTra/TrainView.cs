@@ -92,7 +92,7 @@ namespace AldeTra
 			bar.EndTimer.RemoveAllListeners();
 			bar.EndTimer.AddListener(OnEndTimerBar);
 			// Init reads _player, so SetData must run before the panel initialises.
-			int keeper_equipment_id = (_player.GetEquipmentId());
+			int keeper_equipment_id = _player.GetEquipmentId();
 			keeper.updateGK((_player.Keeper.id_type - 1), _player.Keeper.id, keeper_equipment_id , AddonsGameHelper.HideGoalkeeper(_player.Addons));
 			dots.ClearData();
 			bar.Hide();

@@ -467,7 +467,7 @@ namespace AldeTra
 			popup.OnOkEvent += OnCloseGameConfirm;
 		}
 
-		private void OnCloseGameConfirm(IPopup p)
+		private void OnCloseGameConfirm(IPopup popup)
 		{			
 			_moss.GameCancel();			
 			Core.main.gameModel = null;

@@ -312,7 +312,7 @@ namespace AldeTra
 			Core.notify.Show(NotifyType.InfoNoButton, MultiLangText.Translate("game_found"), MultiLangText.Translate("game_found_text"));
 		}
 
-		private void OnCancelledOk (IPopup obj)
+		private void OnCancelledOk (IPopup popup)
 		{
 			_moss.UpdateAvailability(true);
 		}
@@ -333,7 +333,7 @@ namespace AldeTra
 			_moss.GameRequestAccepted(_opponent.id);
 		}
 
-		private void OnCancelledWaitingOk (IPopup obj)
+		private void OnCancelledWaitingOk (IPopup popup)
 		{
 			// Ignored once a game is starting, so the found match is not cancelled.
 			if (_creatingGame)

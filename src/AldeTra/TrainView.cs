@@ -219,7 +219,7 @@ namespace AldeTra
             alert.OnOkEvent += OnCloseGameConfirm;
         }
 
-        private void OnCloseGameConfirm(IPopup obj)
+        private void OnCloseGameConfirm(IPopup popup)
         {
             // Both buttons are hidden so the player cannot close or use a joker again while the
             // finish is pending.

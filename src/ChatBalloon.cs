@@ -26,7 +26,7 @@ public class ChatBalloon : MonoBehaviour
     [Range(0.0f, 5.0f)]
     public float smoothTime = 0.5f;
 
-    private Vector3 buttonVelocity = Vector3.zero;
+    private Vector3 slideVelocity = Vector3.zero;
 
     void Awake()
     {
@@ -57,11 +57,11 @@ public class ChatBalloon : MonoBehaviour
         {
             // Shares one velocity between both directions, so a reversal begins from the current
             // speed.
-            GetComponent<RectTransform>().localPosition = Vector3.SmoothDamp(rectT.localPosition, EndPos, ref buttonVelocity, smoothTime);
+            GetComponent<RectTransform>().localPosition = Vector3.SmoothDamp(rectT.localPosition, EndPos, ref slideVelocity, smoothTime);
         }
         else
         {
-            GetComponent<RectTransform>().localPosition = Vector3.SmoothDamp(rectT.localPosition, StartPos, ref buttonVelocity, smoothTime);
+            GetComponent<RectTransform>().localPosition = Vector3.SmoothDamp(rectT.localPosition, StartPos, ref slideVelocity, smoothTime);
         }
     }
 

@@ -29,7 +29,7 @@ namespace AldeTra
         public Vector2 StartPos;
         public Vector2 EndPos;
         [Range(0, 5)] public float smoothTime = 0.5f;
-        private Vector3 buttonVelocity = Vector3.zero;        
+        private Vector3 slideVelocity = Vector3.zero;        
         private bool isClosed = true;
 
         private void Start()
@@ -71,11 +71,11 @@ namespace AldeTra
             {
                 // Velocity is shared by both directions, so reversing mid move carries the current
                 // speed over.
-                transform.GetComponent<RectTransform>().localPosition = Vector3.SmoothDamp(GetComponent<RectTransform>().localPosition, EndPos, ref buttonVelocity, smoothTime);
+                transform.GetComponent<RectTransform>().localPosition = Vector3.SmoothDamp(GetComponent<RectTransform>().localPosition, EndPos, ref slideVelocity, smoothTime);
             }
             else
             {
-                transform.GetComponent<RectTransform>().localPosition = Vector3.SmoothDamp(GetComponent<RectTransform>().localPosition, StartPos, ref buttonVelocity, smoothTime);
+                transform.GetComponent<RectTransform>().localPosition = Vector3.SmoothDamp(GetComponent<RectTransform>().localPosition, StartPos, ref slideVelocity, smoothTime);
             }
         }
 

@@ -17,8 +17,8 @@ public class OpponentListItem : ListItem {
 		Division.text = "#" + vo.data.division;
 
 		// The country is looked up by code first, then its flag by the country's id.
-		CountryData c = Core.main.gameData.GetCountryById(vo.data.countryCode);
-		Flag.sprite = Core.main.gameData.GetFlagById(c.id);
+		CountryData country = Core.main.gameData.GetCountryById(vo.data.countryCode);
+		Flag.sprite = Core.main.gameData.GetFlagById(country.id);
 		Flag.SetNativeSize();
 	}
 	

@@ -62,20 +62,20 @@ public class Keeper {
         }
     }
 
-    private void changeAttachment(string skinBase, string attachmentName1, string skinSelected, string attachmentName2) {
+    private void changeAttachment(string skinBase, string baseAttachmentName, string skinSelected, string selectedAttachmentName) {
         int i = 0;
 
-        int body_index = 0;
-        int head_index = 0;
+        int base_index = 0;
+        int selected_index = 0;
 
         //search skeleton
         foreach (Slot slot in _skeletonGK.Skeleton.slots) {
             // If a name is not found the index stays 0, the first slot.
-            if (slot.data.name == attachmentName1) {
-                body_index = i;
+            if (slot.data.name == baseAttachmentName) {
+                base_index = i;
             }
-            if (slot.data.name == attachmentName2) {
-                head_index = i;
+            if (slot.data.name == selectedAttachmentName) {
+                selected_index = i;
             }
 
             i++;
@@ -85,12 +85,12 @@ public class Keeper {
         _skeletonGK.Skeleton.SetSkin(skinBase);
 
         // The base skin's attachment provides the position and rotation to copy.
-        var region_attachment = _skeletonGK.Skeleton.Skin.GetAttachment(body_index, attachmentName1) as RegionAttachment;
+        var region_attachment = _skeletonGK.Skeleton.Skin.GetAttachment(base_index, baseAttachmentName) as RegionAttachment;
 
         //init skin for new object
         _skeletonGK.Skeleton.SetSkin(skinSelected);
 
-        var new_attachment = (RegionAttachment)_skeletonGK.Skeleton.skin.GetAttachment(head_index, attachmentName2);
+        var new_attachment = (RegionAttachment)_skeletonGK.Skeleton.skin.GetAttachment(selected_index, selectedAttachmentName);
 
         //define new obj to region
         new_attachment.x = region_attachment.x;
@@ -101,11 +101,11 @@ public class Keeper {
         //update skin
         _skeletonGK.Skeleton.SetSkin(skinBase);
         // Adds the new region under the base skin so it stays after the skin is set back.
-        _skeletonGK.Skeleton.skin.AddAttachment(body_index, new_attachment.Name, new_attachment);
+        _skeletonGK.Skeleton.skin.AddAttachment(base_index, new_attachment.Name, new_attachment);
 
         //update slot
         Slot[] slotsList = _skeletonGK.Skeleton.slots.Items;
-        Slot baseSlot = slotsList[body_index];
+        Slot baseSlot = slotsList[base_index];
         // Changes the slot's setup data, so the new attachment shows after every setup-pose reset.
         baseSlot.data.attachmentName = new_attachment.Name;
 

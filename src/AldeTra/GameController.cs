@@ -204,7 +204,7 @@ namespace AldeTra
             }
 		}
 
-		void OnUsedAddonOnOpponent(object[] obj = null)
+		void OnUsedAddonOnOpponent(object[] args = null)
 		{
 			// The notice is shown only when a positive id was stored and the game data knows that
 			// type.

@@ -85,7 +85,7 @@ namespace AldeTra
 		/// Once a joker or replace has succeeded, this stays true for the rest of the match, so
 		/// neither button is re-enabled.
 		/// </summary>
-		bool asUsedUsable = false;
+		bool _usableUsed = false;
 
         void OnSetupAddons(bool active)
         {
@@ -98,7 +98,7 @@ namespace AldeTra
         /// </summary>
         void SetupUsables(bool active)
         {
-            if (asUsedUsable)
+            if (_usableUsed)
                 return;
             if (active)
             {
@@ -204,7 +204,7 @@ namespace AldeTra
             }
 		}
 
-		void OnUsedAddonOnOpponent(object[] obj = null)
+		void OnUsedAddonOnOpponent(object[] args = null)
 		{
 			// The notice is shown only when a positive id was stored and the game data knows that
 			// type.
@@ -296,18 +296,18 @@ namespace AldeTra
             if (sucess)
 			{
 				SetupUsables(false);
-				asUsedUsable = true;
+				_usableUsed = true;
             }
 		}
 
-		private void OnPlayerUseJoker_Handler(QuestionData obj)
+		private void OnPlayerUseJoker_Handler(QuestionData reply)
 		{
-            if (obj.sucess)
+            if (reply.sucess)
 			{
 				SetupUsables(false);
-                asUsedUsable = true;
+                _usableUsed = true;
 
-                view.HideWrongs(obj.wrongs);
+                view.HideWrongs(reply.wrongs);
 			}
 		}
 
@@ -456,8 +456,6 @@ namespace AldeTra
 		private void View_OnAttackAnsweredEvent(int answer)
 		{
 			// Takes the current round and the side chosen when the question was requested.
-			var round = this.round;
-
 			_moss.RoundShootResult(answer, round, _side);
 
 			SetupUsables(false);
@@ -469,7 +467,7 @@ namespace AldeTra
 			popup.OnOkEvent += OnCloseGameConfirm;
 		}
 
-		private void OnCloseGameConfirm(IPopup p)
+		private void OnCloseGameConfirm(IPopup popup)
 		{			
 			_moss.GameCancel();			
 			Core.main.gameModel = null;

@@ -125,7 +125,7 @@ namespace AldeTra
         {
             ShoeResponseModel player_shoe = Core.main.player.ActiveShoe;
 
-            int opponent_shoe = (_data.opponent.id_boots);
+            int opponent_shoe = _data.opponent.id_boots;
 
             AddonModel shoe;
             if (_data.first)
@@ -252,11 +252,11 @@ namespace AldeTra
         public void GetNewQuestion(string target)
         {
             string[] args = target.Split(new[] { ',' });
-            string name = args[0].ToLower();
-            int difficult;
-            if (Int32.TryParse(args[1], out difficult))
+            string side = args[0].ToLower();
+            int level;
+            if (Int32.TryParse(args[1], out level))
             {
-                GetNewQuestion(difficult, name);
+                GetNewQuestion(level, side);
             }
             else
             {
@@ -275,15 +275,14 @@ namespace AldeTra
             AttackSideChooser.SetActive(false);
             DefenseSideChooser.SetActive(false);
             // The score is taken from the server result, e.g. score1=3, score2=2 gives "3 : 2".
-            string scoreText = string.Format(_scoreFormat, data.score1, data.score2);
-            Score.text = scoreText;
+            Score.text = string.Format(_scoreFormat, data.score1, data.score2);
             // Dot values: 2 for a goal, 1 for a miss or a save, 0 if the result is not recognised.
-            int gol = 0;
+            int dotValue = 0;
             string suffix;
             switch (data.goal)
             {
                 case "goal":
-                    gol = 2;
+                    dotValue = 2;
                     Bar.ShowGoal();
                     // The sound is "_home" when the shot belongs to the home team: home attacking,
                     // or away defending with the opponent (home) shooting.
@@ -292,7 +291,7 @@ namespace AldeTra
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
                     break;
                 case "miss":
-                    gol = 1;
+                    dotValue = 1;
                     suffix = ((_data.first && _turn == "attack") || (!_data.first && _turn == "defense")) ? "_home" : "_opponent";
                     AudioManager.PlaySound("fail" + suffix, false, 0.5f);
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
@@ -301,7 +300,7 @@ namespace AldeTra
                 case "defense":
                     suffix = ((_data.first && _turn == "attack") || (!_data.first && _turn == "defense")) ? "_home" : "_opponent";
                     AudioManager.PlaySound("fail" + suffix, false, 0.5f);
-                    gol = 1;
+                    dotValue = 1;
                     Bar.ShowDefense();
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
                     break;
@@ -311,11 +310,11 @@ namespace AldeTra
             // teams.
             if (round % 2 == 0)
             {
-                dots1.AddValue(gol);
+                dots1.AddValue(dotValue);
             }
             else
             {
-                dots2.AddValue(gol);
+                dots2.AddValue(dotValue);
             }
         }
 
@@ -328,8 +327,7 @@ namespace AldeTra
         {
             if (addonsText)
             {
-                var addonString = MultiLangText.Translate(onMe? "addon_used_on_me" : "addon_used", new string[] { addon_name }) + "\n";
-                addonsText.text += addonString;
+                addonsText.text += MultiLangText.Translate(onMe? "addon_used_on_me" : "addon_used", new string[] { addon_name }) + "\n";
             }
         }
 
@@ -446,7 +444,7 @@ namespace AldeTra
         {
             _turn = "defense";
             RoundStartCommon(round);
-            int keeper_equipment_id = (_player.GetEquipmentId());
+            int keeper_equipment_id = _player.GetEquipmentId();
             // Keeper type ids start at 1, while updateGK takes them from 0.
             keeper.updateGK((_player.Keeper.id_type - 1), _player.KeeperId ,keeper_equipment_id, AddonsGameHelper.HideGoalkeeper(_player.Addons)); 
             _gameState = GameState.CHOOSING_DEFENSE_SIDE;

@@ -92,7 +92,7 @@ namespace AldeTra
 			bar.EndTimer.RemoveAllListeners();
 			bar.EndTimer.AddListener(OnEndTimerBar);
 			// Init reads _player, so SetData must run before the panel initialises.
-			int keeper_equipment_id = (_player.GetEquipmentId());
+			int keeper_equipment_id = _player.GetEquipmentId();
 			keeper.updateGK((_player.Keeper.id_type - 1), _player.Keeper.id, keeper_equipment_id , AddonsGameHelper.HideGoalkeeper(_player.Addons));
 			dots.ClearData();
 			bar.Hide();
@@ -130,11 +130,11 @@ namespace AldeTra
         public void GetNewQuestion(string target)
         {
             string[] args = target.Split(new[] { ',' });
-            string name = args[0].ToLower();
-            int difficult;
-            if (Int32.TryParse(args[1], out difficult))
+            string side = args[0].ToLower();
+            int level;
+            if (Int32.TryParse(args[1], out level))
             {
-                GetNewQuestion(difficult, name);
+                GetNewQuestion(level, side);
             }
             else
             {
@@ -152,26 +152,26 @@ namespace AldeTra
             AttackSideChooser.SetActive(false);
 			AudioManager.PlaySound("ballKick", false, 0);
 			Score.text = MultiLangText.Translate(_scoreFormat, new string[] { goals.ToString(), sequence.ToString()});
-            int gol = 0;
+            int dotValue = 0;
 			switch (data.goal)
 			{
 				case "goal":
-					gol = 2;
+					dotValue = 2;
                     bar.ShowGoal();
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
 					break;
 				case "miss":
-                    gol = 1;
+                    dotValue = 1;
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
                     bar.ShowFail(keeper.IsPole);
 					break;
 				case "defense":
-					gol = 1;
+					dotValue = 1;
 					bar.ShowDefense();
                     keeper.initAnimation(data.defense_side, data.attack_side, data.level, data.goal);
 					break;
 			}
-            dots.AddValue(gol);
+            dots.AddValue(dotValue);
 			// The result is shown for 5 s before the next round starts.
 			Invoke("RoundStart", _timeout_question_shown);
 		}
@@ -219,7 +219,7 @@ namespace AldeTra
             alert.OnOkEvent += OnCloseGameConfirm;
         }
 
-        private void OnCloseGameConfirm(IPopup obj)
+        private void OnCloseGameConfirm(IPopup popup)
         {
             // Both buttons are hidden so the player cannot close or use a joker again while the
             // finish is pending.

@@ -29,10 +29,9 @@ namespace AldeTra
                     Value = val;
                 else {
                     _value = val;
-                    float nw = this.image.sizeDelta.x;
-                    nw = _value * _fullValueWidth;
+                    float width = _value * _fullValueWidth;
                     Vector2 size = image.sizeDelta;
-                    size.x = nw;
+                    size.x = width;
                     image.sizeDelta = size;
 
                 }
@@ -44,10 +43,9 @@ namespace AldeTra
             set
             {
                 _value = value;
-                float nw = this.image.sizeDelta.x;
-                nw = _value * _fullValueWidth;
+                float width = _value * _fullValueWidth;
                 Vector2 size = image.sizeDelta;
-                size.x = nw;
+                size.x = width;
                 image.sizeDelta = size;
                 if (percentValueText)
                 percentValueText.text = ((int)(_value * 100f)) + "%";

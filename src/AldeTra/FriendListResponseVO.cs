@@ -9,7 +9,7 @@ namespace AldeTra {
 
         public bool sucess
         {
-            get { return code == 0 ?  true : false; }
+            get { return code == 0; }
         }
     }
 }

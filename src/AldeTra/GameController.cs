@@ -581,7 +581,7 @@ namespace AldeTra
 		{
 			get
 			{
-				return code == 0 ? true : false;
+				return code == 0;
 			}
 		}
 	}

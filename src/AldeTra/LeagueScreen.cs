@@ -148,12 +148,12 @@ namespace AldeTra {
         private void ValidateNavButtons() {
             // The ±10 and ±1 buttons stay usable at any distance from the ends because
             // LoadSeasonPage clamps; ±100 need room, e.g. Plus100 needs at least 11 more pages.
-            Minus100.interactable = _currentPage >= 10 ? true : false;
-            Minus10.interactable = _currentPage > 0 ? true : false;
-            Minus1.interactable = _currentPage > 0 ? true : false;
-            Plus1.interactable = _currentPage < totalPages - 1 ? true : false;
-            Plus10.interactable = _currentPage < totalPages - 1 ? true : false;
-            Plus100.interactable = _currentPage <= totalPages - 11 ? true : false;
+            Minus100.interactable = _currentPage >= 10;
+            Minus10.interactable = _currentPage > 0;
+            Minus1.interactable = _currentPage > 0;
+            Plus1.interactable = _currentPage < totalPages - 1;
+            Plus10.interactable = _currentPage < totalPages - 1;
+            Plus100.interactable = _currentPage <= totalPages - 11;
         }
 
         private void UpdateData() {
